@@ -1,0 +1,23 @@
+using System;
+
+namespace ArrangeV3.Models.Entities.Legacy
+{
+    /// <summary>
+    /// This is a record shape kept for stored data. Id is a Guid, but TaskItemId is a string.
+    /// </summary>
+    public class ChecklistItem1
+    {
+        public Guid Id { get; set; }
+        public bool IsChecked { get; set; }
+        public string Text { get; set; }
+        public string TaskItemId { get; set; }
+    }
+
+    /// <summary>
+    /// Nothing changed, needs to be here due to clone and class is still shoudl be in db
+    /// </summary>
+    public class ChecklistItem2: ChecklistItem1
+    {
+            
+    }
+}

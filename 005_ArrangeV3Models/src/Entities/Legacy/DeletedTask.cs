@@ -1,0 +1,18 @@
+namespace ArrangeV3.Models.Entities.Legacy
+{
+    /// <summary>
+    /// This is a record shape kept for stored data. It holds only the deleted task's Id.
+    /// </summary>
+    public class DeletedTask1
+    {
+        public string TaskId { get; set; }
+    }
+
+    /// <summary>
+    /// Nothing changed, needs to be here due to clone and class is still shoudl be in db
+    /// </summary>
+    public class DeletedTask2 :DeletedTask1
+    {
+            
+    }
+}
