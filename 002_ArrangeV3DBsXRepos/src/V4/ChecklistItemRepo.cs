@@ -32,7 +32,7 @@ namespace ArrangeV3.DBsX.Repos.V4
             // Column and table names come from nameof, so renaming a model property also renames
             // the column used here.
             string sql = $@"
-SELECT {nameof(ChecklistItem.Id)}, {nameof(ChecklistItem.IsChecked)}, {nameof(ChecklistItem.Text)}, {nameof(ChecklistItem.TaskId)}, {nameof(ChecklistItem.DisplayOrder)}
+SELECT {nameof(ChecklistItem.ID)}, {nameof(ChecklistItem.IsChecked)}, {nameof(ChecklistItem.Text)}, {nameof(ChecklistItem.TaskId)}, {nameof(ChecklistItem.DisplayOrder)}
 FROM {nameof(ChecklistItem)}
 WHERE {nameof(ChecklistItem.TaskId)} = ?
 ";

@@ -30,7 +30,7 @@ namespace ArrangeV3.DBsX.Repos.V4
             // Rejects null or empty IDs before any SQL runs.
             Arguments.IsNotNullOrEmpty(taskId, nameof(taskId));
 
-            string sql = $"DELETE FROM Hyperlink WHERE {nameof(ArrangeHyperlink.TaskID)} = ?";
+            string sql = $"DELETE FROM Hyperlink WHERE {nameof(ArrangeHyperlink.TaskId)} = ?";
 
             // True for any non-negative count, including when the task had no links.
             return DB.Execute(sql, taskId) >= 0;

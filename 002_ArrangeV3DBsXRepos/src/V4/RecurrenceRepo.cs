@@ -13,7 +13,7 @@ namespace ArrangeV3.DBsX.Repos.V4
         /// Shared column list; callers append their own WHERE clause.
         /// </summary>
         private string _selectAllSQL = $@"
-SELECT {nameof(Recurrence.ID)}, {nameof(Recurrence.TaskID)}, {nameof(Recurrence.InEffect)}, {nameof(Recurrence.Pattern)}, {nameof(Recurrence.TimeStamp)}
+SELECT {nameof(Recurrence.ID)}, {nameof(Recurrence.TaskID)}, {nameof(Recurrence.InEffect)}, {nameof(Recurrence.Pattern)}, {nameof(Recurrence.Timestamp)}
 FROM {nameof(Recurrence)}
 ";
         #endregion

@@ -24,7 +24,7 @@ SELECT {nameof(ArrangeTask.ID)},
     {nameof(ArrangeTask.IsImportant)},
     {nameof(ArrangeTask.IsUrgent)},
     {nameof(ArrangeTask.StatusId)},
-    {nameof(ArrangeTask.CategoryID)},
+    {nameof(ArrangeTask.CategoryName)},
     {nameof(ArrangeTask.Progress)},
     {nameof(ArrangeTask.ConcentrateElapsed)},
     {nameof(ArrangeTask.HealthKPI)}
@@ -54,7 +54,7 @@ FROM Task
             {
                 string sql = $@"
 {_selectAllSQL} 
-WHERE {nameof(ArrangeTask.CategoryID)} = ?";
+WHERE {nameof(ArrangeTask.CategoryName)} = ?";
 
                 return DB.Query<ArrangeTask>(sql, categoryId);
             }
@@ -73,10 +73,10 @@ WHERE {nameof(ArrangeTask.CategoryID)} = ?";
             // timestamp.
             string sql = $@"
 UPDATE Task SET
-    {nameof(ArrangeTask.CategoryID)} = ?,
+    {nameof(ArrangeTask.CategoryName)} = ?,
     {nameof(ArrangeTask.TimeStamp)} = ?
 WHERE
-    {nameof(ArrangeTask.CategoryID)} = ?
+    {nameof(ArrangeTask.CategoryName)} = ?
 ";
             // Parameters follow the placeholder order: new category, timestamp, then old category.
             return this.DB.Execute(sql, to, newTimeStamp, from);

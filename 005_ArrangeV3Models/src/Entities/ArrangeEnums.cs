@@ -24,7 +24,7 @@ namespace ArrangeV3.Models.Entities
         All = New | Finished | Blocked | Cancelled | InProgress
     }
     /// <summary>
-    /// Null (0) means no recurrence. Zero is not a separate flag bit, so a test for it has to
+    /// None (0) means no recurrence. Zero is not a separate flag bit, so a test for it has to
     /// compare the whole value with zero.
     /// </summary>
     [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/Arrange.Model")]
@@ -32,7 +32,7 @@ namespace ArrangeV3.Models.Entities
     public enum RecurrencePattern : int
     {
         [EnumMember]
-        Null = 0x0,
+        None = 0x0,
         [EnumMember]
         Daily = 0x1,
         [EnumMember]

@@ -2,7 +2,6 @@ namespace ArrangeV3.ServicesX.TaskFilters
 {
     using Arrange.Services.Interfaces;
     using ArrangeV3.Models.Entities;
-    using ArrangeV3.Models.Enums;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -41,7 +40,7 @@ namespace ArrangeV3.ServicesX.TaskFilters
 
                 // Only canceled tasks are tested against the range; every other status passes
                 // through unchanged.
-                if (item.StatusId != (int)TaskStatusType.Canceled)
+                if (item.StatusId != (int)TaskItemStatus.Cancelled)
                 {
                     result.Add(item);
                     continue;
@@ -172,7 +171,7 @@ namespace ArrangeV3.ServicesX.TaskFilters
 
                 // Only finished tasks are tested; the date comparison is by day, inclusive at both
                 // ends.
-                if (item.StatusId != (int)TaskStatusType.Done)
+                if (item.StatusId != (int)TaskItemStatus.Finished)
                 {
                     result.Add(item);
                     continue;
