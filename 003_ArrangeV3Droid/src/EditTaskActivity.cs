@@ -295,13 +295,13 @@ namespace ArrangeV3.Droid
                     {
                         var checkResult = _alarmManageService.CanAddOrUpdateAlarm(this, newItem, ViewModel.AlarmDateTime, typeof(AlarmListener));
 
-                        // Any check result other than Fine or AlarmDateOverlap skips the alarm
+                        // Any check result other than Success or NeedsFutureTime skips the alarm
                         // without a message and still saves the task.
-                        if (checkResult == AlarmCheckerResult.Fine)
+                        if (checkResult == AlarmCheckerResult.Success)
                         {
                             _alarmManageService.AddOrUpdateAlarm(this, newItem, ViewModel.AlarmDateTime, typeof(AlarmListener));
                         }
-                        else if (checkResult == AlarmCheckerResult.AlarmDateOverlap)
+                        else if (checkResult == AlarmCheckerResult.NeedsFutureTime)
                         {
                             await _messageService.ShowMessageAsync(GetString(Resource.String.msg_alarm_date_overlap), 
                                 GetString(Resource.String.msg_error));

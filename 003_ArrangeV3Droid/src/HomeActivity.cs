@@ -287,13 +287,13 @@ namespace ArrangeV3.Droid
 				// case, and then back does nothing.
 				switch ((Droid.Services.Implementations.SyncOnExitOptions)_extSettings.SyncOnExitOption)
 				{
-					case Droid.Services.Implementations.SyncOnExitOptions.YES:
+					case Droid.Services.Implementations.SyncOnExitOptions.Always:
 						await InvokeSyncToOneDriveAsync(SYNC_TO_ONEDRIVE_EXIT);
 						break;
-					case Droid.Services.Implementations.SyncOnExitOptions.NO:
+					case Droid.Services.Implementations.SyncOnExitOptions.Never:
 						base.OnBackPressed();
 						break;
-					case Droid.Services.Implementations.SyncOnExitOptions.ASK:
+					case Droid.Services.Implementations.SyncOnExitOptions.Prompt:
 						// The checkbox view is inflated here so that both callbacks can read the
 						// "remember my choice" state from the same instance.
 						var customContent = LayoutInflater.Inflate(Resource.Layout.yes_no_dialog_content, null);
@@ -304,7 +304,7 @@ namespace ArrangeV3.Droid
 								// presses skip this dialog.
 								if (customContent.FindViewById<CheckBox>(Resource.Id.remind_to_sync_cb).Checked)
 								{
-									_extSettings.SyncOnExitOption = (int)Droid.Services.Implementations.SyncOnExitOptions.YES;
+									_extSettings.SyncOnExitOption = (int)Droid.Services.Implementations.SyncOnExitOptions.Always;
 								}
 								await InvokeSyncToOneDriveAsync(SYNC_TO_ONEDRIVE_EXIT);
 							},
@@ -312,7 +312,7 @@ namespace ArrangeV3.Droid
 							{
 								if (customContent.FindViewById<CheckBox>(Resource.Id.remind_to_sync_cb).Checked)
 								{
-									_extSettings.SyncOnExitOption = (int)Droid.Services.Implementations.SyncOnExitOptions.NO;
+									_extSettings.SyncOnExitOption = (int)Droid.Services.Implementations.SyncOnExitOptions.Never;
 								}
 								base.OnBackPressed();
 							}, customContent);

@@ -81,13 +81,13 @@ namespace ArrangeV3.Droid.PageFragments
             // A stored value matching no option leaves every radio button unchecked.
             switch (_extSettings.SyncOnExitOption)
             {
-                case (int)SyncOnExitOptions.NeverSync:
+                case (int)SyncOnExitOptions.Never:
                     _neverSyncOptionRadioButton.Checked = true;
                     break;
                 case (int)SyncOnExitOptions.Prompt:
                     _promptSyncOptionRadioButton.Checked = true;
                     break;
-                case (int)SyncOnExitOptions.AlwaysSync:
+                case (int)SyncOnExitOptions.Always:
                     _alwaysSyncOptionRadioButton.Checked = true;
                     break;
             }
@@ -159,11 +159,11 @@ namespace ArrangeV3.Droid.PageFragments
                     break;
 
                 case Resource.Id.settings_entry_sync_on_exit_options_always_sync_radio_button:
-                    _extSettings.SyncOnExitOption = (int)SyncOnExitOptions.AlwaysSync;
+                    _extSettings.SyncOnExitOption = (int)SyncOnExitOptions.Always;
                     break;
 
                 case Resource.Id.settings_entry_sync_on_exit_options_never_sync_radio_button:
-                    _extSettings.SyncOnExitOption = (int)SyncOnExitOptions.NeverSync;
+                    _extSettings.SyncOnExitOption = (int)SyncOnExitOptions.Never;
                     break;
 
                 case Resource.Id.settings_entry_sync_on_exit_options_prompt_sync_radio_button:
