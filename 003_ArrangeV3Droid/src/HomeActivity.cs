@@ -283,7 +283,7 @@ namespace ArrangeV3.Droid
 			// is ignored. The true argument is the default passed to the switch lookup.
 			if (_featureSwitchService.IsFeatureEnabled(ConstInfo.FeatureIDs.SyncToOneDrive, true))
 			{
-				// The option is saved as an int. Any value other than YES, NO or ASK matches no
+				// The option is saved as an int. Any value other than Always, Never or Prompt matches no
 				// case, and then back does nothing.
 				switch ((Droid.Services.Implementations.SyncOnExitOptions)_extSettings.SyncOnExitOption)
 				{
