@@ -232,7 +232,7 @@ namespace ArrangeV3.Droid
                 // If the updated status Id = Done, prompt for Recurrence choice only when the old task is recurrence, 
                 // update the recurrence date if needed                
                 //
-                if ((oldItem.StatusId != StatusEnum.Done) && newItem.StatusId == StatusEnum.Done)
+                if ((oldItem.StatusId != (int)TaskItemStatus.Finished) && newItem.StatusId == (int)TaskItemStatus.Finished)
                 {
                     // Only the change into Done asks about recurrence. Saving a task that was
                     // already Done does not ask again.
@@ -389,7 +389,7 @@ namespace ArrangeV3.Droid
 
                 Finish();
 
-                if (newItem.StatusId == StatusEnum.Done)
+                if (newItem.StatusId == (int)TaskItemStatus.Finished)
                 {
                     // The applause sound plays after Finish, so the activity is already closing
                     // while it plays.

@@ -77,7 +77,7 @@ namespace ArrangeV3.Droid
         /// <summary>
         /// Get pixels from DP
         /// </summary>
-        public static float GetPxFromDPs(this float pixels, Resources resources)
+        public static float GetPxFromDPs(this float pixels, Android.Content.Res.Resources resources)
         {
             float density = resources.DisplayMetrics.Density;
             return (float)(pixels * density + 0.5f);
@@ -86,7 +86,7 @@ namespace ArrangeV3.Droid
         /// <summary>
         /// Scaled pixels (Sp) to pixels (px)
         /// </summary>
-        public static float GetPxFromSp(this float spValue, Resources resources)
+        public static float GetPxFromSp(this float spValue, Android.Content.Res.Resources resources)
         {
             float density = resources.DisplayMetrics.ScaledDensity;
             return spValue * density;

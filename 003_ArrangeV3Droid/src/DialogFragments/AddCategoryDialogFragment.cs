@@ -21,7 +21,7 @@ namespace ArrangeV3.Droid.DialogFragments
         private Context _context;
         private AlertDialog _alertDialog;
 
-        public AddCategoryDialogFragment(Action<string> onPositiveClicked, Action<string> onNegativeClicked)
+        public AddCategoryDialogFragment(Action<string> onPositiveClicked, Action<string> onNegativeClicked = null)
         {
             _onOkClicked = onPositiveClicked;
             _onCancelClicked = onNegativeClicked;

@@ -47,10 +47,10 @@ namespace ArrangeV3.Droid.DialogFragments
             _recurrenceItems = new Dictionary<int, string>
             {
                 { Resource.String.RecurrencePatternNone, Resources.GetString(Resource.String.RecurrencePatternNone) },
-                { Resource.String.RecurrencePatternDaily, Resources.GetString(Resource.String.RecurrencePatternDaily) },
-                { Resource.String.RecurrencePatternWeekly, Resources.GetString(Resource.String.RecurrencePatternWeekly) },
-                { Resource.String.RecurrencePatternMonthly, Resources.GetString(Resource.String.RecurrencePatternMonthly) },
-                { Resource.String.RecurrencePatternYearly, Resources.GetString(Resource.String.RecurrencePatternYearly) },
+                { Resource.String.recurrence_pattern_daily, Resources.GetString(Resource.String.RecurrencePatternDaily) },
+                { Resource.String.recurrence_pattern_weekly, Resources.GetString(Resource.String.RecurrencePatternWeekly) },
+                { Resource.String.recurrence_pattern_monthly, Resources.GetString(Resource.String.RecurrencePatternMonthly) },
+                { Resource.String.recurrence_pattern_yearly, Resources.GetString(Resource.String.RecurrencePatternYearly) },
                 { Resource.String.RecurrencePatternHabit, Resources.GetString(Resource.String.RecurrencePatternHabit) }
             };
         }

@@ -48,11 +48,11 @@ namespace ArrangeV3.Droid.DialogFragments
         {
             _statusList = new List<TaskItemStatus>
             {
-                TaskItemStatus.Clarified,
-                TaskItemStatus.NextAction,
-                TaskItemStatus.Project,
-                TaskItemStatus.WaitingFor,
-                TaskItemStatus.Wish
+                TaskItemStatus.New,
+                TaskItemStatus.InProgress,
+                TaskItemStatus.Blocked,
+                TaskItemStatus.Finished,
+                TaskItemStatus.Cancelled
             };
         }
 

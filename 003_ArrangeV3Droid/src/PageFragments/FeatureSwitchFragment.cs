@@ -38,7 +38,7 @@ namespace ArrangeV3.Droid.PageFragments
             this._listView = view as ListView;
 
             // _context is set in OnAttach, which runs before OnCreateView.
-            this._listViewAdapter = new FeatureSwitchListAdapter(this._context, onFunctionSwitchClicked: (id, isEnabled) =>
+            this._listViewAdapter = new FeatureSwitchListAdapter(this._context, onFeatureStatusChanged: (id, isEnabled) =>
             {
                 if (isEnabled)
                 {
@@ -48,10 +48,10 @@ namespace ArrangeV3.Droid.PageFragments
                 {
                     this._featureSwitchService.DisableFeature(id);
                 }
-            }, onFunctionSwitchBarClicked: which =>
+            }, onItemTextTapped: which =>
             {
                 // Tapping the bar flips the switch. The adapter is expected to report the change
-                // back through onFunctionSwitchClicked, which writes it to the service.
+                // back through onFeatureStatusChanged, which writes it to the service.
                 this._listViewAdapter.FlipIsEnabled(which);
             });
 

@@ -167,9 +167,9 @@ namespace ArrangeV3.Droid.PageFragments
                     {
                         try
                         {
-                            // Every status flag is requested, so the counts include completed,
-                            // inactive, summary and outdated tasks, not just active ones.
-                            var taskCollection = await _taskService.GetTasksAsync(taskStatus: TaskItemStatus.Active | TaskItemStatus.Completed | TaskItemStatus.InActive | TaskItemStatus.Summary | TaskItemStatus.Outdated).ConfigureAwait(false);
+                            // Every status flag is requested, so the counts include tasks of
+                            // every status, not just open ones.
+                            var taskCollection = await _taskService.GetTasksAsync(taskStatus: TaskItemStatus.All).ConfigureAwait(false);
                             // Keyed by category name. For example, three tasks in "Work" and one
                             // in "Home" gives {Work: 3, Home: 1}.
                             _taskCache = taskCollection.GroupBy(t => t.CategoryName).ToDictionary(g => g.Key, g => g.Count());

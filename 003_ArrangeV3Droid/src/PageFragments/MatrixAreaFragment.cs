@@ -169,13 +169,13 @@ namespace ArrangeV3.Droid.PageFragments
                 // First get a list of tasks in an async fasion
                 var tasks = new List<System.Threading.Tasks.Task<IEnumerable<ArrangeTask>>>();
 
-                var getTaskTask = _taskService.GetTasksAsync(categoryId, TaskItemStatus.New | TaskItemStatus.InProgress | TaskItemStatus.Waiting);
+                var getTaskTask = _taskService.GetTasksAsync(categoryId, TaskItemStatus.New | TaskItemStatus.InProgress | TaskItemStatus.Blocked);
                 tasks.Add(getTaskTask);
 
                 // Get finished tasks based on the current filter
                 if (filter != null)
                 {
-                    var getFinishedTasksTask = _taskService.GetTasksAsync(categoryId, TaskItemStatus.Completed | TaskItemStatus.Cancelled, filter.StartDate, filter.EndDate);
+                    var getFinishedTasksTask = _taskService.GetTasksAsync(categoryId, TaskItemStatus.Finished | TaskItemStatus.Cancelled, filter.StartDate, filter.EndDate);
                     tasks.Add(getFinishedTasksTask);
                 }
 
@@ -437,16 +437,17 @@ namespace ArrangeV3.Droid.PageFragments
 
                 case Resource.Id.miComplete:
                     {
-                        // Only recurring tasks are completed here. Choice 0 means the dialog
-                        // closed without either button, so nothing changes; choice 1 first creates
-                        // the next occurrence, choice 2 completes without one.
-                        if (IsNewStatus(taskId, TaskItemStatus.Completed))
+                        // A recurring task asks first: choice 0 means the dialog closed without
+                        // either button, so nothing changes; choice 1 first creates the next
+                        // occurrence, choice 2 completes without one, as any other task does.
+                        if (IsNewStatus(taskId, TaskItemStatus.Finished))
                         {
                             var status = (TaskItemStatus?)null;
                             // If it is a recurrence item, ask for the user's choice
+                            var choice = 2;
                             if (_recurrenceService.IsRecurrence(taskId))
                             {
-                                var choice = 0;
+                                choice = 0;
                                 await _messageService.Show2ButtonsMessageWaitResultAsync(this.GetString(Resource.String.message_create_duplicate), this.GetString(Resource.String.title_are_you_sure), () =>
                                 {
                                     choice = 1;
@@ -454,6 +455,7 @@ namespace ArrangeV3.Droid.PageFragments
                                 {
                                     choice = 2;
                                 }, null, Resource.String.label_yes, Resource.String.label_no, new CancellationToken());
+                            }
 
                                 if (choice != 0)
                                 {
@@ -462,7 +464,7 @@ namespace ArrangeV3.Droid.PageFragments
                                         var task = _taskService.GetTaskById(taskId);
                                         _taskService.DuplicateRecurrenceTask(task);
                                     }
-                                    status = _taskService.SetNewStatus(ArrangeV3.UtilitiesX.Arguments.IsNotNullOrEmpty(taskId, nameof(taskId)), TaskItemStatus.Completed);
+                                    status = _taskService.SetNewStatus(ArrangeV3.UtilitiesX.Arguments.IsNotNullOrEmpty(taskId, nameof(taskId)), TaskItemStatus.Finished);
 
                                     if (status != null && status.HasValue)
                                     {
@@ -474,16 +476,15 @@ namespace ArrangeV3.Droid.PageFragments
                                             InitializeTasksAsync());
                                     }
                                 }
-                            }
                         }
 
                         break;
                     }
                 case Resource.Id.miUrgent:
                     {
-                        if (IsNewStatus(taskId, TaskItemStatus.Waiting))
+                        if (IsNewStatus(taskId, TaskItemStatus.Blocked))
                         {
-                            var status = _taskService.SetNewStatus(ArrangeV3.UtilitiesX.Arguments.IsNotNullOrEmpty(taskId, nameof(taskId)), TaskItemStatus.Waiting);
+                            var status = _taskService.SetNewStatus(ArrangeV3.UtilitiesX.Arguments.IsNotNullOrEmpty(taskId, nameof(taskId)), TaskItemStatus.Blocked);
                             if (status != null && status.HasValue)
                             {
                                 _taskListAdapter.SetItemNewStatus(taskId, status.Value);

@@ -208,7 +208,7 @@ namespace ArrangeV3.Droid.ViewModels
                 string processedArgb = "#FF888888";
                 var status = (TaskItemStatus)StatusId;
                 // Done and cancelled tasks are grey whatever their due date.
-                if (status == TaskItemStatus.Done || status == TaskItemStatus.Cancel) return Color.ParseColor(processedArgb);
+                if (status == TaskItemStatus.Finished || status == TaskItemStatus.Cancelled) return Color.ParseColor(processedArgb);
 
                 // The overdue colour comes from the task service as an ARGB string. Null falls
                 // back to black.
