@@ -2,7 +2,7 @@ namespace ArrangeV3.Droid
 {
     public partial class Resource
     {
-        public class String
+        public partial class String
         {
             public const int ApplicationName = 2131558439;
             public const int AuthenticationCode = 2131558443;
