@@ -28,6 +28,7 @@ namespace ArrangeV3.Droid.Adapters
         private readonly LayoutInflater _inflater;
         private readonly IOnPopupMenuItemClickListener _listener;
         private readonly List<ArrangeTaskItem> _data = new List<ArrangeTaskItem>();
+        private readonly Dictionary<ArrangeTaskItem, int> _headerCounts = new Dictionary<ArrangeTaskItem, int>();
 
         #endregion
 
@@ -46,7 +47,9 @@ namespace ArrangeV3.Droid.Adapters
 
         public void AddHeader(int titleResId, int count)
         {
-            _data.Add(new ArrangeTaskItem(new ArrangeTask { Title = $"{_context.GetString(titleResId)} ({count})" }));
+            var header = new ArrangeTaskItem(new ArrangeTask { Title = _context.GetString(titleResId) });
+            _headerCounts[header] = count;
+            _data.Add(header);
             NotifyDataSetChanged();
         }
 
@@ -100,7 +103,8 @@ namespace ArrangeV3.Droid.Adapters
             if ((ListViewItemType)GetItemViewType(position) == ListViewItemType.Header)
             {
                 var header = _inflater.Inflate(Resource.Layout.MatrixTaskSectionHeader, null);
-                header.FindViewById<TextView>(Resource.Id.title).Text = item.Title;
+                header.FindViewById<TextView>(Resource.Id.captionTextView).Text = item.Title;
+                header.FindViewById<TextView>(Resource.Id.taskCountTextView).Text = $"({_headerCounts[item]})";
                 return header;
             }
 

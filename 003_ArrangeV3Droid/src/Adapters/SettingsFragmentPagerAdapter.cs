@@ -27,10 +27,10 @@ namespace ArrangeV3.Droid.Adapters
         {
             _pageNameResIds = new List<int>
             {
-                Resource.String.SettingsPageFeatureSwitchTitle,
-                Resource.String.SettingsPageAccountTitle,
-                Resource.String.SettingsPageCategoriesTitle,
-                Resource.String.SettingsPageDataTitle
+                Resource.String.features,
+                Resource.String.account,
+                Resource.String.category_list,
+                Resource.String.settings_title_data
             };
 
             _context = context.IsNotNull(nameof(context));

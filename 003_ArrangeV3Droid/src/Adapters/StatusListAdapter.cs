@@ -10,7 +10,7 @@ namespace ArrangeV3.Droid.Adapters
 {
     /// <summary>
     /// The rows of the status picker: each status with its icon and its name from the status
-    /// service; the selected row is checked.
+    /// service.
     /// </summary>
     internal class StatusListAdapter : BaseAdapter<TaskItemStatus>
     {
@@ -18,7 +18,6 @@ namespace ArrangeV3.Droid.Adapters
         private readonly int _rowLayoutResId;
         private readonly TaskItemStatus[] _items;
         private readonly IStatusService _statusService;
-        private readonly int _selectedIndex;
 
         public StatusListAdapter(Context context, int rowLayoutResId, TaskItemStatus[] items, IStatusService statusService = null, int selectedIndex = -1)
         {
@@ -26,7 +25,6 @@ namespace ArrangeV3.Droid.Adapters
             _rowLayoutResId = rowLayoutResId;
             _items = items.IsNotNull(nameof(items));
             _statusService = statusService ?? CommonServiceLocator.ServiceLocator.Current.GetInstance<IStatusService>();
-            _selectedIndex = selectedIndex;
         }
 
         public override TaskItemStatus this[int position] => _items[position];
@@ -44,9 +42,7 @@ namespace ArrangeV3.Droid.Adapters
             var status = (int)_items[position];
             var iconResId = _context.Resources.GetIdentifier(_statusService.GetStatusIcon(status), "drawable", _context.PackageName);
             view.FindViewById<ImageView>(Resource.Id.statusImageView).SetImageDrawable(ContextCompat.GetDrawable(_context, iconResId));
-            var name = view.FindViewById<CheckedTextView>(Resource.Id.statusTextView);
-            name.Text = _statusService.GetStatusById(status).StatusName;
-            name.Checked = position == _selectedIndex;
+            view.FindViewById<TextView>(Resource.Id.statusTextView).Text = _statusService.GetStatusById(status).StatusName;
             return view;
         }
     }
