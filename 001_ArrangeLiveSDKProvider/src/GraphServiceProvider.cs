@@ -52,7 +52,7 @@ namespace Arrange.LiveSDKProvider
         {
 
             return new GraphServiceClient(
-                baseUrl,
+                ArrangeV3.UtilitiesX.CloudUrl.Resolve(baseUrl),
                 new DelegateAuthenticationProvider(
                     async requestMessage => {
 

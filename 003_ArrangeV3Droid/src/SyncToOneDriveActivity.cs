@@ -163,7 +163,7 @@ namespace ArrangeV3.Droid
             // the existing one is reused.
             if (OneDriveClient.Current == null || !OneDriveClient.Current.IsAuthenticated)
             {
-                OneDriveClient.Create(new GraphAuthService(accessToken), new Uri("https://graph.microsoft.com/v1.0/me/"));
+                OneDriveClient.Create(new GraphAuthService(accessToken), new Uri(ArrangeV3.UtilitiesX.CloudUrl.Resolve("https://graph.microsoft.com/v1.0/me/")));
             }
 
             await OneDriveClient.WaitUntilCreatedAsync();

@@ -60,7 +60,7 @@ namespace ArrangeV3.OneDrive
         OneDriveClient(IOneDriveAuthService authService, Uri rootUri = null)
         {
             _authService = authService.IsNotNull<IOneDriveAuthService>(nameof(authService));
-            _rootUri = rootUri ?? new Uri("https://api.onedrive.com/v1.0");
+            _rootUri = rootUri ?? new Uri(CloudUrl.Resolve("https://api.onedrive.com/v1.0"));
         }
 
         public void ClearCache()
@@ -169,6 +169,8 @@ namespace ArrangeV3.OneDrive
             string absUrl = _rootUri.AbsoluteUri;
             while(absUrl.EndsWith(@"/"))
                 absUrl = absUrl.Substring(0, absUrl.Length-1);
+            if (Uri.IsWellFormedUriString(relativeUrl, UriKind.Absolute))
+                return relativeUrl;
             while(relativeUrl.StartsWith(@"/",StringComparison.Ordinal))
                 relativeUrl = relativeUrl.Substring(1);
             return string.Join(@"/", absUrl, relativeUrl);

@@ -41,7 +41,7 @@ namespace ArrangeV3.OneDrive.Authentications
             _clientSpec.ClientSecret.IsNotNullOrEmpty(nameof(_clientSpec.ClientSecret));
             authCode.IsNotNullOrEmpty(nameof(authCode));
 
-            string serverHost = @"https://login.live.com/oauth20_token.srf";
+            string serverHost = CloudUrl.Resolve(@"https://login.live.com/oauth20_token.srf");
             using (HttpClient httpClient = new HttpClient())
             {
                 Dictionary<String, String> tokenRequestBody = new Dictionary<string, string>();
