@@ -119,7 +119,14 @@ namespace Android.App
 		}
 
 		internal void PerformPause() { Lifecycle = State.Paused; Fragments(); OnPause(); }
-		internal void PerformStop() { Lifecycle = State.Stopped; Fragments(); }
+		internal void PerformStop()
+		{
+			Lifecycle = State.Stopped;
+			Fragments();
+			if (IsFinishing) return;
+			OnSaveInstanceState(new Bundle());
+			foreach (var f in (this as Support.V4.App.FragmentActivity)?.SupportFragmentManager.Active.ToList() ?? new List<Support.V4.App.Fragment>()) f.OnSaveInstanceState(new Bundle());
+		}
 		internal void PerformDestroy() { Lifecycle = State.Destroyed; Fragments(); }
 
 		public override void StartActivity(Intent intent) => Phone.StartActivity(this, intent, -1);
@@ -142,7 +149,7 @@ namespace Android.App
 		{
 			if (!Showing) return;
 			Showing = false;
-			Phone.Windows.Dialogs.Remove(this);
+			Phone.Windows.Remove(this);
 			UiThread.Instance.Enqueue(() => OnDismissed?.Invoke(this));
 		});
 
@@ -151,7 +158,7 @@ namespace Android.App
 			Hidden = false;
 			if (Showing) return;
 			Showing = true;
-			Phone.Windows.Dialogs.Add(this);
+			Phone.Windows.Add(this);
 			UiThread.Instance.Enqueue(() =>
 			{
 				if (Showing && Root.Find(v => v.IsFocused) == null) Root.Descendants(true).FirstOrDefault(v => v.Focusable && v is EditText)?.RequestFocus();

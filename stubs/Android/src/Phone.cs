@@ -50,7 +50,11 @@ namespace Android.Testing
 		{
 			internal static readonly List<Dialog> Dialogs = new List<Dialog>();
 			internal static PopupMenu Popup;
-			internal static Dialog TopDialog => Dialogs.LastOrDefault(d => !d.Hidden);
+			internal static Dialog TopDialog { get { lock (Dialogs) return Dialogs.LastOrDefault(d => !d.Hidden); } }
+			internal static bool AnyShown => TopDialog != null;
+			internal static List<Dialog> Shown { get { lock (Dialogs) return Dialogs.Where(d => !d.Hidden).ToList(); } }
+			internal static void Add(Dialog d) { lock (Dialogs) Dialogs.Add(d); }
+			internal static void Remove(Dialog d) { lock (Dialogs) Dialogs.Remove(d); }
 			internal static void ShowPopup(PopupMenu p) => UiThread.Run(() => Popup = p);
 			internal static void DismissPopup(PopupMenu p) => UiThread.Run(() => { if (Popup == p) Popup = null; });
 		}
@@ -98,7 +102,7 @@ namespace Android.Testing
 			{
 				foreach (var a in Stack) a.Lifecycle = Activity.State.Destroyed;
 				Stack.Clear();
-				Windows.Dialogs.Clear();
+				lock (Windows.Dialogs) Windows.Dialogs.Clear();
 				Windows.Popup = null;
 			});
 			foreach (var l in new System.Collections.IList[] { ToastList, LogList, SoundList, VibrationList, IntentList, NoticeList, AlarmList }) lock (l) l.Clear();
@@ -282,6 +286,7 @@ namespace Android.Testing
 		/// what crashed the main thread.</summary>
 		public static void WaitIdle(int? timeoutMs = null)
 		{
+			if (UiThread.IsCurrent) throw new InvalidOperationException("The driver waits for the main thread, so it cannot be called on it.");
 			var u = UiThread.Instance;
 			var sw = Stopwatch.StartNew();
 			long ticks = -1;
@@ -289,7 +294,7 @@ namespace Android.Testing
 			while (true)
 			{
 				ThrowCrash();
-				bool awaitingInput = u.Invoke(() => Windows.TopDialog != null || Windows.Popup != null);
+				bool awaitingInput = Windows.Popup != null || Windows.AnyShown;
 				long t = Interlocked.Read(ref u.Ticks);
 				bool busy = u.Pending > 0 || u.Running || ThreadPool.PendingWorkItemCount > 0 || u.AsyncOps > 0 && !awaitingInput;
 				quiet = !busy && t == ticks ? quiet + 1 : 0;
@@ -335,7 +340,7 @@ namespace Android.Testing
 
 		static List<View> Roots()
 		{
-			var roots = Windows.Dialogs.Where(d => !d.Hidden).Reverse().Select(d => (View)d.Root).ToList();
+			var roots = Windows.Shown.AsEnumerable().Reverse().Select(d => (View)d.Root).ToList();
 			if (!_background && Top != null) roots.Add(Top.Content);
 			return roots;
 		}
@@ -528,7 +533,7 @@ namespace Android.Testing
 				if (menu.Count > 0) sb.AppendLine("  menu: " + string.Join(" | ", menu.Select(i => i.Title + (i.IdName != null ? " #" + i.IdName : ""))));
 				DumpView(sb, a.Content, 1);
 			}
-			foreach (var d in Windows.Dialogs.Where(d => !d.Hidden))
+			foreach (var d in Windows.Shown)
 			{
 				sb.AppendLine("--- dialog");
 				DumpView(sb, d.Root, 1);
@@ -541,7 +546,7 @@ namespace Android.Testing
 		{
 			if (v.Visibility != ViewStates.Visible) return;
 			var line = Describe(v);
-			if (v.Parent is ListView list) line = $"{list.PositionOf(v)}: {line ?? ""}";
+			if (v.Parent is ListView list) line = $"{list.PositionOf(v)}:{(line != null ? " " + line : "")}";
 			if (line != null) { sb.Append(' ', depth * 2).AppendLine(line); depth++; }
 			if (v is ViewGroup g) foreach (var c in g.ShownChildren) DumpView(sb, c, depth);
 		}
@@ -558,7 +563,7 @@ namespace Android.Testing
 				case Button b: return $"button \"{b.Text}\"{id}{off}";
 				case TextView t when v.Parent is TabLayout tabs: return (tabs.Selected?.Position == tabs.Children.IndexOf(v) ? "tab* " : "tab ") + t.Text;
 				case TextView t: return t.Text.Length == 0 && id.Length == 0 ? null : $"\"{t.Text}\"{id}{(v.Clickable ? " (tap)" : "")}{off}";
-				case ImageView i: return id.Length == 0 && !v.Clickable ? null : $"image{id} {ResTable.Name("drawable", i.ImageRes)}{(v.Clickable ? " (tap)" : "")}{off}";
+				case ImageView i: return id.Length == 0 && !v.Clickable ? null : $"image{id}{(ResTable.Name("drawable", i.ImageRes) is string n ? " " + n : "")}{(v.Clickable ? " (tap)" : "")}{off}";
 				case SeekBar s: return $"seek{id} {s.Progress}/{s.Max}{off}";
 				case ProgressBar p: return $"progress{id} {p.Progress}/{p.Max}";
 				case DatePicker d: return $"date {d.Year:0000}-{d.Month + 1:00}-{d.DayOfMonth:00}";

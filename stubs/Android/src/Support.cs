@@ -136,7 +136,7 @@ namespace Android.Support.V4.App
 
 		internal void Add(Fragment f, string tag, ViewGroup container)
 		{
-			if (Host.Lifecycle == Android.App.Activity.State.Destroyed) return;
+			if (Host.Lifecycle == Android.App.Activity.State.Destroyed) throw new Java.Lang.Exception("IllegalStateException: Activity has been destroyed");
 			f.Manager = this;
 			f.FTag = tag;
 			f.Container = container;
@@ -421,7 +421,7 @@ namespace Android.Support.V4.View
 		void Populate()
 		{
 			lock (_items) _pending = false;
-			if (_adapter == null) return;
+			if (_adapter == null || (Context as Android.App.Activity)?.Lifecycle == Android.App.Activity.State.Destroyed) return;
 			int n = _adapter.Count;
 			if (_current >= n) _current = Math.Max(0, n - 1);
 			int lo = Math.Max(0, _current - _limit), hi = Math.Min(n - 1, _current + _limit);
