@@ -16,7 +16,7 @@ namespace Android.Testing
 	internal static class ResTable
 	{
 		static readonly object Gate = new object();
-		static bool _dirty = true;
+		static volatile bool _dirty = true;
 		static Dictionary<string, Dictionary<int, string>> _names;
 		static Dictionary<string, Dictionary<string, int>> _ids;
 		static Dictionary<string, XElement> _values;
@@ -25,7 +25,7 @@ namespace Android.Testing
 		internal static List<Assembly> AppAssemblies;
 		internal static readonly XNamespace AndroidNs = "http://schemas.android.com/apk/res/android";
 
-		static ResTable() { AppDomain.CurrentDomain.AssemblyLoad += (s, e) => { lock (Gate) _dirty = true; }; }
+		static ResTable() { AppDomain.CurrentDomain.AssemblyLoad += (s, e) => _dirty = true; }
 
 		internal static string Root => Path.Combine(AppContext.BaseDirectory, "res");
 
