@@ -79,13 +79,13 @@ namespace Arrange.Tests.Services
         readonly string _path = Path.Combine(Path.GetTempPath(), "arrange-svc-" + Guid.NewGuid().ToString("N") + ".db");
         public readonly SQLiteConnection Db;
         public readonly FakeSettings Settings = new FakeSettings();
-        public readonly CategoryService Categories;
-        public readonly ChecklistService Checklists;
+        public readonly ICategoryService Categories;
+        public readonly IChecklistService Checklists;
         public readonly RecurrenceRepo RecurrenceRepo;
-        public readonly RecurrenceService Recurrences;
+        public readonly IRecurrenceService Recurrences;
         public readonly TaskTagRepo TagRepo;
-        public readonly TaskTagService Tags;
-        public readonly HyperlinkService Links;
+        public readonly ITaskTagService Tags;
+        public readonly IHyperlinkService Links;
         public readonly TestTaskService Tasks;
 
         public ServiceSet()
