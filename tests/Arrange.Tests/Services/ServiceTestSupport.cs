@@ -9,6 +9,7 @@ using SQLite;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 
 namespace Arrange.Tests.Services
@@ -115,6 +116,18 @@ namespace Arrange.Tests.Services
             };
             Db.Insert(task);
             return Tasks.GetTaskById(id);
+        }
+
+        /// <summary>
+        /// Gives the task a checked item, tags "home" and "urgent", links b then a, and a daily recurrence.
+        /// </summary>
+        public void AddChildren(string taskId)
+        {
+            var task = Tasks.GetTaskById(taskId);
+            Checklists.UpdateChecklist(task, new[] { new ChecklistItem { Text = "x", TaskId = taskId, IsChecked = true, DisplayOrder = 0 } });
+            Tags.UpdateTaskTags(taskId, new[] { new TaskTag { Tag = "home" }, new TaskTag { Tag = "urgent" } });
+            Links.SyncTaskHyperlinks(taskId, new[] { "b", "a" }.Select(u => new ArrangeHyperlink { ID = Guid.NewGuid().ToString(), Url = "http://" + u, DisplayText = u }));
+            Recurrences.AddOrUpdate(new Recurrence { TaskID = taskId, InEffect = DateTime.Today.AddDays(-7), Pattern = (int)RecurrencePattern.Daily });
         }
 
         public void Dispose()

@@ -119,23 +119,14 @@ namespace Arrange.Tests.Services
             Assert.Null(s.Tasks.SetNewStatus("missing", TaskItemStatus.Finished));
         }
 
-        static void AddChildren(ServiceSet s, string taskId)
-        {
-            var task = s.Tasks.GetTaskById(taskId);
-            s.Checklists.UpdateChecklist(task, new[] { new ChecklistItem { Text = "x", TaskId = taskId, IsChecked = true, DisplayOrder = 0 } });
-            s.Tags.UpdateTaskTags(taskId, new[] { new TaskTag { Tag = "home" }, new TaskTag { Tag = "urgent" } });
-            s.Links.SyncTaskHyperlinks(taskId, new[] { "b", "a" }.Select(u => new ArrangeHyperlink { ID = Guid.NewGuid().ToString(), Url = "http://" + u, DisplayText = u }));
-            s.Recurrences.AddOrUpdate(new Recurrence { TaskID = taskId, InEffect = DateTime.Today.AddDays(-7), Pattern = (int)RecurrencePattern.Daily });
-        }
-
         [Fact]
         public void DeleteTask_removes_children_and_records_the_deletion_and_DeleteAll_clears_everything()
         {
             using var s = new ServiceSet();
             s.AddTask("gone");
             s.AddTask("kept");
-            AddChildren(s, "gone");
-            AddChildren(s, "kept");
+            s.AddChildren("gone");
+            s.AddChildren("kept");
 
             Assert.True(string.IsNullOrEmpty(s.Tasks.DeleteTask("gone")));
             Assert.Null(s.Tasks.GetTaskById("gone"));
@@ -165,7 +156,7 @@ namespace Arrange.Tests.Services
         {
             using var s = new ServiceSet();
             var task = s.AddTask("t", status: TaskItemStatus.InProgress, title: "Original");
-            AddChildren(s, "t");
+            s.AddChildren("t");
 
             var copy = s.Tasks.DeepCopyTaskInRepo(task);
 
@@ -189,7 +180,7 @@ namespace Arrange.Tests.Services
             task.ETA = DateTime.Today.AddHours(9);
             task.Progress = 40;
             s.Db.Update(task);
-            AddChildren(s, "t");   // daily since a week ago
+            s.AddChildren("t");   // daily since a week ago
 
             var next = s.Tasks.DuplicateRecurrenceTask(task);
 
