@@ -475,25 +475,9 @@ namespace ArrangeV3.ServicesX
         /// </summary>
         private ArrangeTask CopyTaskInRepo(ArrangeTask source, Action<ArrangeTask> adjust, bool uncheckChecklist)
         {
-            var now = DateTime.Now;
-            var copy = new ArrangeTask
-            {
-                ID = Guid.NewGuid().ToString(),
-                Title = source.Title,
-                Details = source.Details,
-                CreateAt = now,
-                StartAt = source.StartAt,
-                EndAt = source.EndAt,
-                TimeStamp = now,
-                ETA = source.ETA,
-                IsImportant = source.IsImportant,
-                IsUrgent = source.IsUrgent,
-                StatusId = source.StatusId,
-                CategoryName = source.CategoryName,
-                Progress = source.Progress,
-                ConcentrateElapsed = source.ConcentrateElapsed,
-                HealthKPI = source.HealthKPI
-            };
+            var copy = source.ToDataContract().ToEntity();
+            copy.ID = Guid.NewGuid().ToString();
+            copy.CreateAt = copy.TimeStamp = DateTime.Now;
             adjust?.Invoke(copy);
 
             if (!_taskRepo.Insert(copy))
