@@ -281,7 +281,7 @@ namespace ArrangeV3.Droid
 
 			// If the sync feature is off, back behaves as normal and the saved sync-on-exit choice
 			// is ignored. The true argument is the default passed to the switch lookup.
-			if (_featureSwitchService.IsFeatureEnabled(ConstInfo.FeatureIDs.SyncToOneDrive, true))
+			if (_featureSwitchService.IsFeatureEnabled(Models.ConstInfo.FeatureIDs.SyncToOneDrive, true))
 			{
 				// The option is saved as an int. Any value other than Always, Never or Prompt matches no
 				// case, and then back does nothing.

@@ -127,10 +127,32 @@ namespace ArrangeV3.Droid.Adapters
             {
                 var popup = new PopupMenu(_context, more);
                 popup.MenuInflater.Inflate(Resource.Menu.popup_taskitem, popup.Menu);
-                popup.MenuItemClick += (s, args) => _listener?.OnPopupMenuItemClicked(args.Item.ItemId, item.ID);
+                popup.SetOnMenuItemClickListener(new PopupMenuItemClickListener(_listener, item.ID));
                 popup.Show();
             };
             return view;
+        }
+
+        #endregion
+
+        #region Nested Types
+
+        private class PopupMenuItemClickListener : Java.Lang.Object, PopupMenu.IOnMenuItemClickListener
+        {
+            private readonly IOnPopupMenuItemClickListener _listener;
+            private readonly string _taskId;
+
+            public PopupMenuItemClickListener(IOnPopupMenuItemClickListener listener, string taskId)
+            {
+                _listener = listener;
+                _taskId = taskId;
+            }
+
+            public bool OnMenuItemClick(IMenuItem item)
+            {
+                _listener?.OnPopupMenuItemClicked(item.ItemId, _taskId);
+                return true;
+            }
         }
 
         #endregion

@@ -48,6 +48,8 @@ namespace Android.Widget
 		public PaintFlags PaintFlags { get; set; }
 		public void SetText(string text, BufferType type) => Text = text;
 		public void SetTypeface(Typeface tf, TypefaceStyle style) => Style = style;
+		public Color TextColor { get; private set; }
+		public void SetTextColor(Color color) => TextColor = color;
 	}
 
 	public class EditText : TextView { public EditText(Context context, IAttributeSet attrs) : base(context, attrs) { Focusable = Clickable = true; } }
@@ -123,6 +125,8 @@ namespace Android.Widget
 			if (attrs is XmlAttributes a && a.Get("src") is string s && s.StartsWith("@drawable/")) ImageRes = ResTable.Id("drawable", s.Substring(10));
 		}
 		public void SetImageResource(int resId) => ImageRes = resId;
+		public Android.Graphics.Drawables.Drawable Drawable { get; private set; }
+		public void SetImageDrawable(Android.Graphics.Drawables.Drawable drawable) => Drawable = drawable;
 	}
 
 	public class ImageButton : ImageView { public ImageButton(Context context, IAttributeSet attrs) : base(context, attrs) { Clickable = true; } }
