@@ -9,15 +9,6 @@ using Xunit;
 
 namespace Arrange.Tests.Cloud
 {
-    /// <summary>
-    /// All cloud tests share one collection: they set ARRANGE_CLOUD_URL and use process-wide state (the sign-in
-    /// stand-in, the token cache, OneDriveClient.Current).
-    /// </summary>
-    [CollectionDefinition("Cloud")]
-    public class CloudCollection : ICollectionFixture<CloudFixture>
-    {
-    }
-
     /// <summary>The cloud stand-in on a free loopback port, paging two items at a time, files in a temp folder.</summary>
     public sealed class CloudFixture : IDisposable
     {

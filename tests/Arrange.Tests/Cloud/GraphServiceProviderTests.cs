@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Arrange.Tests.Cloud
 {
-    [Collection("Cloud")]
+    [Collection("Device")]
     public class GraphServiceProviderTests
     {
         readonly GraphServiceProvider _provider = new GraphServiceProvider("client", new List<string> { OfficeServiceScopes.Files.ReadWrite });

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Arrange.Tests.Cloud
 {
-    [Collection("Cloud")]
+    [Collection("Device")]
     public class OneDriveAuthServiceTests
     {
         [Fact]

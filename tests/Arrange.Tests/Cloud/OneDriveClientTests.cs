@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Arrange.Tests.Cloud
 {
-    [Collection("Cloud")]
+    [Collection("Device")]
     public class OneDriveClientTests
     {
         const string Scope = "onedrive.readwrite";

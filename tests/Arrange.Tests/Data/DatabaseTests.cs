@@ -10,13 +10,7 @@ using Xunit;
 
 namespace Arrange.Tests.Data
 {
-	/// <summary>
-	/// Tests that point HOME (where the app keeps its database) at a folder of their own.
-	/// </summary>
-	[CollectionDefinition("HOME", DisableParallelization = true)]
-	public class HomeCollection { }
-
-	[Collection("HOME")]
+	[Collection("Device")]
 	public class DatabaseTests
 	{
 		[Fact]
@@ -26,9 +20,10 @@ namespace Arrange.Tests.Data
 			string folder = Directory.CreateTempSubdirectory("arrange-db").FullName;
 			Directory.CreateDirectory(Path.Combine(folder, "Documents"));
 			Environment.SetEnvironmentVariable("HOME", folder);
+			var factory = new SQLiteConnectionFactory();
 			try
 			{
-				SQLiteConnection db = SQLiteConnectionFactory.Instance.Connection;
+				SQLiteConnection db = factory.Connection;
 				Assert.Equal(Path.Combine(folder, "Documents", "Arrange.V3.db"), db.DatabasePath);
 				new DBInitializer(db).CreateDB();
 				new DBInitializer(db).CreateDB();
@@ -41,7 +36,7 @@ namespace Arrange.Tests.Data
 			}
 			finally
 			{
-				SQLiteConnectionFactory.Instance.Dispose();
+				factory.Dispose();
 				Environment.SetEnvironmentVariable("HOME", home);
 			}
 		}
