@@ -161,6 +161,9 @@ namespace Android.Content
 			}
 		}
 
+		/// <summary>The process dies: maps are read from their files again when next opened.</summary>
+		internal static void Forget() { lock (Open_) Open_.Clear(); }
+
 		SharedPreferences(string path)
 		{
 			_path = path;

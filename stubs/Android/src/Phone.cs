@@ -95,7 +95,7 @@ namespace Android.Testing
 
 		#region Starting, results, broadcasts
 
-		/// <summary>Kills the app: activities and windows are dropped without callbacks and all records are cleared.</summary>
+		/// <summary>Kills the app: activities and windows are dropped without callbacks, all records are cleared and shared preferences are read from their files again.</summary>
 		public static void Reset()
 		{
 			UiThread.Instance.Invoke(() =>
@@ -108,6 +108,7 @@ namespace Android.Testing
 			foreach (var l in new System.Collections.IList[] { ToastList, LogList, SoundList, VibrationList, IntentList, NoticeList, AlarmList }) lock (l) l.Clear();
 			lock (UiThread.Instance.Crashes) UiThread.Instance.Crashes.Clear();
 			PendingIntent.Clear();
+			Content.SharedPreferences.Forget();
 			_background = false;
 			Connected = true;
 			Metered = false;
@@ -563,14 +564,14 @@ namespace Android.Testing
 				case Button b: return $"button \"{b.Text}\"{id}{off}";
 				case TextView t when v.Parent is TabLayout tabs: return (tabs.Selected?.Position == tabs.Children.IndexOf(v) ? "tab* " : "tab ") + t.Text;
 				case TextView t: return t.Text.Length == 0 && id.Length == 0 ? null : $"\"{t.Text}\"{id}{(v.Clickable ? " (tap)" : "")}{off}";
-				case ImageView i: return id.Length == 0 && !v.Clickable ? null : $"image{id}{(ResTable.Name("drawable", i.ImageRes) is string n ? " " + n : "")}{(v.Clickable ? " (tap)" : "")}{off}";
+				case ImageView i: return id.Length == 0 && !v.Clickable ? null : $"image{id}{((ResTable.Name("drawable", i.ImageRes) ?? i.Drawable?.ToString()) is string n ? " " + n : "")}{(v.Clickable ? " (tap)" : "")}{off}";
 				case SeekBar s: return $"seek{id} {s.Progress}/{s.Max}{off}";
 				case ProgressBar p: return $"progress{id} {p.Progress}/{p.Max}";
 				case DatePicker d: return $"date {d.Year:0000}-{d.Month + 1:00}-{d.DayOfMonth:00}";
 				case TimePicker tp: return $"time {tp.Hour:00}:{tp.Minute:00}";
 				case ListView l: return $"list{id} ({l.Children.Count} rows){(l.CheckedPosition >= 0 ? " checked " + l.CheckedPosition : "")}";
 				case ViewPager p: return $"pager{id} page {p.CurrentItem + 1}/{p.Adapter?.Count ?? 0}";
-				case TabLayout tl: return $"tabs{id}";
+				case TabLayout tl: return $"tabs{id}{(tl.IndicatorColor != 0 ? $" indicator #{tl.IndicatorColor:X8}" : "")}";
 				case SwipeRefreshLayout _: return id.Length == 0 ? null : $"pull-to-refresh{id}";
 				case Support.V7.Widget.Toolbar _: return null;
 				default: return id.Length == 0 && !v.HasClickHandler ? null : $"{v.GetType().Name}{id}{(v.HasClickHandler ? " (tap)" : "")}{off}";

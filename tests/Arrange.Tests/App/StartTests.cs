@@ -35,5 +35,17 @@ namespace Arrange.Tests.App
 			Phone.Launch(typeof(HomeActivity).Assembly);
 			Assert.IsType<HomeActivity>(Phone.Current);
 		}
+
+		[Fact]
+		public void BackOnTheConsentScreenClosesTheAppUntilConsentIsGiven()
+		{
+			_device.FreshInstall();
+			Phone.Launch(typeof(HomeActivity).Assembly);
+			Phone.Back();
+			Assert.Empty(Phone.Activities);
+
+			Phone.Launch(typeof(HomeActivity).Assembly);
+			Assert.IsType<PrivacySettingsActivity>(Phone.Current);
+		}
 	}
 }
