@@ -161,6 +161,9 @@ namespace Android.Content
 			}
 		}
 
+		/// <summary>The process is gone: what was loaded is dropped, the files stay.</summary>
+		internal static void Forget() { lock (Open_) Open_.Clear(); }
+
 		SharedPreferences(string path)
 		{
 			_path = path;

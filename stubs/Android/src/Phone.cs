@@ -95,7 +95,8 @@ namespace Android.Testing
 
 		#region Starting, results, broadcasts
 
-		/// <summary>Kills the app: activities and windows are dropped without callbacks and all records are cleared.</summary>
+		/// <summary>Kills the app: activities and windows are dropped without callbacks, loaded preferences are dropped (their files
+		/// stay) and all records are cleared.</summary>
 		public static void Reset()
 		{
 			UiThread.Instance.Invoke(() =>
@@ -108,6 +109,7 @@ namespace Android.Testing
 			foreach (var l in new System.Collections.IList[] { ToastList, LogList, SoundList, VibrationList, IntentList, NoticeList, AlarmList }) lock (l) l.Clear();
 			lock (UiThread.Instance.Crashes) UiThread.Instance.Crashes.Clear();
 			PendingIntent.Clear();
+			SharedPreferences.Forget();
 			_background = false;
 			Connected = true;
 			Metered = false;

@@ -57,15 +57,16 @@ namespace Android.Testing
 				.OrderBy(a => resClasses.Count(o => o.Assembly != a && o.Assembly.GetReferencedAssemblies().Any(n => n.Name == a.GetName().Name)))
 				.ThenBy(a => a.GetName().Name).ToList();
 			AppAssemblies = order.Where(a => a != typeof(ResTable).Assembly).ToList();
-			_names = new Dictionary<string, Dictionary<int, string>>();
-			_ids = new Dictionary<string, Dictionary<string, int>>();
+			// Built aside and published when complete, so a reader on another thread never sees a half-built table.
+			var names = new Dictionary<string, Dictionary<int, string>>();
+			var ids = new Dictionary<string, Dictionary<string, int>>();
 			foreach (var rc in resClasses.OrderBy(t => order.IndexOf(t.Assembly)))
 				foreach (var nested in rc.GetNestedTypes())
 				{
 					var type = TypeName(nested.Name);
 					if (type == null) continue;
-					if (!_names.TryGetValue(type, out var byId)) { _names[type] = byId = new Dictionary<int, string>(); _ids[type] = new Dictionary<string, int>(); }
-					var byName = _ids[type];
+					if (!names.TryGetValue(type, out var byId)) { names[type] = byId = new Dictionary<int, string>(); ids[type] = new Dictionary<string, int>(); }
+					var byName = ids[type];
 					foreach (var f in nested.GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(int)))
 					{
 						int id = f.IsLiteral ? (int)f.GetRawConstantValue() : (int)f.GetValue(null);
@@ -73,10 +74,10 @@ namespace Android.Testing
 						if (!byName.ContainsKey(f.Name)) byName[f.Name] = id;
 					}
 				}
-			_dirs = order.Select(a => Path.Combine(Root, a.GetName().Name)).Where(Directory.Exists).ToList();
-			_dirs.AddRange(resDirs.Where(d => !_dirs.Contains(d)));
-			_values = new Dictionary<string, XElement>();
-			foreach (var d in _dirs)
+			var dirs = order.Select(a => Path.Combine(Root, a.GetName().Name)).Where(Directory.Exists).ToList();
+			dirs.AddRange(resDirs.Where(d => !dirs.Contains(d)));
+			var values = new Dictionary<string, XElement>();
+			foreach (var d in dirs)
 			{
 				var vd = Path.Combine(d, "values");
 				if (!Directory.Exists(vd)) continue;
@@ -85,12 +86,13 @@ namespace Android.Testing
 					{
 						var type = e.Name.LocalName == "item" ? (string)e.Attribute("type") : e.Name.LocalName;
 						var key = type + "/" + (string)e.Attribute("name");
-						if (!_values.ContainsKey(key)) _values[key] = e;
+						if (!values.ContainsKey(key)) values[key] = e;
 					}
 			}
-			_types = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
+			var viewTypes = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
 			foreach (var t in types.Values.SelectMany(l => l).Where(t => typeof(View).IsAssignableFrom(t) && t.FullName != null))
-				_types.TryAdd(t.FullName, t);
+				viewTypes.TryAdd(t.FullName, t);
+			(_names, _ids, _dirs, _values, _types) = (names, ids, dirs, values, viewTypes);
 		}
 
 		static string TypeName(string nested)
