@@ -181,6 +181,8 @@ namespace ArrangeV3.ServicesX
                 IsImportant = true,
                 IsUrgent = true,
                 Progress = 0,
+                // No due date yet: a date this far ahead is shown as "No Due Date".
+                ETA = DateTime.MaxValue.Date,
                 CreateAt = now,
                 TimeStamp = now
             };
