@@ -29,7 +29,7 @@ namespace Arrange.Tests.App
 		private static ICategoryService Categories => ServiceLocator.Current.GetInstance<ICategoryService>();
 
 		private static ArrangeTask Add(string title, string category, bool important, bool urgent,
-			TaskItemStatus status = TaskItemStatus.New, DateTime? endAt = null)
+			TaskItemStatus status = TaskItemStatus.New, DateTime? endAt = null, DateTime? eta = null)
 		{
 			var task = Tasks.CreateNewTask();
 			task.Title = title;
@@ -38,6 +38,7 @@ namespace Arrange.Tests.App
 			task.IsUrgent = urgent;
 			task.StatusId = (int)status;
 			task.EndAt = endAt;
+			task.ETA = eta ?? task.ETA;
 			Assert.Null(Tasks.QuickAddTaskToRepo(task));
 			return task;
 		}
@@ -174,7 +175,7 @@ namespace Arrange.Tests.App
 			// A recurring task asks whether to create its next occurrence before it completes.
 			var dentist = Add("Dentist", "Life", true, true);
 			ServiceLocator.Current.GetInstance<IRecurrenceService>().AddOrUpdate(new Recurrence { TaskID = dentist.ID, InEffect = DateTime.Today, Pattern = (int)RecurrencePattern.Daily });
-			Add("Gym", "Life", true, true);
+			Add("Gym", "Life", true, true, eta: DateTime.Today.AddDays(-1));
 			Phone.Back();
 			OpenMatrix();
 			Assert.Equal(new[] { DoFirst + " (2)", "Gym", "Dentist" }, Rows());
