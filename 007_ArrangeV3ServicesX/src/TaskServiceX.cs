@@ -208,6 +208,10 @@ namespace ArrangeV3.ServicesX
                 {
                     return "The task no longer exists.";
                 }
+                if (string.IsNullOrWhiteSpace(task.Title))
+                {
+                    return "The title is empty.";
+                }
                 if (isNewCategory && _categoryService.AddCategory(null, newCategory) == null)
                 {
                     return string.Format(CultureInfo.CurrentCulture, "The category {0} could not be added.", newCategory);

@@ -161,6 +161,9 @@ namespace Android.Content
 			}
 		}
 
+		/// <summary>A killed process keeps nothing in memory: the next Open reads the file again.</summary>
+		internal static void Forget() { lock (Open_) Open_.Clear(); }
+
 		SharedPreferences(string path)
 		{
 			_path = path;

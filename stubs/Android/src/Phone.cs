@@ -108,6 +108,7 @@ namespace Android.Testing
 			foreach (var l in new System.Collections.IList[] { ToastList, LogList, SoundList, VibrationList, IntentList, NoticeList, AlarmList }) lock (l) l.Clear();
 			lock (UiThread.Instance.Crashes) UiThread.Instance.Crashes.Clear();
 			PendingIntent.Clear();
+			SharedPreferences.Forget();
 			_background = false;
 			Connected = true;
 			Metered = false;

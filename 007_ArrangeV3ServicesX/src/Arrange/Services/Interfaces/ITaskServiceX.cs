@@ -43,7 +43,7 @@ namespace Arrange.Services.Interfaces
         string QuickAddTaskToRepo(ArrangeTask task);
 
         /// <summary>
-        /// Adds newCategory first when isNewCategory; replaces the checklist only when
+        /// Refuses a blank title; adds newCategory first when isNewCategory; replaces the checklist only when
         /// updateChecklist is true and a checklist is given.
         /// </summary>
         string UpdateTaskToRepo(ArrangeTask task, bool isNewCategory, string newCategory = null,
