@@ -254,6 +254,9 @@ namespace ArrangeV3.Droid
                         if (choice == 1) // Yes, create new task for next recurring instance
                         {
                             _taskService.DuplicateRecurrenceTask(oldItem);
+                            // The recurrence has moved to the next occurrence, so it is not saved
+                            // again for this task below.
+                            ViewModel.IsRecurrence = false;
                         }                                                    
                     }                                        
                 }

@@ -1,0 +1,96 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using Android.Testing;
+using Android.Widget;
+using Arrange.Services.Interfaces;
+using ArrangeV3.Droid;
+using ArrangeV3.Models.Entities;
+using Arrange.Tests.App;
+using Xunit;
+using static Arrange.Tests.App7.EditTaskTests;
+
+namespace Arrange.Tests.App7
+{
+	[Collection("Device")]
+	public class AlarmRecurrenceTests
+	{
+		private readonly DeviceFixture _device;
+
+		public AlarmRecurrenceTests(DeviceFixture device)
+		{
+			_device = device;
+		}
+
+		[Fact]
+		public void AlarmIsScheduledNotifiesOpensEditAndComesBackAfterBootAndStart()
+		{
+			var task = OpenNewTask(_device, "Water plants");
+			Phone.Tap("widgetEditTask_categoryImageView");
+			Phone.Choose("Work");
+			Phone.Tap("Optional");
+			Phone.Tap("switch4Alarm");
+			var due = DateTime.Today.AddDays(1).AddHours(7);
+			Phone.PickDate(due);
+			Phone.PickTime(7, 0);
+			Phone.Menu("action_save");
+			Assert.Equal("Work", Get<ITaskServiceX>().GetTaskById(task.ID).CategoryName);
+			var alarm = Assert.Single(Phone.Alarms);
+			Assert.Equal(task.ID, alarm.Intent.GetStringExtra("TASK_ID"));
+			Assert.InRange((alarm.Due - due).TotalSeconds, -2, 2);
+
+			Phone.Fire(alarm);
+			var notice = Assert.Single(Phone.Notifications);
+			Assert.Equal("Water plants", notice.Text);
+			Phone.Open(notice);
+			Assert.IsType<EditTaskActivity>(Phone.Current);
+			Assert.Equal("Water plants", ((EditText)Phone.Find("widgetEditTask_titleEditText")).Text);
+
+			Phone.Reboot();
+			Assert.Equal(task.ID, Assert.Single(Phone.Alarms).Intent.GetStringExtra("TASK_ID"));
+
+			Phone.Reset();
+			Phone.Launch(typeof(HomeActivity).Assembly);
+			Phone.WaitFor(() => Phone.Alarms.Count == 1);
+			Assert.InRange((Phone.Alarms[0].Due - due).TotalSeconds, -2, 2);
+		}
+
+		[Fact]
+		public void RecurringTaskShowsNextOccurrenceAndCompletingWithYesLeavesTheNextOneOpen()
+		{
+			var task = OpenNewTask(_device, "Gym");
+			Phone.Tap("Optional");
+			Phone.Tap("switch4Recurrence");
+			Phone.Tap("recurrencePatternTextView");
+			Phone.Choose("Weekly");
+			Phone.Tap("recurrenceStartDateTextView");
+			Phone.PickDate(DateTime.Today.AddDays(-10));
+			Phone.Menu("action_save");
+			var next = DateTime.Today.AddDays(4);
+			Assert.Contains($"4 days left, {next.ToString("MM/dd", CultureInfo.CurrentUICulture)}.", RowOf("Gym"));
+
+			// From the row's menu: complete, yes.
+			Phone.Tap("vertMoreImageView");
+			Phone.Popup("miComplete");
+			Phone.Choose("Yes");
+			var tasks = Get<ITaskServiceX>();
+			var recurrences = Get<IRecurrenceService>();
+			Assert.Equal((int)TaskItemStatus.Finished, tasks.GetTaskById(task.ID).StatusId);
+			var copy = tasks.GetTasks().Single(t => t.Title == "Gym" && t.ID != task.ID);
+			Assert.Equal(((int)TaskItemStatus.New, next), (copy.StatusId, copy.ETA.Value.Date));
+			Assert.Equal(new[] { copy.ID }, tasks.GetTasks().Where(t => recurrences.IsRecurrence(t.ID)).Select(t => t.ID));
+			Assert.Contains("4 days left", RowOf("Gym"));
+
+			// From edit: status Finished, save, yes: again only the newest one recurs.
+			Phone.Tap("Gym");
+			Phone.Tap("widgetEditTask_statusTextView");
+			Phone.Choose("Finished");
+			Phone.Menu("action_save");
+			Phone.Choose("Yes, create the next one");
+			Assert.IsType<MatrixActivity>(Phone.Current);
+			var third = tasks.GetTasks().Single(t => t.StatusId == (int)TaskItemStatus.New);
+			Assert.NotEqual(copy.ID, third.ID);
+			Assert.Equal(new[] { third.ID }, tasks.GetTasks().Where(t => recurrences.IsRecurrence(t.ID)).Select(t => t.ID));
+		}
+	}
+}
