@@ -36,6 +36,7 @@ namespace ArrangeV3.Droid.Adapters
         {
             var item = _data[position];
             item.IsFunctionEnabled = !item.IsFunctionEnabled;
+            _onFeatureStatusChanged?.Invoke(item.FunctionId, item.IsFunctionEnabled);
             NotifyDataSetChanged();
         }
 

@@ -50,8 +50,8 @@ namespace ArrangeV3.Droid.PageFragments
                 }
             }, onItemTextTapped: which =>
             {
-                // Tapping the bar flips the switch. The adapter is expected to report the change
-                // back through onFeatureStatusChanged, which writes it to the service.
+                // Tapping the bar flips the switch. The adapter reports the change back through
+                // onFeatureStatusChanged, which writes it to the service.
                 this._listViewAdapter.FlipIsEnabled(which);
             });
 
