@@ -403,6 +403,9 @@ namespace Android.Testing
 		public static void Tap(string key) => Act(() => Click(Target(key)));
 		public static void Tap(View view) => Act(() => Click(view));
 
+		/// <summary>Taps at once without waiting for the app to become idle, as a finger does while the app is busy (also on the main thread).</summary>
+		public static void TapNow(string key) => UiThread.Instance.Invoke(() => Click(Target(key)));
+
 		public static void LongTap(string key) => Act(() =>
 		{
 			for (var x = Target(key); x != null; x = x.Parent)
