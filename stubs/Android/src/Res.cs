@@ -107,18 +107,18 @@ namespace Android.Testing
 		}
 
 		/// <summary>The app's assemblies: those with a Resource class or a res/ folder, app first.</summary>
-		internal static List<Assembly> Assemblies() { Ensure(); return AppAssemblies; }
+		internal static List<Assembly> Assemblies() { lock (Gate) { Ensure(); return AppAssemblies; } }
+
+		static List<string> Dirs() { lock (Gate) { Ensure(); return _dirs.ToList(); } }
 
 		internal static string Name(string type, int id)
 		{
-			Ensure();
-			return _names.TryGetValue(type, out var m) && m.TryGetValue(id, out var n) ? n : null;
+			lock (Gate) { Ensure(); return _names.TryGetValue(type, out var m) && m.TryGetValue(id, out var n) ? n : null; }
 		}
 
 		internal static int Id(string type, string name)
 		{
-			Ensure();
-			return _ids.TryGetValue(type, out var m) && m.TryGetValue(name, out var id) ? id : 0;
+			lock (Gate) { Ensure(); return _ids.TryGetValue(type, out var m) && m.TryGetValue(name, out var id) ? id : 0; }
 		}
 
 		internal static string NameOrThrow(string type, int id) =>
@@ -128,8 +128,7 @@ namespace Android.Testing
 		internal static XElement File(string type, int id)
 		{
 			var name = NameOrThrow(type, id);
-			Ensure();
-			foreach (var d in _dirs)
+			foreach (var d in Dirs())
 			{
 				var p = Path.Combine(d, type, name + ".xml");
 				if (System.IO.File.Exists(p)) return XDocument.Load(p).Root;
@@ -139,22 +138,21 @@ namespace Android.Testing
 
 		internal static XElement Manifest()
 		{
-			Ensure();
-			return _dirs.Select(d => Path.Combine(d, "AndroidManifest.xml")).Where(System.IO.File.Exists).Select(p => XDocument.Load(p).Root).FirstOrDefault();
+			return Dirs().Select(d => Path.Combine(d, "AndroidManifest.xml")).Where(System.IO.File.Exists).Select(p => XDocument.Load(p).Root).FirstOrDefault();
 		}
 
 		internal static Type ViewType(string element)
 		{
 			if (!element.Contains('.'))
 				return typeof(View).Assembly.GetType("Android.Widget." + element) ?? typeof(View).Assembly.GetType("Android.Views." + element);
-			Ensure();
-			return _types.TryGetValue(element, out var t) ? t : null;
+			lock (Gate) { Ensure(); return _types.TryGetValue(element, out var t) ? t : null; }
 		}
 
 		internal static string Value(string type, string name)
 		{
-			Ensure();
-			if (!_values.TryGetValue(type + "/" + name, out var e))
+			XElement e;
+			lock (Gate) { Ensure(); _values.TryGetValue(type + "/" + name, out e); }
+			if (e == null)
 				throw new Content.Res.Resources.NotFoundException($"{type}/{name} is not in any values/*.xml under {Root}");
 			var raw = e.Value;
 			return raw.TrimStart().StartsWith("@") ? Resolve(raw.Trim()) : type == "string" ? Unescape(raw) : raw.Trim();

@@ -82,9 +82,8 @@ namespace Arrange.Tests.App7
 			DeviceWithTask("Local");
 			Phone.Metered = true;
 			Phone.TapRow(4);
-			// Yes, then Cancel while the sync waits for the cloud.
+			// Yes, and Cancel at once, before the sync goes on.
 			Phone.TapNow("Yes");
-			while (Phone.Dialog != null) { }
 			Phone.TapNow("job_cancel_button");
 			Phone.WaitIdle();
 			Assert.IsType<HomeActivity>(Phone.Current);
