@@ -39,15 +39,16 @@ namespace Arrange.Tests.App7
 			Assert.Equal(task.ID, alarm.Intent.GetStringExtra("TASK_ID"));
 			Assert.InRange((alarm.Due - due).TotalSeconds, -2, 2);
 
+			// After a restart of the phone the alarm is there again; it notifies and opens the task.
+			Phone.Reboot();
+			alarm = Assert.Single(Phone.Alarms);
+			Assert.Equal(task.ID, alarm.Intent.GetStringExtra("TASK_ID"));
 			Phone.Fire(alarm);
 			var notice = Assert.Single(Phone.Notifications);
 			Assert.Equal("Water plants", notice.Text);
 			Phone.Open(notice);
-			Assert.IsType<EditTaskActivity>(Phone.Current);
+			Assert.IsType<EditTaskActivity>(Assert.Single(Phone.Activities));
 			Assert.Equal("Water plants", ((EditText)Phone.Find("widgetEditTask_titleEditText")).Text);
-
-			Phone.Reboot();
-			Assert.Equal(task.ID, Assert.Single(Phone.Alarms).Intent.GetStringExtra("TASK_ID"));
 
 			Phone.Reset();
 			Phone.Launch(typeof(HomeActivity).Assembly);

@@ -158,6 +158,8 @@ namespace Arrange.Tests.App7
 			Phone.Tap("switch4Alarm");
 			Phone.PickDate(DateTime.Today.AddDays(-1));
 			Phone.PickTime(8, 0);
+			Assert.Equal((DateTime.Today.AddDays(-1).ToShortDateString(), DateTime.Today.AddHours(8).ToShortTimeString()),
+				(((TextView)Phone.Find("alarmDateTextView")).Text, ((TextView)Phone.Find("alarmTimeTextView")).Text));
 			Phone.Menu("action_save");
 			Assert.Equal("Error", Phone.DialogTitle);
 			Assert.NotNull(Phone.Find("Another alarm is set for this time."));
