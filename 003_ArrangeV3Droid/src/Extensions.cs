@@ -14,13 +14,15 @@ namespace ArrangeV3.Droid
     static class Extensions
     {
         /// <summary>
-        /// Returns -1 for None or any pattern not listed, so callers must check before using the
-        /// result as a resource id.
+        /// Returns -1 for any pattern not listed, so callers must check before using the result as
+        /// a resource id.
         /// </summary>
         public static int ToResId(this RecurrencePattern pattern)
         {
             switch (pattern)
             {
+                case RecurrencePattern.None:
+                    return Resource.String.RecurrencePatternNone;
                 case RecurrencePattern.Daily:               
                     return Resource.String.recurrence_pattern_daily;                    
                 case RecurrencePattern.Weekly:                    

@@ -63,6 +63,9 @@ namespace Arrange.Tests.App7
 			Phone.Tap("Optional");
 			Phone.Tap("switch4Recurrence");
 			Phone.Tap("recurrencePatternTextView");
+			Phone.Choose("Habit");
+			Assert.Equal("None", ((TextView)Phone.Find("recurrencePatternTextView")).Text);
+			Phone.Tap("recurrencePatternTextView");
 			Phone.Choose("Weekly");
 			Phone.Tap("recurrenceStartDateTextView");
 			Phone.PickDate(DateTime.Today.AddDays(-10));
