@@ -43,8 +43,8 @@ namespace Arrange.Services.Interfaces
         string QuickAddTaskToRepo(ArrangeTask task);
 
         /// <summary>
-        /// Refuses a blank title; adds newCategory first when isNewCategory; replaces the checklist only when
-        /// updateChecklist is true and a checklist is given.
+        /// Refuses a blank title; adds newCategory first when isNewCategory; replaces the checklist
+        /// only when updateChecklist is true and a checklist is given.
         /// </summary>
         string UpdateTaskToRepo(ArrangeTask task, bool isNewCategory, string newCategory = null,
             IEnumerable<ChecklistItem> checklist = null, bool updateChecklist = true);
