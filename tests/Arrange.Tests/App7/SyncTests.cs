@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Android.Testing;
 using Android.Widget;
 using Arrange.Services.Interfaces;
@@ -82,9 +83,12 @@ namespace Arrange.Tests.App7
 			DeviceWithTask("Local");
 			Phone.Metered = true;
 			Phone.TapRow(4);
-			// Yes, and Cancel at once, before the sync goes on.
-			Phone.TapNow("Yes");
-			Phone.TapNow("job_cancel_button");
+			// Yes, and Cancel as soon as the dialog has closed, before the sync goes on.
+			Phone.OnMainThread(() =>
+			{
+				Phone.TapNow("Yes");
+				SynchronizationContext.Current.Post(_ => Phone.TapNow("job_cancel_button"), null);
+			});
 			Phone.WaitIdle();
 			Assert.IsType<HomeActivity>(Phone.Current);
 			Assert.Contains("Sync failed.", Phone.Toasts);
