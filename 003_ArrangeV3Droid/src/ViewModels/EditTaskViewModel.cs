@@ -343,7 +343,9 @@ namespace ArrangeV3.Droid.ViewModels
                 StatusId = old.StatusId,
                 Title = old.Title,
                 Details = old.Details,
-                Progress = old.Progress
+                Progress = old.Progress,
+                HealthKPI = old.HealthKPI,
+                ConcentrateElapsed = old.ConcentrateElapsed
             };
 
             if (isEssentialOn)

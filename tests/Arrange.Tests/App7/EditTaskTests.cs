@@ -140,6 +140,7 @@ namespace Arrange.Tests.App7
 			Assert.Contains("\"home\" #tagStringTextView", row);
 			Assert.Contains("#repeatImageView", row);
 			Assert.Contains("#alarmImageView", row);
+			Assert.Contains("\"Happy\" #healthkpiStringTextView", row);
 		}
 
 		[Fact]
