@@ -163,7 +163,7 @@ namespace Arrange.Tests.App7
 				(((TextView)Phone.Find("alarmDateTextView")).Text, ((TextView)Phone.Find("alarmTimeTextView")).Text));
 			Phone.Menu("action_save");
 			Assert.Equal("Error", Phone.DialogTitle);
-			Assert.NotNull(Phone.Find("Another alarm is set for this time."));
+			Assert.NotNull(Phone.Find("The alarm time has passed."));
 			Phone.Back();
 			Assert.Empty(Phone.Alarms);
 
