@@ -149,9 +149,10 @@ namespace ArrangeV3.Droid.PageFragments
                     }
                     else
                     {
-                        // With no alarm, the task ETA is proposed instead. A past or missing ETA
-                        // becomes now plus one hour, so 9:00 with the clock at 10:30 gives 11:30.
-                        var alarmTime = this.ViewModel.ETA?.LocalDateTime ?? DateTime.MinValue;
+                        // With no alarm, the task ETA is proposed instead. ETA must have a value
+                        // here, or .Value throws. A past ETA becomes now plus one hour, so 9:00
+                        // with the clock at 10:30 gives 11:30.
+                        var alarmTime = this.ViewModel.ETA.Value.LocalDateTime;
                         var now = DateTime.Now;
                         if (alarmTime < now)
                         {

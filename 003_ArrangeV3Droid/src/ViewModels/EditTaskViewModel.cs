@@ -26,13 +26,15 @@ namespace ArrangeV3.Droid.ViewModels
         }
 
         /// <summary>
-        /// Repaints the date, recurrence, alarm and status widgets from the current values. The date
-        /// text is left as it is while ETA is null.
+        /// Repaints the date, recurrence, alarm and status widgets from the current values. It does
+        /// nothing while ETA is null.
         /// </summary>
         public void NotifyViewModelChanged()
         {
-            if (ETA != null)
-                EditViewHolder.GetInstance().SelectedDateTextView.Text = ETA.Value.ToString(os.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern);
+            if (ETA == null)
+                return;
+
+            EditViewHolder.GetInstance().SelectedDateTextView.Text = ETA.Value.ToString(os.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern);
             EditViewHolder.GetInstance().RecurrenceStartDateTextView.Text = RecurrenceStartDate.ToString(os.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern);
 
             // RecurrencePatternId is cast straight to the RecurrencePattern enum. An undefined
