@@ -239,8 +239,8 @@ namespace ArrangeV3.Droid
                     if (_recurrenceService.IsRecurrence(oldItem.ID))
                     {
                         int choice = 0;
-                        await _messageService.Show2ButtonsMessageWaitResultAsync(GetString(Resource.String.msg_title_recurrence), 
-                            GetString(Resource.String.msg_recurrence_message),
+                        await _messageService.Show2ButtonsMessageWaitResultAsync(GetString(Resource.String.msg_recurrence_message), 
+                            GetString(Resource.String.msg_title_recurrence),
                             () => { choice = 1; }, () => { choice = 2; },
                             null, // View
                             Resource.String.btn_yes_create_new,

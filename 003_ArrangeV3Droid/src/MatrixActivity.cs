@@ -133,8 +133,9 @@ namespace ArrangeV3.Droid
 		protected override void OnResume()
 		{
 			base.OnResume();
-			// Runs on resume so the selection follows a category changed on another screen, such
-			// as settings.
+			// Runs on resume so the tabs and the selection follow the categories changed on another
+			// screen, such as settings.
+			_viewPager.Adapter = new MatrixAreaFragmentPagerAdapter(SupportFragmentManager);
 			SetCurrentTab();
 		}
 		public override bool OnCreateOptionsMenu(IMenu menu)

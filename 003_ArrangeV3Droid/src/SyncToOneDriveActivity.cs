@@ -125,7 +125,7 @@ namespace ArrangeV3.Droid
             {
                 // The dialog gets a token that is never cancelled, so it waits for the user's
                 // answer.
-                await _messageService.ShowYesNoMessageWaitResultAsync(this.GetString(Resource.String.data_network_issue_notice), this.GetString(Resource.String.connected_via_data_network_notice), 
+                await _messageService.ShowYesNoMessageWaitResultAsync(this.GetString(Resource.String.connected_via_data_network_notice), this.GetString(Resource.String.data_network_issue_notice), 
                     () => { continueSync = true; _syncOnMeteredNetwork = true; },
                     () => { continueSync = false; _syncOnMeteredNetwork = false; }, 
                     null, new System.Threading.CancellationToken());
@@ -247,7 +247,9 @@ namespace ArrangeV3.Droid
                     SetResult(Result.Ok);
                     _messageService.ShowShortToast(this.GetString(Resource.String.message_sync_succeeded), null);
 
-                    new System.Action(async () => await this._activeNotificationService.NotifyAsync(this, Resource.Raw.pkol, 200))();
+                    // The sound and the vibration follow the ring and vibrate settings.
+                    if (_settings.IsRingOnSynced || _settings.IsVibrateOnSynced)
+                        new System.Action(async () => await this._activeNotificationService.NotifyAsync(this, _settings.IsRingOnSynced ? Resource.Raw.pkol : int.MinValue, _settings.IsVibrateOnSynced ? 200 : 0))();
 
                     if (_settings.IsNotifyOnSynced)
                     {

@@ -180,7 +180,7 @@ namespace ArrangeV3.OneDrive
         {
             string url = "drive";
             if (!string.IsNullOrEmpty(id))
-                url = string.Join(@"/", url, id);
+                url = string.Join(@"/", "drives", id);
             return await GetAsync<Drive>(url, $"Fail to get drive.");
         }
 

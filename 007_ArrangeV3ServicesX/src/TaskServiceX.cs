@@ -320,7 +320,9 @@ namespace ArrangeV3.ServicesX
                 return null;
             }
 
-            var next = _recurrenceService.GetNextOccurence(recurrence.InEffect.Date, DateTime.Today.AddDays(1), (RecurrencePattern)recurrence.Pattern);
+            // The occurrence completed is the one the matrix shows; the copy starts at the one after.
+            var done = _recurrenceService.GetNextOccurence(recurrence.InEffect.Date, DateTime.Today, (RecurrencePattern)recurrence.Pattern);
+            var next = _recurrenceService.GetNextOccurence(recurrence.InEffect.Date, done.Date.AddDays(1), (RecurrencePattern)recurrence.Pattern);
             var copy = CopyTaskInRepo(task, c =>
             {
                 c.StatusId = (int)TaskItemStatus.New;
@@ -334,7 +336,7 @@ namespace ArrangeV3.ServicesX
             _recurrenceService.AddOrUpdate(new Recurrence
             {
                 TaskID = copy.ID,
-                InEffect = recurrence.InEffect,
+                InEffect = next,
                 Pattern = recurrence.Pattern,
                 Timestamp = DateTime.Now
             });

@@ -134,7 +134,8 @@ namespace Arrange.CloudServer
 		{
 			var method = req.Method;
 			if (kind == "drives")
-				return rest == "" && HttpMethods.IsGet(method) ? new Reply(200, new { value = new[] { Drive() } }) : new Reply(404);
+				return !HttpMethods.IsGet(method) ? new Reply(404) : rest == "" ? new Reply(200, new { value = new[] { Drive() } })
+					: rest == "/" + DriveId() ? new Reply(200, Drive()) : new Reply(404);
 			if (rest == "" && HttpMethods.IsGet(method))
 				return new Reply(200, Drive());
 
@@ -301,13 +302,15 @@ namespace Arrange.CloudServer
 
 		static string UserId() => Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(AccountName()))).Substring(0, 16);
 
+		string DriveId() => Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(_root))).Substring(0, 16);
+
 		object Drive()
 		{
 			var used = Directory.EnumerateFiles(_root, "*", SearchOption.AllDirectories).Sum(f => new FileInfo(f).Length);
 			var free = new DriveInfo(_root).AvailableFreeSpace;
 			return new
 			{
-				id = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(_root))).Substring(0, 16),
+				id = DriveId(),
 				driveType = "personal",
 				owner = new { user = new { id = UserId(), displayName = AccountName() } },
 				quota = new { total = used + free, used, remaining = free, deleted = 0, state = "normal" }

@@ -15,12 +15,16 @@ namespace ArrangeV3.Droid.Adapters
         {
             // Without an injected service, the one registered in the service locator is used.
             _categoryService = categoryService ?? ServiceLocator.Current.GetInstance<ICategoryService>();
-            // Category IDs sorted by ID; the query is deferred, so it runs again on each Count or
-            // page lookup.
+            // Category IDs sorted by ID, read once; the activity sets a new adapter when it shows
+            // again.
             _categories = _categoryService.GetCategories(false).Select(c => c.ID).OrderBy(n=>n);
         }
 
         public override int Count => _categories.Count();
+
+        // A page fragment is found again by this ID, so a category keeps its own page when the
+        // positions change.
+        public override long GetItemId(int position) => GetCategoryName(position).GetHashCode();
 
         public override Fragment GetItem(int position)
         {

@@ -76,8 +76,9 @@ namespace ArrangeV3.Droid.Listeners
                     resultIntent.AddNextIntent(editTask);
 
                     // Built from editTask directly with request code 0, so the TaskStackBuilder
-                    // above is not used for the tap action.
-                    var resultPendingIntent = Android.App.PendingIntent.GetActivity(appContext, 0, editTask, Android.App.PendingIntentFlags.OneShot);
+                    // above is not used for the tap action. UpdateCurrent puts this task's ID into
+                    // a pending intent that an earlier reminder left.
+                    var resultPendingIntent = Android.App.PendingIntent.GetActivity(appContext, 0, editTask, Android.App.PendingIntentFlags.OneShot | Android.App.PendingIntentFlags.UpdateCurrent);
                     var notification = new NotificationCompat.Builder(appContext)
                        .SetAutoCancel(true)
                        .SetContentIntent(resultPendingIntent)

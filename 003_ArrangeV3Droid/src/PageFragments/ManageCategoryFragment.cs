@@ -294,7 +294,7 @@ namespace ArrangeV3.Droid.PageFragments
                     _messageService.ShowShortToast(string.Format(messageTemplate, categoryName));
                 }
             });
-            await _messageService.ShowYesNoMessageAsync(_context.GetString(Resource.String.category_delete_popup_title), _context.GetString(Resource.String.category_delete_popup_propmt), deleteCategoryDelegate, null);
+            await _messageService.ShowYesNoMessageAsync(_context.GetString(Resource.String.category_delete_popup_propmt), _context.GetString(Resource.String.category_delete_popup_title), deleteCategoryDelegate, null);
         }
 
         /// <summary>

@@ -155,7 +155,7 @@ namespace ArrangeV3.Droid.PageFragments
                             Messenger.Default.Send(new TaskClearedEvent());
                         }
                     });
-                    await _messageService.ShowYesNoMessageAsync(_context.GetString(Resource.String.manage_data_clear_data_yesno_messagebox_title), _context.GetString(Resource.String.manage_data_clear_data_yesno_messagebox_content), confirmDeletion);
+                    await _messageService.ShowYesNoMessageAsync(_context.GetString(Resource.String.manage_data_clear_data_yesno_messagebox_content), _context.GetString(Resource.String.manage_data_clear_data_yesno_messagebox_title), confirmDeletion);
                     break;
 
                 case Resource.Id.settings_entry_sync_on_exit_options_always_sync_radio_button:

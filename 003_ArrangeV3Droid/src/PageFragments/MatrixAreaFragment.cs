@@ -362,14 +362,14 @@ namespace ArrangeV3.Droid.PageFragments
                             msg = String.Format(CultureInfo.CurrentCulture, msg, task.Title);
 
                             // Show a confirm dialog when removing a task
-                            await _messageService.ShowYesNoMessageAsync(msg, caption, () =>
+                            await _messageService.ShowYesNoMessageAsync(msg, caption, async () =>
                             {
                                 // Delete the task from repository
                                 message = _taskService.DeleteTask(taskId);
                                 if (string.IsNullOrEmpty(message))
                                 {
-                                    // Remove the task from the view
-                                    _taskListAdapter.RemoveItemBy(taskId);
+                                    // Reload, so the headers' counts and the hint follow
+                                    await InitializeTasksAsync();
                                 }
                             });
                         }

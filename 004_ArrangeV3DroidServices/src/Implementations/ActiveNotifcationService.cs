@@ -7,7 +7,8 @@ using ArrangeV3.Droid.Services.Interfaces;
 namespace ArrangeV3.Droid.Services.Implementations
 {
     /// <summary>
-    /// Plays a raw sound and vibrates. A sound of int.MinValue means vibration only.
+    /// Plays a raw sound and vibrates. A sound of int.MinValue means vibration only; a vibration
+    /// length of 0 means sound only.
     /// </summary>
     public class ActiveNotifcationService : IActiveNotificationService
     {
@@ -20,7 +21,10 @@ namespace ArrangeV3.Droid.Services.Implementations
                     MediaPlayer.Create(context, soundResId)?.Start();
                 }
 
-                (context.GetSystemService(Context.VibratorService) as Vibrator)?.Vibrate(vibrationLength);
+                if (vibrationLength > 0)
+                {
+                    (context.GetSystemService(Context.VibratorService) as Vibrator)?.Vibrate(vibrationLength);
+                }
             });
         }
     }

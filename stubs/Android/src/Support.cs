@@ -242,7 +242,7 @@ namespace Android.Support.V4.App
 		}
 	}
 
-	/// <summary>Creates page fragments tagged "android:switcher:&lt;pager id&gt;:&lt;position&gt;", detaching those the pager drops.</summary>
+	/// <summary>Creates page fragments tagged "android:switcher:&lt;pager id&gt;:&lt;item id&gt;" (the position unless overridden), detaching those the pager drops.</summary>
 	public abstract class FragmentPagerAdapter : PagerAdapter
 	{
 		readonly FragmentManager _fm;
@@ -251,10 +251,11 @@ namespace Android.Support.V4.App
 
 		public FragmentPagerAdapter(FragmentManager fm) { _fm = fm; }
 		public abstract Fragment GetItem(int position);
+		public virtual long GetItemId(int position) => position;
 
 		internal override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
 		{
-			var tag = $"android:switcher:{container.Id}:{position}";
+			var tag = $"android:switcher:{container.Id}:{GetItemId(position)}";
 			var f = _fm.FindByTag(tag);
 			if (f != null) _pending.Add(() => _fm.Attach(f));
 			else

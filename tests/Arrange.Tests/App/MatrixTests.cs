@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Android.Testing;
 using Arrange.Services.Interfaces;
+using Arrange.Tests.App7;
 using ArrangeV3.Droid;
 using ArrangeV3.Models.Entities;
 using CommonServiceLocator;
@@ -101,6 +102,26 @@ namespace Arrange.Tests.App
 			Phone.Back();
 			OpenMatrix();
 			Assert.Contains("tab* Work", Phone.Screen());
+
+			// A category added in settings has its tab when the matrix shows again; the current one stays.
+			Phone.Menu("manageCategoryMatrix");
+			Phone.Menu("MENU_ADD_CATEGORY");
+			Phone.Type("newCategoryTextBox", "Garden");
+			Phone.Choose("Create");
+			Phone.Back();
+			Assert.Contains("tab All\n    tab Garden\n    tab Life\n    tab Travel\n    tab* Work\n", Phone.Screen());
+			Assert.Equal("Work", Categories.GetCurrentCategory().ID);
+			Assert.Equal(DoFirst + " (2)", Rows()[0]);
+
+			// The current category deleted in settings: its tab goes and the default one is selected.
+			Phone.Tap("Garden");
+			Phone.Menu("manageCategoryMatrix");
+			Phone.Tap("removeCategory");
+			Phone.Choose("Yes");
+			Phone.Back();
+			Assert.Contains("tab All\n    tab* Life\n    tab Travel\n    tab Work\n", Phone.Screen());
+			Assert.Equal("Life", Categories.GetCurrentCategory().ID);
+			Assert.Empty(Rows());
 		}
 
 		[Fact]
@@ -164,7 +185,7 @@ namespace Arrange.Tests.App
 			TaskMenu("miDelete");
 			Phone.Choose("Yes");
 			Assert.Single(Tasks.GetTasks());
-			Assert.Equal(new[] { "Plan trip" }, Rows().Skip(1));
+			Assert.Equal(new[] { Plan + " (1)", "Plan trip" }, Rows());
 
 			TaskMenu("miComplete");
 			Assert.Null(Phone.Dialog);
@@ -172,20 +193,29 @@ namespace Arrange.Tests.App
 			Assert.Empty(Rows());
 			Assert.Contains("notification", Phone.Sounds);
 
-			// A recurring task asks whether to create its next occurrence before it completes.
+			// A recurring task asks whether to create its next occurrence before it completes; the copy is
+			// due at the occurrence after the one completed.
+			var recurrences = ServiceLocator.Current.GetInstance<IRecurrenceService>();
 			var dentist = Add("Dentist", "Life", true, true);
-			ServiceLocator.Current.GetInstance<IRecurrenceService>().AddOrUpdate(new Recurrence { TaskID = dentist.ID, InEffect = DateTime.Today, Pattern = (int)RecurrencePattern.Daily });
+			recurrences.AddOrUpdate(new Recurrence { TaskID = dentist.ID, InEffect = DateTime.Today, Pattern = (int)RecurrencePattern.Weekly });
+			var yoga = Add("Yoga", "Life", true, true, eta: DateTime.Today.AddDays(1));
+			recurrences.AddOrUpdate(new Recurrence { TaskID = yoga.ID, InEffect = DateTime.Today.AddDays(1), Pattern = (int)RecurrencePattern.Weekly });
 			Add("Gym", "Life", true, true, eta: DateTime.Today.AddDays(-1));
 			Phone.Back();
 			OpenMatrix();
-			Assert.Equal(new[] { DoFirst + " (2)", "Gym", "Dentist" }, Rows());
+			Assert.Equal(new[] { DoFirst + " (3)", "Gym", "Dentist", "Yoga" }, Rows());
 			TaskMenu("miCancelled");
 			Assert.Equal((int)TaskItemStatus.Cancelled, Tasks.GetTasks().Single(t => t.Title == "Gym").StatusId);
 			TaskMenu("miComplete");
 			Assert.Contains("This task repeats", Phone.Screen());
 			Phone.Choose("Yes");
 			Assert.Equal(new[] { TaskItemStatus.New, TaskItemStatus.Finished }, Tasks.GetTasks().Where(t => t.Title == "Dentist").Select(t => (TaskItemStatus)t.StatusId).OrderBy(t => t));
-			Assert.Equal(new[] { DoFirst + " (1)", "Dentist" }, Rows());
+			TaskMenu("miComplete");
+			Phone.Choose("Yes");
+			Assert.Equal(new[] { DoFirst + " (2)", "Dentist", "Yoga" }, Rows());
+			Assert.Contains("7 days left", EditTaskTests.RowOf("Dentist"));
+			Assert.Contains("8 days left", EditTaskTests.RowOf("Yoga"));
+			Assert.Equal(DateTime.Today.AddDays(8), Tasks.GetTasks().Single(t => t.Title == "Yoga" && t.StatusId == (int)TaskItemStatus.New).ETA.Value.Date);
 		}
 
 		[Fact]

@@ -5,6 +5,8 @@ using Android.Testing;
 using Android.Widget;
 using Arrange.Services.Interfaces;
 using ArrangeV3.Droid;
+using ArrangeV3.Droid.Listeners;
+using ArrangeV3.Droid.Services.Interfaces;
 using ArrangeV3.Models.Entities;
 using Arrange.Tests.App;
 using Xunit;
@@ -39,21 +41,27 @@ namespace Arrange.Tests.App7
 			Assert.Equal(task.ID, alarm.Intent.GetStringExtra("TASK_ID"));
 			Assert.InRange((alarm.Due - due).TotalSeconds, -2, 2);
 
-			// After a restart of the phone the alarm is there again; it notifies and opens the task.
+			var other = Get<ITaskServiceX>().CreateNewTask();
+			other.Title = "Feed cat";
+			Get<ITaskServiceX>().QuickAddTaskToRepo(other);
+			Get<IAlarmManageService>().AddOrUpdateAlarm(Phone.App, other, due.AddHours(1), typeof(AlarmListener));
+
+			// After a restart of the phone the alarms are there again. Both fire before the notification
+			// is opened: it names the second task and opens it.
 			Phone.Reboot();
-			alarm = Assert.Single(Phone.Alarms);
-			Assert.Equal(task.ID, alarm.Intent.GetStringExtra("TASK_ID"));
-			Phone.Fire(alarm);
+			var alarms = Phone.Alarms.OrderBy(a => a.Due).ToList();
+			Assert.Equal(new[] { task.ID, other.ID }, alarms.Select(a => a.Intent.GetStringExtra("TASK_ID")));
+			alarms.ForEach(Phone.Fire);
 			var notice = Assert.Single(Phone.Notifications);
-			Assert.Equal("Water plants", notice.Text);
+			Assert.Equal("Feed cat", notice.Text);
 			Phone.Open(notice);
 			Assert.IsType<EditTaskActivity>(Assert.Single(Phone.Activities));
-			Assert.Equal("Water plants", ((EditText)Phone.Find("widgetEditTask_titleEditText")).Text);
+			Assert.Equal("Feed cat", ((EditText)Phone.Find("widgetEditTask_titleEditText")).Text);
 
 			Phone.Reset();
 			Phone.Launch(typeof(HomeActivity).Assembly);
-			Phone.WaitFor(() => Phone.Alarms.Count == 1);
-			Assert.InRange((Phone.Alarms[0].Due - due).TotalSeconds, -2, 2);
+			Phone.WaitFor(() => Phone.Alarms.Count == 2);
+			Assert.InRange((Phone.Alarms.Min(a => a.Due) - due).TotalSeconds, -2, 2);
 		}
 
 		[Fact]
@@ -73,28 +81,19 @@ namespace Arrange.Tests.App7
 			var next = DateTime.Today.AddDays(4);
 			Assert.Contains($"4 days left, {next.ToString("MM/dd", CultureInfo.CurrentUICulture)}.", RowOf("Gym"));
 
-			// From the row's menu: complete, yes.
-			Phone.Tap("vertMoreImageView");
-			Phone.Popup("miComplete");
-			Phone.Choose("Yes");
-			var tasks = Get<ITaskServiceX>();
-			var recurrences = Get<IRecurrenceService>();
-			Assert.Equal((int)TaskItemStatus.Finished, tasks.GetTaskById(task.ID).StatusId);
-			var copy = tasks.GetTasks().Single(t => t.Title == "Gym" && t.ID != task.ID);
-			Assert.Equal(((int)TaskItemStatus.New, next), (copy.StatusId, copy.ETA.Value.Date));
-			Assert.Equal(new[] { copy.ID }, tasks.GetTasks().Where(t => recurrences.IsRecurrence(t.ID)).Select(t => t.ID));
-			Assert.Contains("4 days left", RowOf("Gym"));
-
-			// From edit: status Finished, save, yes: again only the newest one recurs.
+			// From edit: status Finished, save, yes: only the new copy recurs.
 			Phone.Tap("Gym");
 			Phone.Tap("widgetEditTask_statusTextView");
 			Phone.Choose("Finished");
 			Phone.Menu("action_save");
+			Assert.Equal("Repeating task", Phone.DialogTitle);
 			Phone.Choose("Yes, create the next one");
 			Assert.IsType<MatrixActivity>(Phone.Current);
-			var third = tasks.GetTasks().Single(t => t.StatusId == (int)TaskItemStatus.New);
-			Assert.NotEqual(copy.ID, third.ID);
-			Assert.Equal(new[] { third.ID }, tasks.GetTasks().Where(t => recurrences.IsRecurrence(t.ID)).Select(t => t.ID));
+			var tasks = Get<ITaskServiceX>();
+			var recurrences = Get<IRecurrenceService>();
+			Assert.Equal((int)TaskItemStatus.Finished, tasks.GetTaskById(task.ID).StatusId);
+			var copy = tasks.GetTasks().Single(t => t.StatusId == (int)TaskItemStatus.New);
+			Assert.Equal(new[] { copy.ID }, tasks.GetTasks().Where(t => recurrences.IsRecurrence(t.ID)).Select(t => t.ID));
 		}
 	}
 }

@@ -103,6 +103,7 @@ namespace Arrange.Tests.App7
 			Phone.Tap("categoryDefault");
 			Assert.True(Get<ICategoryService>().IsDefaultCategory("Life"));
 			Phone.Tap("removeCategory");
+			Assert.Equal("Delete category", Phone.DialogTitle);
 			Phone.Choose("Yes");
 			Assert.Contains("Category Life deleted.", Phone.Toasts);
 			Assert.Null(Phone.Find("Life"));
@@ -130,6 +131,7 @@ namespace Arrange.Tests.App7
 				(settings.SyncOnExitOption, settings.IsRingOnSynced, settings.IsVibrateOnSynced, settings.IsNotifyOnSynced));
 
 			Phone.Tap("manage_data_clear_data_text_view");
+			Assert.Equal("Clear all data", Phone.DialogTitle);
 			Phone.Choose("No");
 			Assert.Single(Get<ITaskServiceX>().GetTasks());
 			Phone.Tap("manage_data_clear_data_text_view");

@@ -49,10 +49,11 @@ namespace Arrange.Tests.App7
 		{
 			DeviceWithTask("From A");
 			Get<IArrangeSettingsServiceExt>().IsNotifyOnSynced = true;
+			Get<IArrangeSettingsServiceExt>().IsRingOnSynced = false;
 			Phone.Metered = true;
 			Phone.TapRow(4);
 			var screen = (SyncToOneDriveActivity)Phone.Current;
-			Assert.NotNull(Phone.Dialog);
+			Assert.Equal("Mobile data", Phone.DialogTitle);
 			Phone.Choose("Yes");
 			Assert.IsType<HomeActivity>(Phone.Current);
 			Assert.Equal(100, Phone.OnMainThread(() => screen.FindViewById<ProgressBar>(Resource.Id.synchronize_progress).Progress));
@@ -60,13 +61,19 @@ namespace Arrange.Tests.App7
 			Assert.Contains("Sync finished.", Phone.Toasts);
 			Assert.Equal("Sync finished.", Assert.Single(Phone.Notifications).Text);
 			Assert.True(File.Exists(_syncFile));
+			// Ring off, vibrate on: it vibrates without a sound.
+			Phone.WaitFor(() => Phone.Vibrations.Contains(200));
+			Assert.DoesNotContain("pkol", Phone.Sounds);
 
 			// A second phone with its own task syncs from the matrix: it gets A's task and uploads both.
 			DeviceWithTask("From B");
+			Get<IArrangeSettingsServiceExt>().IsVibrateOnSynced = false;
 			Phone.TapRow(1);
 			Phone.Menu("syncToOneDrive");
 			Assert.Equal(new[] { "From A", "From B" }, Titles());
 			Assert.Empty(Phone.Notifications);
+			Phone.WaitFor(() => Phone.Sounds.Contains("pkol"));
+			Assert.Empty(Phone.Vibrations);
 
 			// A third phone syncs from the settings' data page and gets both.
 			_device.StartAtHome();

@@ -67,6 +67,7 @@ namespace Arrange.Tests.Cloud
             Assert.Equal(CloudFixture.AccountName, drive.UserDisplayName);
             Assert.True(drive.Quota.Total >= drive.Quota.Used);
             Assert.Equal(drive.Id, Assert.Single(await client.ListMyDriversAsync()).Id);
+            Assert.Equal(CloudFixture.AccountName, (await client.GetDriveAsync(drive.Id)).UserDisplayName);
         }
 
         [Fact]
