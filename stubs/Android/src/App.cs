@@ -13,7 +13,7 @@ using Android.Widget;
 
 namespace Android.App
 {
-	public enum Result { Canceled = 0, FirstUser = 1, Ok = -1 }
+	public enum Result { Canceled = 0, Ok = -1 }
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ActivityAttribute : Attribute
@@ -182,7 +182,7 @@ namespace Android.App
 		internal void AddButtons(IEnumerable<(int which, string text, Action<IDialogInterface, int> click)> buttons)
 		{
 			var bar = new LinearLayout(Context, null);
-			foreach (var (which, text, click) in buttons.OrderBy(b => b.which == -3 ? 0 : b.which == -2 ? 1 : 2))
+			foreach (var (which, text, click) in buttons.OrderBy(b => b.which == -2 ? 0 : 1))
 			{
 				var b = new Button(Context, null) { Text = text };
 				b.SetOnClickListener(new Clicker(v =>
@@ -252,7 +252,7 @@ namespace Android.App
 						{
 							_checkedItems[pos] = !_checkedItems[pos];
 							choices.NotifyDataSetChanged();
-							_multiHandler?.Invoke(d, new DialogMultiChoiceClickEventArgs(pos, _checkedItems[pos]));
+							_multiHandler?.Invoke(d, new DialogMultiChoiceClickEventArgs(pos));
 							return;
 						}
 						list.CheckedPosition = pos;
@@ -334,12 +334,12 @@ namespace Android.App
 	}
 
 	[Flags]
-	public enum NotificationDefaults { Sound = 1, Vibrate = 2, Lights = 4, All = -1 }
+	public enum NotificationDefaults { All = -1 }
 
 	public class Notification : Java.Lang.Object
 	{
 		internal string Title, Text;
-		internal int SmallIcon, Defaults;
+		internal int SmallIcon;
 		internal bool AutoCancel;
 		internal PendingIntent ContentIntent;
 	}
@@ -352,7 +352,7 @@ namespace Android.App
 	}
 
 	[Flags]
-	public enum PendingIntentFlags { UpdateCurrent = 0x8000000, CancelCurrent = 0x10000000, NoCreate = 0x20000000, OneShot = 0x40000000 }
+	public enum PendingIntentFlags { UpdateCurrent = 0x8000000, OneShot = 0x40000000 }
 
 	/// <summary>Equal intents (action, data, component; extras not compared) with the same request code give the same PendingIntent.</summary>
 	public sealed class PendingIntent : Java.Lang.Object
@@ -371,13 +371,11 @@ namespace Android.App
 			lock (Registry)
 			{
 				var p = Registry.FirstOrDefault(x => x.Broadcast == broadcast && x.RequestCode == requestCode && x.Intent.FilterEquals(intent));
-				if (p != null && flags.HasFlag(PendingIntentFlags.CancelCurrent)) { Registry.Remove(p); p = null; }
 				if (p != null)
 				{
 					if (flags.HasFlag(PendingIntentFlags.UpdateCurrent)) p.Intent.Extras = new Bundle(intent.Extras);
 					return p;
 				}
-				if (flags.HasFlag(PendingIntentFlags.NoCreate)) return null;
 				p = new PendingIntent { Broadcast = broadcast, RequestCode = requestCode, Intent = new Intent(intent), Flags = flags };
 				Registry.Add(p);
 				return p;
@@ -394,33 +392,24 @@ namespace Android.App
 		}
 	}
 
-	public enum AlarmType { RtcWakeup = 0, Rtc = 1, ElapsedRealtimeWakeup = 2, ElapsedRealtime = 3 }
+	public enum AlarmType { ElapsedRealtimeWakeup = 2 }
 
-	/// <summary>Alarms are recorded (Phone.Alarms); one alarm per PendingIntent; Phone.Fire delivers one.</summary>
+	/// <summary>Alarms are recorded (Phone.Alarms), their time counted on SystemClock.ElapsedRealtime; one alarm per PendingIntent; Phone.Fire delivers one.</summary>
 	public class AlarmManager : Java.Lang.Object
 	{
 		internal static readonly AlarmManager Instance = new AlarmManager();
-		public void Set(AlarmType type, long triggerAtMillis, PendingIntent operation) => Phone.SetAlarm(type, triggerAtMillis, operation);
-		public void Cancel(PendingIntent operation) => Phone.SetAlarm(0, 0, operation, cancel: true);
+		public void Set(AlarmType type, long triggerAtMillis, PendingIntent operation) => Phone.SetAlarm(triggerAtMillis, operation);
+		public void Cancel(PendingIntent operation) => Phone.SetAlarm(0, operation, cancel: true);
 	}
 }
 
 namespace Android.Media
 {
-	/// <summary>Playing is recorded (Phone.Sounds, by raw resource name); Completion follows Start.</summary>
+	/// <summary>Playing is recorded (Phone.Sounds, by raw resource name).</summary>
 	public class MediaPlayer : Java.Lang.Object
 	{
 		string _name;
 		public static MediaPlayer Create(Context context, int resid) => new MediaPlayer { _name = ResTable.NameOrThrow("raw", resid) };
-		public event EventHandler Completion;
-		public bool IsPlaying { get; private set; }
-		public void Start()
-		{
-			IsPlaying = true;
-			Phone.Record(Phone.SoundList, _name);
-			UiThread.Instance.Enqueue(() => { if (!IsPlaying) return; IsPlaying = false; Completion?.Invoke(this, EventArgs.Empty); });
-		}
-		public void Stop() => IsPlaying = false;
-		public void Release() => IsPlaying = false;
+		public void Start() => Phone.Record(Phone.SoundList, _name);
 	}
 }

@@ -25,7 +25,6 @@ namespace Android.Content
 		public virtual string PackageName => PackageManager.Instance.Package;
 		public virtual Resources.Theme Theme => new Resources.Theme();
 		public string GetString(int resId) => Resources.GetString(resId);
-		public string GetString(int resId, params Java.Lang.Object[] formatArgs) => ResTable.JavaFormat(GetString(resId), formatArgs);
 		public string GetText(int resId) => GetString(resId);
 		public virtual void StartActivity(Intent intent) => Phone.StartActivity(this, intent, -1);
 		public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => SharedPreferences.Open(PackageName, name);
@@ -49,7 +48,7 @@ namespace Android.Content
 	public enum FileCreationMode { Private = 0 }
 
 	[Flags]
-	public enum ActivityFlags { ClearTop = 0x4000000, NewTask = 0x10000000 }
+	public enum ActivityFlags { NewTask = 0x10000000 }
 
 	public sealed class ComponentName : Java.Lang.Object
 	{
@@ -60,17 +59,16 @@ namespace Android.Content
 	{
 		public const string ActionView = "android.intent.action.VIEW";
 		internal Type Component;
-		internal ActivityFlags Flags;
 		internal OS.Bundle Extras = new OS.Bundle();
 
 		internal Intent() { }
-		internal Intent(Intent o) { Component = o.Component; Flags = o.Flags; Action = o.Action; Data = o.Data; Extras = new OS.Bundle(o.Extras); }
+		internal Intent(Intent o) { Component = o.Component; Action = o.Action; Data = o.Data; Extras = new OS.Bundle(o.Extras); }
 		public Intent(Context packageContext, Type type) { Component = type; }
 		public Intent(string action, Net.Uri uri) { Action = action; Data = uri; }
 
 		public string Action { get; internal set; }
 		public Net.Uri Data { get; }
-		public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
+		public Intent AddFlags(ActivityFlags flags) => this;
 		public Intent PutExtra(string name, string value) { Extras.Map[name] = value; return this; }
 		public Intent PutExtra(string name, int value) { Extras.Map[name] = value; return this; }
 		public string GetStringExtra(string name) => Extras.GetString(name);
@@ -100,7 +98,7 @@ namespace Android.Content
 
 	public interface IDialogInterface { void Dismiss(); }
 	public interface IDialogInterfaceOnClickListener { void OnClick(IDialogInterface dialog, int which); }
-	public enum DialogButtonType { Neutral = -3, Negative = -2, Positive = -1 }
+	public enum DialogButtonType { Negative = -2, Positive = -1 }
 
 	public class DialogClickEventArgs : EventArgs
 	{
@@ -110,35 +108,19 @@ namespace Android.Content
 
 	public class DialogMultiChoiceClickEventArgs : DialogClickEventArgs
 	{
-		public DialogMultiChoiceClickEventArgs(int which, bool isChecked) : base(which) { IsChecked = isChecked; }
-		public bool IsChecked { get; }
+		public DialogMultiChoiceClickEventArgs(int which) : base(which) { }
 	}
 
 	public interface ISharedPreferences
 	{
-		IDictionary<string, object> All { get; }
-		bool Contains(string key);
 		ISharedPreferencesEditor Edit();
-		bool GetBoolean(string key, bool defValue);
-		float GetFloat(string key, float defValue);
-		int GetInt(string key, int defValue);
-		long GetLong(string key, long defValue);
 		string GetString(string key, string defValue);
-		ICollection<string> GetStringSet(string key, ICollection<string> defValues);
 	}
 
 	public interface ISharedPreferencesEditor
 	{
-		ISharedPreferencesEditor Clear();
 		bool Commit();
-		void Apply();
-		ISharedPreferencesEditor PutBoolean(string key, bool value);
-		ISharedPreferencesEditor PutFloat(string key, float value);
-		ISharedPreferencesEditor PutInt(string key, int value);
-		ISharedPreferencesEditor PutLong(string key, long value);
 		ISharedPreferencesEditor PutString(string key, string value);
-		ISharedPreferencesEditor PutStringSet(string key, ICollection<string> values);
-		ISharedPreferencesEditor Remove(string key);
 	}
 
 	/// <summary>Preferences kept as Android keeps them, one XML map per name, under $HOME/.android-standin/&lt;package&gt;/shared_prefs/.</summary>
@@ -146,7 +128,7 @@ namespace Android.Content
 	{
 		static readonly Dictionary<string, SharedPreferences> Open_ = new Dictionary<string, SharedPreferences>();
 		readonly string _path;
-		readonly Dictionary<string, object> _map = new Dictionary<string, object>();
+		readonly Dictionary<string, string> _map = new Dictionary<string, string>();
 
 		internal static string Folder(string package) =>
 			Path.Combine(Environment.GetEnvironmentVariable("HOME") ?? Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".android-standin", package, "shared_prefs");
@@ -168,67 +150,31 @@ namespace Android.Content
 		{
 			_path = path;
 			if (!File.Exists(path)) return;
-			foreach (var e in XDocument.Load(path).Root.Elements())
-			{
-				var v = (string)e.Attribute("value");
-				_map[(string)e.Attribute("name")] = e.Name.LocalName switch
-				{
-					"string" => e.Value,
-					"int" => int.Parse(v, CultureInfo.InvariantCulture),
-					"long" => long.Parse(v, CultureInfo.InvariantCulture),
-					"float" => float.Parse(v, CultureInfo.InvariantCulture),
-					"boolean" => bool.Parse(v),
-					_ => (object)new HashSet<string>(e.Elements().Select(s => s.Value)),
-				};
-			}
+			foreach (var e in XDocument.Load(path).Root.Elements("string"))
+				_map[(string)e.Attribute("name")] = e.Value;
 		}
 
-		T Get<T>(string key, T def) { lock (_map) return _map.TryGetValue(key, out var v) ? (T)v : def; }
-		public IDictionary<string, object> All { get { lock (_map) return new Dictionary<string, object>(_map); } }
-		public bool Contains(string key) { lock (_map) return _map.ContainsKey(key); }
-		public bool GetBoolean(string key, bool defValue) => Get(key, defValue);
-		public float GetFloat(string key, float defValue) => Get(key, defValue);
-		public int GetInt(string key, int defValue) => Get(key, defValue);
-		public long GetLong(string key, long defValue) => Get(key, defValue);
-		public string GetString(string key, string defValue) => Get(key, defValue);
-		public ICollection<string> GetStringSet(string key, ICollection<string> defValues) => Get(key, defValues);
+		public string GetString(string key, string defValue) { lock (_map) return _map.TryGetValue(key, out var v) ? v : defValue; }
 		public ISharedPreferencesEditor Edit() => new Editor(this);
 
-		void Write(bool clear, Dictionary<string, object> changes)
+		void Write(Dictionary<string, string> changes)
 		{
 			lock (_map)
 			{
-				if (clear) _map.Clear();
 				foreach (var kv in changes)
 					if (kv.Value == null) _map.Remove(kv.Key); else _map[kv.Key] = kv.Value;
 				Directory.CreateDirectory(Path.GetDirectoryName(_path));
-				new XDocument(new XElement("map", _map.OrderBy(kv => kv.Key).Select(kv => kv.Value switch
-				{
-					string s => new XElement("string", new XAttribute("name", kv.Key), s),
-					ICollection<string> set => new XElement("set", new XAttribute("name", kv.Key), set.Select(x => new XElement("string", x))),
-					_ => new XElement(kv.Value is bool ? "boolean" : kv.Value.GetType().Name switch { "Int32" => "int", "Int64" => "long", _ => "float" },
-						new XAttribute("name", kv.Key), new XAttribute("value", Convert.ToString(kv.Value, CultureInfo.InvariantCulture).ToLowerInvariant())),
-				}))).Save(_path);
+				new XDocument(new XElement("map", _map.OrderBy(kv => kv.Key).Select(kv => new XElement("string", new XAttribute("name", kv.Key), kv.Value)))).Save(_path);
 			}
 		}
 
 		sealed class Editor : Java.Lang.Object, ISharedPreferencesEditor
 		{
 			readonly SharedPreferences _owner;
-			readonly Dictionary<string, object> _changes = new Dictionary<string, object>();
-			bool _clear;
+			readonly Dictionary<string, string> _changes = new Dictionary<string, string>();
 			internal Editor(SharedPreferences owner) { _owner = owner; }
-			ISharedPreferencesEditor Put(string key, object value) { _changes[key] = value; return this; }
-			public ISharedPreferencesEditor Clear() { _clear = true; return this; }
-			public bool Commit() { _owner.Write(_clear, _changes); _changes.Clear(); _clear = false; return true; }
-			public void Apply() => Commit();
-			public ISharedPreferencesEditor PutBoolean(string key, bool value) => Put(key, value);
-			public ISharedPreferencesEditor PutFloat(string key, float value) => Put(key, value);
-			public ISharedPreferencesEditor PutInt(string key, int value) => Put(key, value);
-			public ISharedPreferencesEditor PutLong(string key, long value) => Put(key, value);
-			public ISharedPreferencesEditor PutString(string key, string value) => Put(key, value);
-			public ISharedPreferencesEditor PutStringSet(string key, ICollection<string> values) => Put(key, values == null ? null : new HashSet<string>(values));
-			public ISharedPreferencesEditor Remove(string key) => Put(key, null);
+			public bool Commit() { _owner.Write(_changes); _changes.Clear(); return true; }
+			public ISharedPreferencesEditor PutString(string key, string value) { _changes[key] = value; return this; }
 		}
 	}
 }
@@ -240,9 +186,7 @@ namespace Android.Content.PM
 
 	public class PackageInfo : Java.Lang.Object
 	{
-		public string PackageName;
 		public int VersionCode;
-		public string VersionName;
 	}
 
 	/// <summary>Package data from the AndroidManifest.xml copied to res/&lt;assembly&gt;/, or defaults when there is none.</summary>
@@ -254,9 +198,7 @@ namespace Android.Content.PM
 
 		public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags) => new PackageInfo
 		{
-			PackageName = packageName,
 			VersionCode = (int?)Manifest?.Attribute(ResTable.AndroidNs + "versionCode") ?? 1,
-			VersionName = (string)Manifest?.Attribute(ResTable.AndroidNs + "versionName") ?? "1.0",
 		};
 	}
 }
@@ -266,7 +208,7 @@ namespace Android.Content.Res
 	public class Resources : Java.Lang.Object
 	{
 		internal static readonly Resources Instance = new Resources();
-		public Util.DisplayMetrics DisplayMetrics { get; } = new Util.DisplayMetrics { WidthPixels = 1080, HeightPixels = 1920, Density = 3f, ScaledDensity = 3f };
+		public Util.DisplayMetrics DisplayMetrics { get; } = new Util.DisplayMetrics { WidthPixels = 1080, Density = 3f, ScaledDensity = 3f };
 		public int GetIdentifier(string name, string defType, string defPackage) => ResTable.Id(defType, name);
 		public string GetString(int id) => ResTable.String(id);
 
@@ -336,9 +278,7 @@ namespace Android.OS
 	public class Vibrator : Java.Lang.Object
 	{
 		internal static readonly Vibrator Instance = new Vibrator();
-		public bool HasVibrator => true;
 		public void Vibrate(long milliseconds) => Phone.Record(Phone.VibrationList, milliseconds);
-		public void Cancel() { }
 	}
 }
 
@@ -369,7 +309,6 @@ namespace Android.Util
 	public class DisplayMetrics : Java.Lang.Object
 	{
 		public float Density;
-		public int HeightPixels;
 		public float ScaledDensity;
 		public int WidthPixels;
 	}

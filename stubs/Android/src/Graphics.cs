@@ -9,10 +9,6 @@ namespace Android.Graphics
 	{
 		readonly int _argb;
 		public Color(int argb) { _argb = argb; }
-		public byte A => (byte)(_argb >> 24);
-		public byte R => (byte)(_argb >> 16);
-		public byte G => (byte)(_argb >> 8);
-		public byte B => (byte)_argb;
 		public static Color Black => new Color(unchecked((int)0xFF000000));
 		public static implicit operator int(Color c) => c._argb;
 		public static Color ParseColor(string colorString) => new Color(ResTable.ParseColor(colorString));
@@ -26,7 +22,7 @@ namespace Android.Graphics
 	[Flags]
 	public enum PaintFlags { UnderlineText = 8 }
 
-	public enum TypefaceStyle { Normal = 0, Bold = 1, Italic = 2, BoldItalic = 3 }
+	public enum TypefaceStyle { Bold = 1 }
 
 	public class Typeface : Java.Lang.Object { }
 
@@ -42,8 +38,7 @@ namespace Android.Graphics
 
 	public sealed class RectF : Java.Lang.Object
 	{
-		public float Left, Top, Right, Bottom;
-		public void Set(float left, float top, float right, float bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
+		public void Set(float left, float top, float right, float bottom) { }
 	}
 
 	/// <summary>Drawing is not rendered; only the save/restore depth is kept.</summary>

@@ -33,8 +33,7 @@ namespace Java.Lang
 
 	public sealed class Class : Object
 	{
-		internal Type Type;
-		public static Class FromType(Type type) => new Class { Type = type };
+		public static Class FromType(Type type) => new Class();
 	}
 
 	public static class Math
@@ -44,7 +43,6 @@ namespace Java.Lang
 
 	public class Exception : System.Exception
 	{
-		public Exception() { }
 		public Exception(string message) : base(message) { }
 	}
 }

@@ -31,15 +31,12 @@ namespace Android.Testing
 			public string Title => N.Title;
 			public string Text => N.Text;
 			public int SmallIcon => N.SmallIcon;
-			public Intent Intent => N.ContentIntent?.Intent;
 			public override string ToString() => $"#{Id} {Title}: {Text}";
 		}
 
 		public sealed class Alarm
 		{
 			internal PendingIntent Operation;
-			public AlarmType Type { get; internal set; }
-			public long TriggerAtMillis { get; internal set; }
 			public DateTime Due { get; internal set; }
 			public int RequestCode => Operation.RequestCode;
 			public Intent Intent => Operation.Intent;
@@ -86,8 +83,6 @@ namespace Android.Testing
 		public static IReadOnlyList<Intent> StartedIntents => Copy(IntentList);
 		public static IReadOnlyList<Notice> Notifications => Copy(NoticeList);
 		public static IReadOnlyList<Alarm> Alarms => Copy(AlarmList);
-		/// <summary>Titles of the options menu items now shown (with the app's menus built).</summary>
-		public static IReadOnlyList<string> MenuItems => UiThread.Instance.Invoke(() => { Top?.BuildMenu(); return ShownMenu(Top).Select(i => i.ToString()).ToList(); });
 
 		internal static Activity Top => Stack.LastOrDefault();
 		internal static void Record<T>(List<T> list, T item) { lock (list) { list.Add(item); if (list.Count > 5000) list.RemoveRange(0, 1000); } }
@@ -241,16 +236,14 @@ namespace Android.Testing
 			lock (NoticeList) { NoticeList.RemoveAll(x => x.Id == id); NoticeList.Add(new Notice { Id = id, N = n }); }
 		}
 
-		internal static void SetAlarm(AlarmType type, long triggerAtMillis, PendingIntent operation, bool cancel = false)
+		internal static void SetAlarm(long triggerAtMillis, PendingIntent operation, bool cancel = false)
 		{
 			lock (AlarmList)
 			{
 				AlarmList.RemoveAll(a => a.Operation == operation);
 				if (cancel) return;
-				var due = type >= AlarmType.ElapsedRealtimeWakeup
-					? DateTime.Now.AddMilliseconds(triggerAtMillis - SystemClock.ElapsedRealtime())
-					: DateTimeOffset.FromUnixTimeMilliseconds(triggerAtMillis).LocalDateTime;
-				AlarmList.Add(new Alarm { Type = type, TriggerAtMillis = triggerAtMillis, Due = due, Operation = operation });
+				var due = DateTime.Now.AddMilliseconds(triggerAtMillis - SystemClock.ElapsedRealtime());
+				AlarmList.Add(new Alarm { Due = due, Operation = operation });
 			}
 		}
 
@@ -260,14 +253,6 @@ namespace Android.Testing
 			lock (AlarmList) AlarmList.Remove(alarm);
 			alarm.Operation.Send();
 			WaitIdle();
-		}
-
-		/// <summary>Fires every alarm whose time has passed; returns how many.</summary>
-		public static int FireDueAlarms()
-		{
-			var due = Alarms.Where(a => a.Due <= DateTime.Now).ToList();
-			foreach (var a in due) Fire(a);
-			return due.Count;
 		}
 
 		/// <summary>Taps the notification: it is removed when auto-cancel is set and its content intent is sent.</summary>
@@ -373,8 +358,8 @@ namespace Android.Testing
 
 		static bool Touch(View handler)
 		{
-			bool down = handler.DispatchTouch(new MotionEvent(MotionEventActions.Down, 540, 100, SystemClock.ElapsedRealtime()));
-			bool up = handler.DispatchTouch(new MotionEvent(MotionEventActions.Up, 540, 100, SystemClock.ElapsedRealtime()));
+			bool down = handler.DispatchTouch(new MotionEvent(MotionEventActions.Down, 540, 100));
+			bool up = handler.DispatchTouch(new MotionEvent(MotionEventActions.Up, 540, 100));
 			return down || up;
 		}
 
@@ -401,7 +386,6 @@ namespace Android.Testing
 		/// <summary>Taps a view as a finger would: the first clickable view from it upwards handles it (a disabled one
 		/// swallows it), a list row that is not clickable itself is an item click; an unfocused text box only takes focus.</summary>
 		public static void Tap(string key) => Act(() => Click(Target(key)));
-		public static void Tap(View view) => Act(() => Click(view));
 
 		/// <summary>Taps at once without waiting for the app to become idle, as a finger does while the app is busy (also on the main thread).</summary>
 		public static void TapNow(string key) => UiThread.Instance.Invoke(() => Click(Target(key)));
@@ -410,8 +394,7 @@ namespace Android.Testing
 		{
 			for (var x = Target(key); x != null; x = x.Parent)
 			{
-				if (x.LongClickable) { x.PerformLongClick(); return; }
-				if (x.Parent is ListView list) { int pos = list.PositionOf(x); list.PerformItemLongClick(x, pos, list.Adapter.GetItemId(pos)); return; }
+				if (x.Parent is ListView list) { int pos = list.PositionOf(x); list.PerformItemLongClick(pos, list.Adapter.GetItemId(pos)); return; }
 			}
 		});
 
@@ -503,19 +486,9 @@ namespace Android.Testing
 			return pulled;
 		}
 
-		/// <summary>Drags a seek bar to the value (a change from the user).</summary>
+		/// <summary>Drags a seek bar to the value.</summary>
 		public static void SetProgress(string key, int progress) => Act(() =>
-			(Target(key) as SeekBar ?? throw new InvalidOperationException($"'{key}' is not a seek bar.")).SetProgress(progress, true));
-
-		/// <summary>Swipes over the view: down, move and up reach its touch listener within 100 ms.</summary>
-		public static void Swipe(string key, float dx, float dy) => Act(() =>
-		{
-			var v = Target(key);
-			long t = SystemClock.ElapsedRealtime();
-			v.DispatchTouch(new MotionEvent(MotionEventActions.Down, 540, 800, t));
-			v.DispatchTouch(new MotionEvent(MotionEventActions.Move, 540 + dx / 2, 800 + dy / 2, t + 50));
-			v.DispatchTouch(new MotionEvent(MotionEventActions.Up, 540 + dx, 800 + dy, t + 100));
-		});
+			(Target(key) as SeekBar ?? throw new InvalidOperationException($"'{key}' is not a seek bar.")).SetProgress(progress));
 
 		#endregion
 

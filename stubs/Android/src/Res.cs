@@ -204,20 +204,5 @@ namespace Android.Testing
 			}
 			return sb.ToString();
 		}
-
-		/// <summary>Java's String.format for the conversions string resources use (%s %d %f %% %n, with n$ positions).</summary>
-		internal static string JavaFormat(string format, object[] args)
-		{
-			int next = 0;
-			return Regex.Replace(format, @"%(?:(\d+)\$)?([-#+ 0,(]*\d*)(?:\.(\d+))?([sSdfx%n])", m =>
-			{
-				var conv = m.Groups[4].Value;
-				if (conv == "%") return "%";
-				if (conv == "n") return "\n";
-				var a = args[m.Groups[1].Success ? int.Parse(m.Groups[1].Value) - 1 : next++];
-				if (a is Java.Lang.Object jo && jo.Value != null) a = jo.Value;
-				return conv == "f" ? Convert.ToDouble(a).ToString("F" + (m.Groups[3].Success ? m.Groups[3].Value : "6")) : conv == "x" ? Convert.ToInt64(a).ToString("x") : a?.ToString() ?? "null";
-			});
-		}
 	}
 }

@@ -298,7 +298,7 @@ namespace Android.Support.V4.App
 			public Builder SetContentIntent(PendingIntent intent) { _n.ContentIntent = intent; return this; }
 			public Builder SetContentText(string text) { _n.Text = text; return this; }
 			public Builder SetContentTitle(string title) { _n.Title = title; return this; }
-			public Builder SetDefaults(int defaults) { _n.Defaults = defaults; return this; }
+			public Builder SetDefaults(int defaults) => this;
 			public Builder SetDefaults(NotificationDefaults defaults) => SetDefaults((int)defaults);
 			public Builder SetSmallIcon(int icon) { _n.SmallIcon = icon; return this; }
 			public Notification Build() => _n;
@@ -307,10 +307,9 @@ namespace Android.Support.V4.App
 
 	public sealed class TaskStackBuilder : Java.Lang.Object
 	{
-		readonly List<Intent> _intents = new List<Intent>();
 		public static TaskStackBuilder Create(Context context) => new TaskStackBuilder();
 		public TaskStackBuilder AddParentStack(Java.Lang.Class sourceActivityClass) => this;
-		public TaskStackBuilder AddNextIntent(Intent nextIntent) { _intents.Add(nextIntent); return this; }
+		public TaskStackBuilder AddNextIntent(Intent nextIntent) => this;
 	}
 }
 
@@ -341,11 +340,9 @@ namespace Android.Support.V4.View
 
 	public abstract class PagerAdapter : Java.Lang.Object
 	{
-		internal event Action Changed;
 		public abstract int Count { get; }
 		public virtual Java.Lang.ICharSequence GetPageTitleFormatted(int position) => null;
 		public string GetPageTitle(int position) => GetPageTitleFormatted(position)?.ToString();
-		public void NotifyDataSetChanged() => Changed?.Invoke();
 		internal abstract Java.Lang.Object InstantiateItem(ViewGroup container, int position);
 		internal abstract void DestroyItem(ViewGroup container, int position, Java.Lang.Object item);
 		internal virtual void SetPrimaryItem(ViewGroup container, int position, Java.Lang.Object item) { }
@@ -381,14 +378,12 @@ namespace Android.Support.V4.View
 			{
 				if (_adapter != null)
 				{
-					_adapter.Changed -= OnChanged;
 					foreach (var kv in _items) _adapter.DestroyItem(this, kv.Key, kv.Value);
 					_adapter.FinishUpdate(this);
 					_items.Clear();
 				}
 				_adapter = value;
 				_current = 0;
-				if (value != null) value.Changed += OnChanged;
 				AdapterChanged?.Invoke();
 				RequestPopulate();
 			}
@@ -410,8 +405,6 @@ namespace Android.Support.V4.View
 				RequestPopulate();
 			}
 		}
-
-		void OnChanged() { AdapterChanged?.Invoke(); RequestPopulate(); }
 
 		void RequestPopulate()
 		{
@@ -442,11 +435,11 @@ namespace Android.Support.V4.View
 			_adapter != null && _items.TryGetValue(_current, out var cur) && _adapter.PageView(cur) is View v && v.Parent == this ? new[] { v } : new View[0];
 	}
 
-	/// <summary>Feeds touch events to the listener: down, scroll on move, and on up a fling (fast) or a single tap.</summary>
+	/// <summary>Feeds touch events to the listener: down, and on up a single tap.</summary>
 	public sealed class GestureDetectorCompat : Java.Lang.Object
 	{
 		readonly GestureDetector.IOnGestureListener _listener;
-		MotionEvent _down, _last;
+		MotionEvent _down;
 
 		public GestureDetectorCompat(Context context, GestureDetector.IOnGestureListener listener) { _listener = listener; }
 
@@ -455,19 +448,12 @@ namespace Android.Support.V4.View
 			switch (e.Action)
 			{
 				case MotionEventActions.Down:
-					_down = _last = e;
+					_down = e;
 					return _listener.OnDown(e);
-				case MotionEventActions.Move:
-					if (_down == null) return false;
-					var scrolled = _listener.OnScroll(_down, e, _last.GetX() - e.GetX(), _last.GetY() - e.GetY());
-					_last = e;
-					return scrolled;
 				case MotionEventActions.Up:
 					if (_down == null) return false;
-					var down = _down;
 					_down = null;
-					float seconds = Math.Max(1, e.Time - down.Time) / 1000f, vx = (e.GetX() - down.GetX()) / seconds, vy = (e.GetY() - down.GetY()) / seconds;
-					return Math.Abs(vx) > 150 || Math.Abs(vy) > 150 ? _listener.OnFling(down, e, vx, vy) : _listener.OnSingleTapUp(e);
+					return _listener.OnSingleTapUp(e);
 				default:
 					_down = null;
 					return false;
@@ -509,11 +495,9 @@ namespace Android.Support.V7.App
 
 	public class ActionBar : Java.Lang.Object
 	{
-		internal readonly V7.Widget.Toolbar Toolbar;
 		internal bool HomeAsUp;
-		string _title;
-		internal ActionBar(V7.Widget.Toolbar toolbar, string title) { Toolbar = toolbar; Title = title; }
-		public string Title { get => _title; set { _title = value; if (Toolbar != null) Toolbar.Title = value; } }
+		internal ActionBar(string title) { Title = title; }
+		public string Title { get; set; }
 		public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) => HomeAsUp = showHomeAsUp;
 		public void SetDisplayShowHomeEnabled(bool showHome) { }
 	}
@@ -522,8 +506,8 @@ namespace Android.Support.V7.App
 	{
 		ActionBar _bar;
 		internal ActionBar Bar => _bar;
-		public ActionBar SupportActionBar => _bar ?? (_bar = new ActionBar(null, Title));
-		public void SetSupportActionBar(V7.Widget.Toolbar toolbar) => _bar = new ActionBar(toolbar, Title);
+		public ActionBar SupportActionBar => _bar ?? (_bar = new ActionBar(Title));
+		public void SetSupportActionBar(V7.Widget.Toolbar toolbar) => _bar = new ActionBar(Title);
 	}
 }
 
@@ -533,7 +517,6 @@ namespace Android.Support.V7.Widget
 
 	public class Toolbar : ViewGroup
 	{
-		internal string Title;
 		public Toolbar(Context context, IAttributeSet attrs) : base(context, attrs) { }
 	}
 

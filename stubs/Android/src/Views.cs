@@ -16,16 +16,15 @@ using Android.Util;
 namespace Android.Views
 {
 	public enum ViewStates { Visible = 0, Invisible = 4, Gone = 8 }
-	public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3 }
-	[Flags] public enum ShowAsAction { Never = 0, IfRoom = 1, Always = 2, WithText = 4, CollapseActionView = 8 }
-	[Flags] public enum SoftInput { StateUnspecified = 0, StateUnchanged = 1, StateHidden = 2, StateAlwaysHidden = 3, StateVisible = 4, StateAlwaysVisible = 5 }
+	public enum MotionEventActions { Down = 0, Up = 1 }
+	[Flags] public enum ShowAsAction { IfRoom = 1, Always = 2 }
+	[Flags] public enum SoftInput { StateHidden = 2, StateAlwaysVisible = 5 }
 
 	public class ContextThemeWrapper : ContextWrapper { }
 
 	public class View : Java.Lang.Object
 	{
 		public interface IOnClickListener { void OnClick(View v); }
-		public interface IOnLongClickListener { bool OnLongClick(View v); }
 		public interface IOnTouchListener { bool OnTouch(View v, MotionEvent e); }
 
 		public class FocusChangeEventArgs : EventArgs
@@ -40,11 +39,10 @@ namespace Android.Views
 		}
 
 		internal ViewGroup Parent;
-		internal bool Clickable, LongClickable, Focusable, IsFocused;
+		internal bool Clickable, Focusable, IsFocused;
 		internal string XmlId;
 		IOnClickListener _onClick;
 		EventHandler _click;
-		IOnLongClickListener _onLongClick;
 		IOnTouchListener _onTouch;
 		int _width, _height;
 
@@ -84,7 +82,6 @@ namespace Android.Views
 		}
 
 		public void SetOnClickListener(IOnClickListener l) { _onClick = l; _click = null; Clickable = true; }
-		public void SetOnLongClickListener(IOnLongClickListener l) { _onLongClick = l; LongClickable = true; }
 		public void SetOnTouchListener(IOnTouchListener l) => _onTouch = l;
 
 		public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);
@@ -134,9 +131,7 @@ namespace Android.Views
 			return true;
 		}
 
-		internal bool PerformLongClick() => _onLongClick?.OnLongClick(this) ?? false;
 		internal bool DispatchTouch(MotionEvent e) => _onTouch != null && _onTouch.OnTouch(this, e);
-		internal void Measure(int width, int height) => OnMeasure(width | 1 << 30, height | 1 << 30);
 
 		internal void RequestFocus()
 		{
@@ -267,13 +262,12 @@ namespace Android.Views
 	internal sealed class MenuItem : Java.Lang.Object, IMenuItem
 	{
 		internal string Title, XmlId;
-		internal int Order, Icon;
+		internal int Order;
 		internal bool Visible = true, Enabled = true;
-		internal ShowAsAction Show;
 		public int ItemId { get; internal set; }
 		public Java.Lang.ICharSequence TitleFormatted => Title == null ? null : new Java.Lang.String(Title);
-		public IMenuItem SetIcon(int iconRes) { Icon = iconRes; return this; }
-		public void SetShowAsAction(ShowAsAction actionEnum) => Show = actionEnum;
+		public IMenuItem SetIcon(int iconRes) => this;
+		public void SetShowAsAction(ShowAsAction actionEnum) { }
 		internal string IdName => ResTable.Name("id", ItemId) ?? XmlId;
 		public override string ToString() => Title ?? IdName;
 	}
@@ -291,8 +285,6 @@ namespace Android.Views
 				item.XmlId = a.IdName("id");
 				item.Visible = a.Get("visible") != "false";
 				item.Enabled = a.Get("enabled") != "false";
-				var show = a.Get("showAsAction", false) ?? "";
-				item.Show = (show.Contains("always") ? ShowAsAction.Always : 0) | (show.Contains("ifRoom") ? ShowAsAction.IfRoom : 0);
 			}
 		}
 	}
@@ -300,8 +292,7 @@ namespace Android.Views
 	public sealed class MotionEvent : Java.Lang.Object
 	{
 		readonly float _x, _y;
-		internal readonly long Time;
-		internal MotionEvent(MotionEventActions action, float x, float y, long time) { Action = action; _x = x; _y = y; Time = time; }
+		internal MotionEvent(MotionEventActions action, float x, float y) { Action = action; _x = x; _y = y; }
 		public MotionEventActions Action { get; }
 		public float GetX() => _x;
 		public float GetY() => _y;
@@ -324,8 +315,7 @@ namespace Android.Views
 
 	public class Window : Java.Lang.Object
 	{
-		internal SoftInput SoftInputMode;
 		internal Window() { }
-		public void SetSoftInputMode(SoftInput mode) => SoftInputMode = mode;
+		public void SetSoftInputMode(SoftInput mode) { }
 	}
 }

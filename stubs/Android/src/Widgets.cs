@@ -24,32 +24,27 @@ namespace Android.Widget
 {
 	public class FrameLayout : ViewGroup { public FrameLayout(Context context, IAttributeSet attrs) : base(context, attrs) { } }
 	public class LinearLayout : ViewGroup { public LinearLayout(Context context, IAttributeSet attrs) : base(context, attrs) { } }
-	public class RelativeLayout : ViewGroup { public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs) { } }
-	public class ScrollView : FrameLayout { public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { } }
 	public class TableLayout : LinearLayout { public TableLayout(Context context, IAttributeSet attrs) : base(context, attrs) { } }
 	public class TableRow : LinearLayout { public TableRow(Context context, IAttributeSet attrs) : base(context, attrs) { } }
 
 	public class TextView : View
 	{
-		public enum BufferType { Normal = 0, Spannable = 1, Editable = 2 }
+		public enum BufferType { Normal = 0 }
 		string _text = "";
 		internal string Hint;
-		internal TypefaceStyle Style;
 
 		public TextView(Context context, IAttributeSet attrs) : base(context, attrs)
 		{
 			if (!(attrs is XmlAttributes a)) return;
 			Text = a.Text("text");
 			Hint = a.Text("hint");
-			if (a.Get("textStyle") == "bold") Style = TypefaceStyle.Bold;
 		}
 
 		public string Text { get => _text; set => _text = value ?? ""; }
 		public PaintFlags PaintFlags { get; set; }
 		public void SetText(string text, BufferType type) => Text = text;
-		public void SetTypeface(Typeface tf, TypefaceStyle style) => Style = style;
-		public Color TextColor { get; private set; }
-		public void SetTextColor(Color color) => TextColor = color;
+		public void SetTypeface(Typeface tf, TypefaceStyle style) { }
+		public void SetTextColor(Color color) { }
 	}
 
 	public class EditText : TextView { public EditText(Context context, IAttributeSet attrs) : base(context, attrs) { Focusable = Clickable = true; } }
@@ -143,32 +138,30 @@ namespace Android.Widget
 			if (int.TryParse(a.Get("progress"), out var p)) _progress = Math.Min(Max, Math.Max(0, p));
 		}
 
-		public int Progress { get => _progress; set => SetProgress(value, false); }
+		public int Progress { get => _progress; set => SetProgress(value); }
 
-		internal void SetProgress(int value, bool fromUser)
+		internal void SetProgress(int value)
 		{
 			value = Math.Min(Max, Math.Max(0, value));
 			if (value == _progress) return;
 			_progress = value;
-			OnProgressChanged(fromUser);
+			OnProgressChanged();
 		}
 
-		internal virtual void OnProgressChanged(bool fromUser) { }
+		internal virtual void OnProgressChanged() { }
 	}
 
 	public class SeekBar : ProgressBar
 	{
 		public class ProgressChangedEventArgs : EventArgs
 		{
-			public ProgressChangedEventArgs(SeekBar seekBar, int progress, bool fromUser) { SeekBar = seekBar; Progress = progress; FromUser = fromUser; }
-			public SeekBar SeekBar { get; }
+			public ProgressChangedEventArgs(int progress) { Progress = progress; }
 			public int Progress { get; }
-			public bool FromUser { get; }
 		}
 
 		public SeekBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
 		public event EventHandler<ProgressChangedEventArgs> ProgressChanged;
-		internal override void OnProgressChanged(bool fromUser) => ProgressChanged?.Invoke(this, new ProgressChangedEventArgs(this, Progress, fromUser));
+		internal override void OnProgressChanged() => ProgressChanged?.Invoke(this, new ProgressChangedEventArgs(Progress));
 	}
 
 	public class DatePicker : FrameLayout
@@ -217,17 +210,14 @@ namespace Android.Widget
 
 		public class ItemClickEventArgs : EventArgs
 		{
-			public ItemClickEventArgs(AdapterView parent, View view, int position, long id) { Parent = parent; View = view; Position = position; Id = id; }
-			public AdapterView Parent { get; }
-			public View View { get; }
+			public ItemClickEventArgs(int position, long id) { Position = position; Id = id; }
 			public int Position { get; }
 			public long Id { get; }
 		}
 
 		public class ItemLongClickEventArgs : ItemClickEventArgs
 		{
-			public ItemLongClickEventArgs(bool handled, AdapterView parent, View view, int position, long id) : base(parent, view, position, id) { Handled = handled; }
-			public bool Handled { get; set; }
+			public ItemLongClickEventArgs(int position, long id) : base(position, id) { }
 		}
 
 		IOnItemClickListener _listener;
@@ -242,16 +232,11 @@ namespace Android.Widget
 		{
 			if (_listener == null && _itemClick == null) return false;
 			_listener?.OnItemClick(this, view, position, id);
-			_itemClick?.Invoke(this, new ItemClickEventArgs(this, view, position, id));
+			_itemClick?.Invoke(this, new ItemClickEventArgs(position, id));
 			return true;
 		}
 
-		internal bool PerformItemLongClick(View view, int position, long id)
-		{
-			var e = new ItemLongClickEventArgs(true, this, view, position, id);
-			ItemLongClick?.Invoke(this, e);
-			return ItemLongClick != null && e.Handled;
-		}
+		internal void PerformItemLongClick(int position, long id) => ItemLongClick?.Invoke(this, new ItemLongClickEventArgs(position, id));
 	}
 
 	/// <summary>Shows every row (no scrolling): after the adapter is set or changes, a layout pass on the
@@ -309,10 +294,9 @@ namespace Android.Widget
 	{
 		public interface IOnMenuItemClickListener { bool OnMenuItemClick(IMenuItem item); }
 		internal readonly Views.Menu Items = new Views.Menu();
-		internal readonly View Anchor;
 		IOnMenuItemClickListener _listener;
 
-		public PopupMenu(Context context, View anchor) { Anchor = anchor; }
+		public PopupMenu(Context context, View anchor) { }
 		public IMenu Menu => Items;
 		public MenuInflater MenuInflater => new MenuInflater();
 		public void SetOnMenuItemClickListener(IOnMenuItemClickListener listener) => _listener = listener;
