@@ -27,10 +27,7 @@ namespace ArrangeV3.ServicesX
         protected readonly TaskRepo _taskRepo;
         protected readonly DeletedTaskRepo _deletedTaskRepo;
         protected readonly ICategoryService _categoryService;
-        protected readonly IStatusService _statusService;
         protected readonly IChecklistService _checklistService;
-        protected readonly IMessageServiceX _messageService;
-        protected readonly IArrangeUtilitiesX _utilities;
         protected readonly IRecurrenceService _recurrenceService;
         protected readonly IRecurrenceRepo _recurrenceRepo;
         protected readonly ITaskTagRepoExt _tagRepo;
@@ -46,10 +43,10 @@ namespace ArrangeV3.ServicesX
             _taskRepo = Arguments.IsNotNull(taskRepo, nameof(taskRepo));
             _deletedTaskRepo = Arguments.IsNotNull(deletedTaskRepo, nameof(deletedTaskRepo));
             _categoryService = Arguments.IsNotNull(categoryService, nameof(categoryService));
-            _statusService = Arguments.IsNotNull(statusService, nameof(statusService));
+            Arguments.IsNotNull(statusService, nameof(statusService));
             _checklistService = Arguments.IsNotNull(checklistService, nameof(checklistService));
-            _messageService = Arguments.IsNotNull(messageService, nameof(messageService));
-            _utilities = Arguments.IsNotNull(utilities, nameof(utilities));
+            Arguments.IsNotNull(messageService, nameof(messageService));
+            Arguments.IsNotNull(utilities, nameof(utilities));
             _recurrenceService = Arguments.IsNotNull(recurrenceService, nameof(recurrenceService));
             _recurrenceRepo = Arguments.IsNotNull(recurrenceRepo, nameof(recurrenceRepo));
             _tagRepo = Arguments.IsNotNull(tagRepo, nameof(tagRepo));
@@ -391,16 +388,6 @@ namespace ArrangeV3.ServicesX
             }
 
             success = _categoryService.MergeData(source) && success;
-
-            // A merged task whose category exists nowhere gets it back.
-            var categories = _categoryService.GetCategories(true).Select(c => c.ID).ToList();
-            foreach (var name in mergedTasks.Select(t => t.CategoryName).Where(n => !string.IsNullOrEmpty(n)).Distinct(StringComparer.OrdinalIgnoreCase))
-            {
-                if (!categories.Contains(name, StringComparer.OrdinalIgnoreCase))
-                {
-                    success = _categoryService.AddCategory(null, name) != null && success;
-                }
-            }
 
             var allTaskIds = GetTasks().Select(t => t.ID).ToList();
             success = _recurrenceService.MergeData(source, allTaskIds) && success;

@@ -10,20 +10,14 @@ namespace Arrange.Services.Interfaces
     public interface ICategoryService
     {
         IEnumerable<Category> GetCategories(bool includeDeleted = false);
-        IEnumerable<string> CategoryPreDefinedColors { get; }
         Category AddCategory(IEnumerable<Category> existingCategories, string newCategoryName);
         bool DeleteCategory(Category category);
         bool IsAllCategory(string categoryID);
-        bool ResetCategories(IEnumerable<Category> currentCategories);
         bool IsDefaultCategory(string categoryID);
         bool SetDefaultCategory(string defaultCategoryID);
         Category GetDefaultCategory();
         Category GetCurrentCategory();
         bool SetCurrentCategory(Category value);
-        Category GetCategory(string id, bool includedDeleted = false);
-        bool CategoryExist(string id, bool includedDeleted = false);
         bool MergeData(ArrangeDataspace3 source);
-        bool UpdateCategoryColor(string id, string newColorString);
-        void AssignColorsToCateogries();
     }
 }

@@ -8,9 +8,6 @@ namespace Arrange.Services.Interfaces
     /// </summary>
     public interface IDataspaceFactory
     {
-        ArrangeDataspace3 Create(ITaskServiceX taskService, IChecklistService checklistService, ICategoryService categoryService,
-            IRecurrenceService recurrenceService, ITaskTagService tagService, IMessageServiceX messageService, IHyperlinkService hyperlinkService);
-
         Task<ArrangeDataspace3> CreateAsync(ITaskServiceX taskService, IChecklistService checklistService, ICategoryService categoryService,
             IRecurrenceService recurrenceService, ITaskTagService tagService, IMessageServiceX messageService, IHyperlinkService hyperlinkService);
     }

@@ -10,8 +10,6 @@ namespace Arrange.Services.Interfaces
         bool IsFeatureEnabled(Guid featureId, bool defaultValue);
         bool IsFeatureSettingsRun();
         bool RecordFeatureSettingsRun();
-        void UnrecordFeatureSettingsRun();
-        string GetFeatureName(Guid featureId);
         Task RequestTurnOnFeatureByActionAysnc(Guid featureId, Action action, Action actionOnNo, bool defaultValue);
     }
 }

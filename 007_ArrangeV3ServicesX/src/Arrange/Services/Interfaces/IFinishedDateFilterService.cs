@@ -10,7 +10,6 @@ namespace Arrange.Services.Interfaces
     {
         IEnumerable<DateRangeItem> GetChoices();
         int SavedIndex { get; set; }
-        int AllFinishedTaskIndex { get; }
         DateRangeItem SavedItem { get; set; }
     }
 }

@@ -1,6 +1,5 @@
 using ArrangeV3.Models.Entities;
 using System.Collections.Generic;
-using System.Threading.Tasks;
 
 namespace Arrange.Services.Interfaces
 {
@@ -14,11 +13,9 @@ namespace Arrange.Services.Interfaces
         ArrangeHyperlink Update(ArrangeHyperlink spec);
         bool DeleteBy(string[] hyperlinkIds);
         bool DeleteBy(string taskId);
-        bool DeleteById(string hyperlinkId);
         /// <summary>
         /// Replaces all links of the task, in the given order.
         /// </summary>
         bool SyncTaskHyperlinks(string taskId, IEnumerable<ArrangeHyperlink> hyperlinks);
-        Task<bool> CleanupHyperlinksAsync(ITaskServiceX taskService);
     }
 }

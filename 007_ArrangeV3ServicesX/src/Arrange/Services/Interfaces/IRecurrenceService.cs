@@ -18,7 +18,6 @@ namespace Arrange.Services.Interfaces
         IEnumerable<Recurrence> GetRecurrence();
         Recurrence GetRecurrence(string taskId);
         bool IsRecurrence(string taskId);
-        bool IsWorthUpdate(Recurrence spec);
         bool MergeData(ArrangeDataspace3 source, List<string> allTasks);
     }
 }

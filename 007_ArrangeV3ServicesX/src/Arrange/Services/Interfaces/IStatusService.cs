@@ -9,6 +9,5 @@ namespace Arrange.Services.Interfaces
         /// </summary>
         string GetStatusIcon(int id);
         Status GetStatusById(int id);
-        Status GetStatusByName(string statusName);
     }
 }

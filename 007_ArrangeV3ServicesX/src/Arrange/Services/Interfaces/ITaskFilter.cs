@@ -1,10 +1,6 @@
-using ArrangeV3.Models.Entities;
-using System.Collections.Generic;
-
 namespace Arrange.Services.Interfaces
 {
     public interface ITaskFilter
     {
-        IEnumerable<ArrangeTask> Execute(IEnumerable<ArrangeTask> source);
     }
 }

@@ -24,8 +24,6 @@ namespace Arrange.Services.Interfaces
         Task<IEnumerable<ArrangeTask>> GetTasksAsync(string categoryId = null, TaskItemStatus taskStatus = TaskItemStatus.All,
             DateTime? startOfEndAt = null, DateTime? endOfEndAt = null, bool? isImportant = null, bool? isUrgent = null);
 
-        Task<IEnumerable<ArrangeTask>> GetTodaysTasksAsync(bool includeRecursiveOnToday = true);
-
         /// <summary>
         /// Null when there is no such task.
         /// </summary>
