@@ -124,7 +124,7 @@ namespace Arrange.Tests.App7
 			var saved = Get<ITaskServiceX>().GetTaskById(task.ID);
 			Assert.Equal(("Buy oat milk", "Errands", (int)TaskItemStatus.InProgress, new DateTime(2031, 5, 6), false, true, "two litres", 30),
 				(saved.Title, saved.CategoryName, saved.StatusId, saved.ETA.Value.Date, saved.IsImportant.Value, saved.IsUrgent.Value, saved.Details, saved.Progress.Value));
-			Assert.True(Get<ICategoryService>().CategoryExist("Errands"));
+			Assert.Contains("Errands", Get<ICategoryService>().GetCategories().Select(c => c.ID));
 			Assert.Equal(new[] { "home" }, Get<ITaskTagService>().GetBy(task.ID).Select(t => t.Tag));
 			Assert.Equal(new DateTime(2031, 5, 5, 9, 30, 0), Get<IAlarmManageService>().GetAlarmDeliver(task.ID));
 			Assert.Contains(Phone.Alarms, a => Math.Abs((a.Due - new DateTime(2031, 5, 5, 9, 30, 0)).TotalSeconds) < 2 && a.Intent.GetStringExtra("TASK_ID") == task.ID);

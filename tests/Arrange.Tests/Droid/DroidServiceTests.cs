@@ -119,7 +119,7 @@ namespace Arrange.Tests.Droid
 
 			Phone.OnMainThread(() => { features.RequestTurnOnFeatureByActionAysnc(id, () => runs++, () => declined++, false); });
 			Phone.WaitIdle();
-			Assert.Contains(features.GetFeatureName(id), Phone.DialogTitle);
+			Assert.Contains("Sync to OneDrive", Phone.DialogTitle);
 			Phone.Choose("No");
 			Assert.Equal((0, 1), (runs, declined));
 			Assert.False(features.IsFeatureEnabled(id, false));

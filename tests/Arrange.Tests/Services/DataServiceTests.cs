@@ -18,17 +18,17 @@ namespace Arrange.Tests.Services
             Assert.Null(s.Categories.AddCategory(s.Categories.GetCategories(), "work"));
             Assert.Null(s.Categories.AddCategory(null, "Work"));
             var home = s.Categories.AddCategory(null, "Home");
-            Assert.Contains(home.ColorARGBString, s.Categories.CategoryPreDefinedColors);
-            Assert.False(s.Categories.GetCategory("Home").IsDeleted);
+            Assert.Contains(home.ColorARGBString, ((ArrangeV3.ServicesX.CategoryService)s.Categories).CategoryPreDefinedColors);
+            Assert.False(((ArrangeV3.ServicesX.CategoryService)s.Categories).GetCategory("Home").IsDeleted);
 
             Assert.True(s.Categories.DeleteCategory(new Category { ID = "Home" }));
-            Assert.Null(s.Categories.GetCategory("Home"));
-            Assert.True(s.Categories.GetCategory("Home", true).IsDeleted);
+            Assert.Null(((ArrangeV3.ServicesX.CategoryService)s.Categories).GetCategory("Home"));
+            Assert.True(((ArrangeV3.ServicesX.CategoryService)s.Categories).GetCategory("Home", true).IsDeleted);
             Assert.DoesNotContain("Home", s.Categories.GetCategories().Select(c => c.ID));
             Assert.False(s.Categories.DeleteCategory(new Category { ID = "Home" }));
 
             Assert.Equal("Home", s.Categories.AddCategory(s.Categories.GetCategories(), "Home").ID);
-            Assert.False(s.Categories.GetCategory("Home").IsDeleted);
+            Assert.False(((ArrangeV3.ServicesX.CategoryService)s.Categories).GetCategory("Home").IsDeleted);
             Assert.Equal(1, s.Db.Table<Category>().Count(c => c.ID == "Home"));
         }
 
@@ -73,14 +73,14 @@ namespace Arrange.Tests.Services
 
             // A category without a colour gets the palette entry of its position, unsaved.
             s.Db.Insert(new Category { ID = "Plain", Timestamp = DateTime.Now });
-            var palette = s.Categories.CategoryPreDefinedColors.ToList();
+            var palette = ((ArrangeV3.ServicesX.CategoryService)s.Categories).CategoryPreDefinedColors.ToList();
             var list = s.Categories.GetCategories().ToList();
             Assert.Equal(palette[list.FindIndex(c => c.ID == "Plain")], list.Single(c => c.ID == "Plain").ColorARGBString);
             Assert.Null(s.Db.Find<Category>("Plain").ColorARGBString);
 
-            Assert.True(s.Categories.UpdateCategoryColor("Plain", "#FF123456"));
-            Assert.Equal("#FF123456", s.Categories.GetCategory("Plain").ColorARGBString);
-            s.Categories.AssignColorsToCateogries();
+            Assert.True(((ArrangeV3.ServicesX.CategoryService)s.Categories).UpdateCategoryColor("Plain", "#FF123456"));
+            Assert.Equal("#FF123456", ((ArrangeV3.ServicesX.CategoryService)s.Categories).GetCategory("Plain").ColorARGBString);
+            ((ArrangeV3.ServicesX.CategoryService)s.Categories).AssignColorsToCateogries();
             Assert.Equal(palette.Take(3), new[] { "All", "Plain", "Work" }.Select(id => s.Db.Find<Category>(id).ColorARGBString));
             Assert.Equal(palette[3], s.Db.Find<Category>("Life").ColorARGBString);   // deleted ones come last
         }
@@ -91,8 +91,8 @@ namespace Arrange.Tests.Services
             using var s = new ServiceSet();
             var task = s.AddTask("t");
 
-            Assert.False(s.Checklists.AddChecklistItem(new[] { new ChecklistItem { Text = "orphan" } }));
-            Assert.True(s.Checklists.AddChecklistItem(new[]
+            Assert.False(((ArrangeV3.ServicesX.ChecklistService)s.Checklists).AddChecklistItem(new[] { new ChecklistItem { Text = "orphan" } }));
+            Assert.True(((ArrangeV3.ServicesX.ChecklistService)s.Checklists).AddChecklistItem(new[]
             {
                 new ChecklistItem { Text = "b" }, new ChecklistItem { Text = "a" },
                 new ChecklistItem { Text = "first", DisplayOrder = 0 }, new ChecklistItem { Text = "second", DisplayOrder = 1 }
@@ -100,7 +100,7 @@ namespace Arrange.Tests.Services
             var items = s.Checklists.GetChecklistItemBy(task).ToList();
             Assert.Equal(new[] { "first", "second", "a", "b" }, items.Select(c => c.Text));
             Assert.All(items, c => Assert.Equal("t", c.TaskId));
-            Assert.Equal("first\nsecond\na\nb\n", s.Checklists.GetChecklistString(items).Replace("\r", ""));
+            Assert.Equal("first\nsecond\na\nb\n", ((ArrangeV3.ServicesX.ChecklistService)s.Checklists).GetChecklistString(items).Replace("\r", ""));
 
             var kept = items[0];
             Assert.True(s.Checklists.UpdateChecklist(task, new[] { kept, new ChecklistItem { Text = "new", TaskId = "t", DisplayOrder = 2 } }));
@@ -109,7 +109,7 @@ namespace Arrange.Tests.Services
             Assert.Equal(kept.ID, items[0].ID);
             Assert.NotEqual(Guid.Empty, items[1].ID);
 
-            Assert.True(s.Checklists.DeleteById(kept.ID));
+            Assert.True(((ArrangeV3.ServicesX.ChecklistService)s.Checklists).DeleteById(kept.ID));
             Assert.Equal(new[] { "new" }, s.Checklists.GetChecklistItemBy(task).Select(c => c.Text));
             Assert.True(s.Checklists.UpdateChecklist(task, null));
             Assert.Empty(s.Checklists.GetChecklistItemBy(task));
@@ -126,12 +126,12 @@ namespace Arrange.Tests.Services
             Assert.True(s.Tags.UpdateTaskTags("t", new[] { "b", "c" }.Select(t => new TaskTag { Tag = t })));
             Assert.Equal(new[] { "b", "c" }, s.Tags.GetBy("t").Select(t => t.Tag).OrderBy(t => t));
             Assert.True(s.Tags.GetBy("t", true).Single(t => t.Tag == "a").IsDeleted);
-            Assert.Equal(new[] { "t" }, s.Tags.GetTasksByTag(new[] { "c" }));
+            Assert.Equal(new[] { "t" }, ((ArrangeV3.ServicesX.TaskTagService)s.Tags).GetTasksByTag(new[] { "c" }));
 
-            Assert.Equal(1, s.Tags.MarkAllTagAsDelete("B"));
+            Assert.Equal(1, ((ArrangeV3.ServicesX.TaskTagService)s.Tags).MarkAllTagAsDelete("B"));
             Assert.Equal(new[] { "c" }, s.Tags.Get(includeDeleted: false).Select(t => t.Tag));
 
-            Assert.True(s.Tags.Delete(new TaskTag { TaskId = "t", Tag = "c" }).IsDeleted);
+            Assert.True(((ArrangeV3.ServicesX.TaskTagService)s.Tags).Delete(new TaskTag { TaskId = "t", Tag = "c" }).IsDeleted);
             Assert.DoesNotContain("c", s.Tags.Get(includeDeleted: true).Select(t => t.Tag));
         }
 
@@ -152,7 +152,7 @@ namespace Arrange.Tests.Services
             Assert.All(links, h => Assert.InRange(h.TimeStamp, DateTime.Now.AddMinutes(-1), DateTime.Now));
 
             // Links whose task does not exist are cleaned up.
-            Assert.True(s.Links.CleanupHyperlinksAsync(s.Tasks).Result);
+            Assert.True(((ArrangeV3.ServicesX.HyperlinkService)s.Links).CleanupHyperlinksAsync(s.Tasks).Result);
             Assert.Equal(new[] { "x", "z" }, s.Links.GetAll().Select(h => h.ID).OrderBy(i => i));
         }
 
@@ -168,13 +168,13 @@ namespace Arrange.Tests.Services
             Assert.Equal(((int)RecurrencePattern.Weekly, new DateTime(2024, 2, 1)), (stored.Pattern, stored.InEffect));
             Assert.True(s.Recurrences.IsRecurrence("t"));
 
-            Assert.False(s.Recurrences.IsWorthUpdate(null));
-            Assert.True(s.Recurrences.IsWorthUpdate(new Recurrence { TaskID = "u", Pattern = (int)RecurrencePattern.None }));
-            Assert.False(s.Recurrences.IsWorthUpdate(new Recurrence { ID = "new", TaskID = "u", Pattern = (int)RecurrencePattern.None }));
-            Assert.True(s.Recurrences.IsWorthUpdate(new Recurrence { ID = "new", TaskID = "u", Pattern = (int)RecurrencePattern.Daily }));
-            Assert.False(s.Recurrences.IsWorthUpdate(new Recurrence { ID = first.ID, TaskID = "t", InEffect = new DateTime(2024, 2, 1), Pattern = (int)RecurrencePattern.Weekly }));
-            Assert.True(s.Recurrences.IsWorthUpdate(new Recurrence { ID = first.ID, TaskID = "t", InEffect = new DateTime(2024, 2, 1), Pattern = (int)RecurrencePattern.Monthly }));
-            Assert.True(s.Recurrences.IsWorthUpdate(new Recurrence { ID = first.ID, TaskID = "t", InEffect = new DateTime(2024, 2, 1), Pattern = (int)RecurrencePattern.None }));
+            Assert.False(((ArrangeV3.ServicesX.RecurrenceService)s.Recurrences).IsWorthUpdate(null));
+            Assert.True(((ArrangeV3.ServicesX.RecurrenceService)s.Recurrences).IsWorthUpdate(new Recurrence { TaskID = "u", Pattern = (int)RecurrencePattern.None }));
+            Assert.False(((ArrangeV3.ServicesX.RecurrenceService)s.Recurrences).IsWorthUpdate(new Recurrence { ID = "new", TaskID = "u", Pattern = (int)RecurrencePattern.None }));
+            Assert.True(((ArrangeV3.ServicesX.RecurrenceService)s.Recurrences).IsWorthUpdate(new Recurrence { ID = "new", TaskID = "u", Pattern = (int)RecurrencePattern.Daily }));
+            Assert.False(((ArrangeV3.ServicesX.RecurrenceService)s.Recurrences).IsWorthUpdate(new Recurrence { ID = first.ID, TaskID = "t", InEffect = new DateTime(2024, 2, 1), Pattern = (int)RecurrencePattern.Weekly }));
+            Assert.True(((ArrangeV3.ServicesX.RecurrenceService)s.Recurrences).IsWorthUpdate(new Recurrence { ID = first.ID, TaskID = "t", InEffect = new DateTime(2024, 2, 1), Pattern = (int)RecurrencePattern.Monthly }));
+            Assert.True(((ArrangeV3.ServicesX.RecurrenceService)s.Recurrences).IsWorthUpdate(new Recurrence { ID = first.ID, TaskID = "t", InEffect = new DateTime(2024, 2, 1), Pattern = (int)RecurrencePattern.None }));
 
             Assert.Equal((int)RecurrencePattern.None, s.Recurrences.DisableRecurrence(first.ID).Pattern);
             Assert.False(s.Recurrences.IsRecurrence("t"));

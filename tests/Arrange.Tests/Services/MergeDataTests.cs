@@ -67,8 +67,8 @@ namespace Arrange.Tests.Services
             Assert.Equal(new[] { (Item1, "v1 one", false), (Item2, "two", true) },
                 s.Checklists.GetChecklistItemBy(t1).Select(c => (c.ID, c.Text, c.IsChecked)));
             Assert.Equal(stamp, s.Tasks.GetTaskById("T3").EndAt);
-            Assert.Equal("#FF00FF00", s.Categories.GetCategory("Garden").ColorARGBString);
-            Assert.NotNull(s.Categories.GetCategory("Attic"));
+            Assert.Equal("#FF00FF00", ((ArrangeV3.ServicesX.CategoryService)s.Categories).GetCategory("Garden").ColorARGBString);
+            Assert.NotNull(((ArrangeV3.ServicesX.CategoryService)s.Categories).GetCategory("Attic"));
             Assert.Equal((int)RecurrencePattern.Daily, s.Recurrences.GetRecurrence("T1").Pattern);
             Assert.Equal(new[] { ("a", false), ("b", true) }, s.Tags.Get(true).OrderBy(t => t.Tag).Select(t => (t.Tag, t.IsDeleted)));
             Assert.Equal("http://one", Assert.Single(s.Links.GetAll()).Url);
@@ -81,7 +81,7 @@ namespace Arrange.Tests.Services
             Assert.True(s.Tasks.MergeData(Remote(stamp.AddHours(1), "v2", "#FF000002", RecurrencePattern.Monthly, "http://two", false)));
             Assert.Equal(new[] { "v2", "v2", "v2" }, s.Tasks.GetTasks().Select(t => t.Title));
             Assert.Equal("v2 one", s.Checklists.GetChecklistItemBy(t1).First().Text);
-            Assert.Equal("#FF000002", s.Categories.GetCategory("Garden").ColorARGBString);
+            Assert.Equal("#FF000002", ((ArrangeV3.ServicesX.CategoryService)s.Categories).GetCategory("Garden").ColorARGBString);
             Assert.Equal((int)RecurrencePattern.Monthly, s.Recurrences.GetRecurrence("T1").Pattern);
             Assert.False(s.Tags.Get(true).Single(t => t.Tag == "b").IsDeleted);
             Assert.Equal("http://two", s.Links.GetById("L1").Url);

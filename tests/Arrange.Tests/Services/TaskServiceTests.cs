@@ -87,7 +87,7 @@ namespace Arrange.Tests.Services
             Assert.True(string.IsNullOrWhiteSpace(s.Tasks.UpdateTaskToRepo(task, true, "Home", null, false)));
             var stored = s.Tasks.GetTaskById("t");
             Assert.Equal("Home", stored.CategoryName);
-            Assert.NotNull(s.Categories.GetCategory("Home"));
+            Assert.NotNull(((ArrangeV3.ServicesX.CategoryService)s.Categories).GetCategory("Home"));
             Assert.InRange(stored.EndAt.Value, DateTime.Now.AddMinutes(-1), DateTime.Now);
             Assert.True(stored.TimeStamp > stamp);
             Assert.Equal(2, s.Checklists.GetChecklistItemBy(task).Count());
