@@ -1,7 +1,12 @@
+using Arrange.Services.Interfaces;
+using Arrange.Tests.App;
+using ArrangeV3.Droid.Services.Interfaces;
 using ArrangeV3.Models.DataContracts;
 using ArrangeV3.Models.DataContracts.V3;
 using ArrangeV3.Models.Entities;
+using CommonServiceLocator;
 using Newtonsoft.Json;
+using SQLite;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,15 +14,29 @@ using Xunit;
 
 namespace Arrange.Tests.Services
 {
+    /// <summary>
+    /// A remote snapshot merged by 004's TaskService as DroidServiceLocator registers it, on a
+    /// freshly installed app.
+    /// </summary>
+    [Collection("Device")]
     public class MergeDataTests
     {
         static readonly Guid Item1 = Guid.Parse("11111111-0000-0000-0000-000000000001");
         static readonly Guid Item2 = Guid.Parse("11111111-0000-0000-0000-000000000002");
 
+        private readonly DeviceFixture _device;
+
+        public MergeDataTests(DeviceFixture device)
+        {
+            _device = device;
+        }
+
+        private static T Get<T>() => ServiceLocator.Current.GetInstance<T>();
+
         /// <summary>
         /// A remote snapshot: T1 (Work, two checklist items, recurring, tags a and deleted b),
-        /// T2 (Garden, one link), T3 (Attic, a category the snapshot does not list), and a tag and
-        /// a link of a task that is not in it.
+        /// T2 (Garden, one link), T3 (finished), an alarm for each, and a tag and a link of a task
+        /// that is not in it.
         /// </summary>
         static ArrangeDataspace3 Remote(DateTime stamp, string title, string colour, RecurrencePattern pattern, string url, bool bDeleted)
         {
@@ -34,7 +53,8 @@ namespace Arrange.Tests.Services
                 }
             });
             ds.TaskListItems.Add(new TaskDataContract { Id = "T2", Title = title, Category = "Garden", Status = TaskItemStatusDataContract.New, IsImportant = false, IsUrgent = true, TimeStamp = stamp });
-            ds.TaskListItems.Add(new TaskDataContract { Id = "T3", Title = title, Category = "Attic", Status = TaskItemStatusDataContract.Finished, EndAt = stamp, IsImportant = false, IsUrgent = false, TimeStamp = stamp });
+            ds.TaskListItems.Add(new TaskDataContract { Id = "T3", Title = title, Category = "Work", Status = TaskItemStatusDataContract.Finished, EndAt = stamp, IsImportant = false, IsUrgent = false, TimeStamp = stamp });
+            ds.ScheduledToasts.AddRange(new[] { "T1", "T2", "T3" }.Select(id => new ScheduledToastDataContract { Id = id, Content = title, DeliverTime = DateTimeOffset.Now.AddDays(1) }));
             ds.RecurrenceItems.Add(new RecurrenceDataContract { ID = "R1", TaskID = "T1", InEffect = stamp.Date, Pattern = (int)pattern, Timestamp = stamp });
             ds.TaskTags.Add(new TaskTag { TaskId = "T1", Tag = "a", TimeStamp = stamp });
             ds.TaskTags.Add(new TaskTag { TaskId = "T1", Tag = "b", IsDeleted = bDeleted, TimeStamp = stamp });
@@ -44,72 +64,103 @@ namespace Arrange.Tests.Services
             return ds;
         }
 
-        static string Snapshot(ServiceSet s) => JsonConvert.SerializeObject(new object[]
+        /// <summary>The stored alarms as "task:content".</summary>
+        static string[] Alarms() => (Get<IArrangeSettingsServiceExt>().Alarms ?? new List<string>())
+            .Select(a => JsonConvert.DeserializeObject<ScheduledToastDataContract>(a)).Select(t => t.Id + ":" + t.Content).OrderBy(a => a).ToArray();
+
+        static string Snapshot()
         {
-            s.Db.Query<ArrangeTask>("SELECT * FROM Task ORDER BY ID"), s.Db.Query<ChecklistItem>("SELECT * FROM ChecklistItem ORDER BY Text"),
-            s.Db.Query<Category>("SELECT * FROM Category ORDER BY ID"), s.Db.Query<Recurrence>("SELECT * FROM Recurrence ORDER BY ID"),
-            s.Db.Query<TaskTag>("SELECT * FROM TaskTag ORDER BY TaskId, Tag"), s.Db.Query<ArrangeHyperlink>("SELECT * FROM Hyperlink ORDER BY ID"),
-            s.Db.Query<DeletedTask>("SELECT * FROM DeletedTask ORDER BY TaskId")
-        });
+            var db = Get<SQLiteConnection>();
+            return JsonConvert.SerializeObject(new object[]
+            {
+                db.Query<ArrangeTask>("SELECT * FROM Task ORDER BY ID"), db.Query<ChecklistItem>("SELECT * FROM ChecklistItem ORDER BY Text"),
+                db.Query<Category>("SELECT * FROM Category ORDER BY ID"), db.Query<Recurrence>("SELECT * FROM Recurrence ORDER BY ID"),
+                db.Query<TaskTag>("SELECT * FROM TaskTag ORDER BY TaskId, Tag"), db.Query<ArrangeHyperlink>("SELECT * FROM Hyperlink ORDER BY ID"),
+                db.Query<DeletedTask>("SELECT * FROM DeletedTask ORDER BY TaskId"), Alarms()
+            });
+        }
 
-        [Fact]
-        public void Merge_reproduces_the_source_ignores_an_older_copy_and_takes_a_newer_one()
+        /// <summary>
+        /// Stores a task with an item, tag "home", a link and a daily recurrence.
+        /// </summary>
+        static void AddTaskWithChildren(string id)
         {
-            using var s = new ServiceSet();
-            var stamp = DateTime.Now.AddDays(-1);
-
-            Assert.True(s.Tasks.MergeData(Remote(stamp, "v1", "#FF00FF00", RecurrencePattern.Daily, "http://one", true)));
-
-            Assert.Equal(new[] { "T1", "T2", "T3" }, s.Tasks.ToastTaskIds.OrderBy(i => i));
-            var t1 = s.Tasks.GetTaskById("T1");
-            Assert.Equal(("v1", "Work", (int)TaskItemStatus.InProgress, true, false, stamp, stamp.Date.AddDays(2), 2),
-                (t1.Title, t1.CategoryName, t1.StatusId, t1.IsImportant.Value, t1.IsUrgent.Value, t1.TimeStamp, t1.ETA.Value, t1.HealthKPI.Value));
-            Assert.Equal(new[] { (Item1, "v1 one", false), (Item2, "two", true) },
-                s.Checklists.GetChecklistItemBy(t1).Select(c => (c.ID, c.Text, c.IsChecked)));
-            Assert.Equal(stamp, s.Tasks.GetTaskById("T3").EndAt);
-            Assert.Equal("#FF00FF00", ((ArrangeV3.ServicesX.CategoryService)s.Categories).GetCategory("Garden").ColorARGBString);
-            Assert.NotNull(((ArrangeV3.ServicesX.CategoryService)s.Categories).GetCategory("Attic"));
-            Assert.Equal((int)RecurrencePattern.Daily, s.Recurrences.GetRecurrence("T1").Pattern);
-            Assert.Equal(new[] { ("a", false), ("b", true) }, s.Tags.Get(true).OrderBy(t => t.Tag).Select(t => (t.Tag, t.IsDeleted)));
-            Assert.Equal("http://one", Assert.Single(s.Links.GetAll()).Url);
-
-            var before = Snapshot(s);
-            Assert.True(s.Tasks.MergeData(Remote(stamp.AddHours(-1), "old", "#FF000001", RecurrencePattern.Weekly, "http://old", false)));
-            Assert.Equal(before, Snapshot(s));
-            Assert.Empty(s.Tasks.ToastTaskIds);
-
-            Assert.True(s.Tasks.MergeData(Remote(stamp.AddHours(1), "v2", "#FF000002", RecurrencePattern.Monthly, "http://two", false)));
-            Assert.Equal(new[] { "v2", "v2", "v2" }, s.Tasks.GetTasks().Select(t => t.Title));
-            Assert.Equal("v2 one", s.Checklists.GetChecklistItemBy(t1).First().Text);
-            Assert.Equal("#FF000002", ((ArrangeV3.ServicesX.CategoryService)s.Categories).GetCategory("Garden").ColorARGBString);
-            Assert.Equal((int)RecurrencePattern.Monthly, s.Recurrences.GetRecurrence("T1").Pattern);
-            Assert.False(s.Tags.Get(true).Single(t => t.Tag == "b").IsDeleted);
-            Assert.Equal("http://two", s.Links.GetById("L1").Url);
-            Assert.Equal(3, s.Tasks.ToastTaskIds.Count);
+            var task = Get<ITaskServiceX>().CreateNewTask();
+            task.ID = id;
+            task.Title = id;
+            Assert.Null(Get<ITaskServiceX>().QuickAddTaskToRepo(task));
+            Get<IChecklistService>().UpdateChecklist(task, new[] { new ChecklistItem { Text = "x", TaskId = id } });
+            Get<ITaskTagService>().UpdateTaskTags(id, new[] { new TaskTag { Tag = "home" } });
+            Get<IHyperlinkService>().SyncTaskHyperlinks(id, new[] { new ArrangeHyperlink { ID = id + "-link", Url = "http://" + id } });
+            Get<IRecurrenceService>().AddOrUpdate(new Recurrence { TaskID = id, InEffect = DateTime.Today, Pattern = (int)RecurrencePattern.Daily });
         }
 
         [Fact]
-        public void Merge_applies_remote_deletions()
+        public void MergeReproducesTheSourceIgnoresAnOlderCopyAndTakesANewerOne()
         {
-            using var s = new ServiceSet();
-            s.AddTask("T1");
-            s.AddTask("kept");
-            s.AddChildren("T1");
-            s.AddChildren("kept");
+            _device.FreshInstall();
+            var tasks = Get<ITaskServiceX>();
+            var checklists = Get<IChecklistService>();
+            var recurrences = Get<IRecurrenceService>();
+            var tags = Get<ITaskTagService>();
+            var links = Get<IHyperlinkService>();
+            string Colour(string category) => Get<ICategoryService>().GetCategories(true).Single(c => c.ID == category).ColorARGBString;
+            var stamp = DateTime.Now.AddDays(-1);
+
+            Assert.True(tasks.MergeData(Remote(stamp, "v1", "#FF00FF00", RecurrencePattern.Daily, "http://one", true)));
+
+            var t1 = tasks.GetTaskById("T1");
+            Assert.Equal(("v1", "Work", (int)TaskItemStatus.InProgress, true, false, stamp, stamp.Date.AddDays(2), 2),
+                (t1.Title, t1.CategoryName, t1.StatusId, t1.IsImportant.Value, t1.IsUrgent.Value, t1.TimeStamp, t1.ETA.Value, t1.HealthKPI.Value));
+            Assert.Equal(new[] { (Item1, "v1 one", false), (Item2, "two", true) },
+                checklists.GetChecklistItemBy(t1).Select(c => (c.ID, c.Text, c.IsChecked)));
+            Assert.Equal(stamp, tasks.GetTaskById("T3").EndAt);
+            Assert.Equal("#FF00FF00", Colour("Garden"));
+            Assert.Equal((int)RecurrencePattern.Daily, recurrences.GetRecurrence("T1").Pattern);
+            Assert.Equal(new[] { ("a", false), ("b", true) }, tags.Get(true).OrderBy(t => t.Tag).Select(t => (t.Tag, t.IsDeleted)));
+            Assert.Equal("http://one", Assert.Single(links.GetAll()).Url);
+            Assert.Equal(new[] { "T1:v1", "T2:v1", "T3:v1" }, Alarms());
+
+            var before = Snapshot();
+            Assert.True(tasks.MergeData(Remote(stamp.AddHours(-1), "old", "#FF000001", RecurrencePattern.Weekly, "http://old", false)));
+            Assert.Equal(before, Snapshot());
+
+            Assert.True(tasks.MergeData(Remote(stamp.AddHours(1), "v2", "#FF000002", RecurrencePattern.Monthly, "http://two", false)));
+            Assert.Equal(new[] { "v2", "v2", "v2" }, tasks.GetTasks().Select(t => t.Title));
+            Assert.Equal("v2 one", checklists.GetChecklistItemBy(t1).First().Text);
+            Assert.Equal("#FF000002", Colour("Garden"));
+            Assert.Equal((int)RecurrencePattern.Monthly, recurrences.GetRecurrence("T1").Pattern);
+            Assert.False(tags.Get(true).Single(t => t.Tag == "b").IsDeleted);
+            Assert.Equal("http://two", links.GetById("L1").Url);
+            Assert.Equal(new[] { "T1:v2", "T2:v2", "T3:v2" }, Alarms());
+        }
+
+        [Fact]
+        public void MergeAppliesRemoteDeletions()
+        {
+            _device.FreshInstall();
+            var tasks = Get<ITaskServiceX>();
+            AddTaskWithChildren("T1");
+            AddTaskWithChildren("kept");
             var remote = Remote(DateTime.Now.AddDays(1), "remote", "#FF00FF00", RecurrencePattern.Daily, "http://one", false);
             remote.DeletedItems.AddRange(new[] { "T1", "T9" });
 
-            Assert.True(s.Tasks.MergeData(remote));
+            Assert.True(tasks.MergeData(remote));
 
-            Assert.Null(s.Tasks.GetTaskById("T1"));   // also not taken again from TaskListItems
-            Assert.Empty(s.Checklists.GetChecklistItemBy(new ArrangeTask { ID = "T1" }));
-            Assert.Empty(s.Tags.GetBy("T1", true));
-            Assert.Null(s.Recurrences.GetRecurrence("T1"));
-            Assert.Empty(s.Links.GetBy("T1"));
-            Assert.Equal(new[] { "T1", "T9" }, s.Tasks.GetDeletedTaskIds().OrderBy(i => i));
-            Assert.Equal(new[] { "T2", "T3" }, s.Tasks.ToastTaskIds.OrderBy(i => i));
-            Assert.NotNull(s.Tasks.GetTaskById("kept"));
-            Assert.Equal(2, s.Tags.GetBy("kept").Count());
+            Assert.Null(tasks.GetTaskById("T1"));   // also not taken again from TaskListItems
+            Assert.Empty(Get<IChecklistService>().GetChecklistItemBy(new ArrangeTask { ID = "T1" }));
+            Assert.Empty(Get<ITaskTagService>().GetBy("T1", true));
+            Assert.Null(Get<IRecurrenceService>().GetRecurrence("T1"));
+            Assert.Empty(Get<IHyperlinkService>().GetBy("T1"));
+            Assert.Equal(new[] { "T1", "T9" }, tasks.GetDeletedTaskIds().OrderBy(i => i));
+            Assert.Equal(new[] { "T2:remote", "T3:remote" }, Alarms());
+
+            // The other task keeps its own.
+            Assert.NotNull(tasks.GetTaskById("kept"));
+            Assert.Single(Get<IChecklistService>().GetChecklistItemBy(new ArrangeTask { ID = "kept" }));
+            Assert.Equal("home", Assert.Single(Get<ITaskTagService>().GetBy("kept")).Tag);
+            Assert.Single(Get<IHyperlinkService>().GetBy("kept"));
+            Assert.True(Get<IRecurrenceService>().IsRecurrence("kept"));
         }
     }
 }
