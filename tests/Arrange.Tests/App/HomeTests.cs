@@ -71,6 +71,14 @@ namespace Arrange.Tests.App
 			Assert.True(ServiceLocator.Current.GetInstance<IArrangeLocalSettingsService>().IsReviewed);
 			Reopen();
 			Assert.Null(Phone.Dialog);
+
+			// OK opens the store and ends the asking as well.
+			ServiceLocator.Current.GetInstance<IArrangeLocalSettingsService>().IsReviewed = false;
+			Reopen();
+			Phone.Choose("OK");
+			Assert.Equal("market://details?id=com.example.arrange", Phone.StartedIntents.Single().Data.ToString());
+			Reopen();
+			Assert.Null(Phone.Dialog);
 		}
 
 		/// <summary>Leaves home for the matrix and comes back, so home resumes.</summary>

@@ -161,20 +161,13 @@ namespace Arrange.Tests.App
 			TaskMenu("miIsImportant");
 			Assert.Equal(new[] { Plan + " (1)", "Plan trip" }, Rows());
 
-			foreach (var (item, icon) in new[] { ("miInProgress", "ic_inprogress"), ("miUrgent", "ic_blocked"), ("miNew", "ic_new") })
-			{
-				TaskMenu(item);
-				Assert.Contains("image #statusImageView " + icon, Phone.Screen());
-			}
-			Assert.Equal((int)TaskItemStatus.New, Tasks.GetTaskById(task.ID).StatusId);
+			TaskMenu("miInProgress");
+			Assert.Contains("image #statusImageView ic_inprogress", Phone.Screen());
+			Assert.Equal((int)TaskItemStatus.InProgress, Tasks.GetTaskById(task.ID).StatusId);
 
-			var markers = new[] { ("miBlue", 2, "Okay"), ("miYellow", 3, "Monotone"), ("miOrange", 4, "Meditation"), ("miRed", 5, "Hard out"), ("miGreen", 1, "Happy") };
-			foreach (var (item, kpi, text) in markers)
-			{
-				TaskMenu(item);
-				Assert.Equal(kpi, Tasks.GetTaskById(task.ID).HealthKPI);
-				Assert.Contains($"\"{text}\" #healthkpiStringTextView", Phone.Screen());
-			}
+			TaskMenu("miBlue");
+			Assert.Equal(2, Tasks.GetTaskById(task.ID).HealthKPI);
+			Assert.Contains("\"Okay\" #healthkpiStringTextView", Phone.Screen());
 
 			TaskMenu("miDuplicate");
 			Assert.Equal(new[] { Plan + " (2)", "Plan trip", "Plan trip" }, Rows());

@@ -44,6 +44,8 @@ namespace Arrange.Tests.App7
 			var other = Get<ITaskServiceX>().CreateNewTask();
 			other.Title = "Feed cat";
 			Get<ITaskServiceX>().QuickAddTaskToRepo(other);
+			// Set a second time, the alarm moves: still one per task.
+			Get<IAlarmManageService>().AddOrUpdateAlarm(Phone.App, other, due.AddHours(3), typeof(AlarmListener));
 			Get<IAlarmManageService>().AddOrUpdateAlarm(Phone.App, other, due.AddHours(1), typeof(AlarmListener));
 
 			// After a restart of the phone the alarms are there again. Both fire before the notification
@@ -51,6 +53,7 @@ namespace Arrange.Tests.App7
 			Phone.Reboot();
 			var alarms = Phone.Alarms.OrderBy(a => a.Due).ToList();
 			Assert.Equal(new[] { task.ID, other.ID }, alarms.Select(a => a.Intent.GetStringExtra("TASK_ID")));
+			Assert.InRange((alarms[1].Due - due.AddHours(1)).TotalSeconds, -2, 2);
 			alarms.ForEach(Phone.Fire);
 			var notice = Assert.Single(Phone.Notifications);
 			Assert.Equal("Feed cat", notice.Text);
@@ -58,10 +61,17 @@ namespace Arrange.Tests.App7
 			Assert.IsType<EditTaskActivity>(Assert.Single(Phone.Activities));
 			Assert.Equal("Feed cat", ((EditText)Phone.Find("widgetEditTask_titleEditText")).Text);
 
+			// Its alarm switched off and saved, it does not come back after a restart.
+			Phone.Tap("Optional");
+			Phone.Tap("switch4Alarm");
+			Phone.Menu("action_save");
+			Phone.Reboot();
+			Assert.Equal(task.ID, Assert.Single(Phone.Alarms).Intent.GetStringExtra("TASK_ID"));
+
 			Phone.Reset();
 			Phone.Launch(typeof(HomeActivity).Assembly);
-			Phone.WaitFor(() => Phone.Alarms.Count == 2);
-			Assert.InRange((Phone.Alarms.Min(a => a.Due) - due).TotalSeconds, -2, 2);
+			Phone.WaitFor(() => Phone.Alarms.Count == 1);
+			Assert.InRange((Phone.Alarms.Single().Due - due).TotalSeconds, -2, 2);
 		}
 
 		[Fact]

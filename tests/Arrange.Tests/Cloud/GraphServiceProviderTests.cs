@@ -15,7 +15,7 @@ namespace Arrange.Tests.Cloud
         readonly GraphServiceProvider _provider = new GraphServiceProvider("client", new List<string> { OfficeServiceScopes.Files.ReadWrite });
 
         [Fact]
-        public async Task FirstTokenSignsIn_NextIsSilent_SignOutRemovesAccount()
+        public async Task FirstTokenSignsInNextIsSilentSignOutRemovesAccount()
         {
             _provider.SignOut();
             Assert.False(_provider.IsSignedInUserExists());
@@ -33,7 +33,7 @@ namespace Arrange.Tests.Cloud
         }
 
         [Fact]
-        public async Task AuthenticatedClient_ReachesMeDrive_AndItsTokenServesTheSync()
+        public async Task AuthenticatedClientReachesMeDriveAndItsTokenServesTheSync()
         {
             _provider.SignOut();
             var graphDrive = await _provider.GetAuthenticatedClient(null).Me.Drive.Request().GetAsync();

@@ -10,7 +10,7 @@ namespace Arrange.Tests.Cloud
     public class OneDriveAuthServiceTests
     {
         [Fact]
-        public async Task CodeFromHost_IsExchangedOnce_WithComputedExpiry()
+        public async Task CodeFromHostIsExchangedOnceWithComputedExpiry()
         {
             var host = new CodeHost();
             var service = new OneDriveAuthService(new AppSpec("client", "secret"), host);
@@ -28,7 +28,7 @@ namespace Arrange.Tests.Cloud
         }
 
         [Fact]
-        public async Task MissingSecretOrCode_IsRefusedBeforeAnyRequest()
+        public async Task MissingSecretOrCodeIsRefusedBeforeAnyRequest()
         {
             // A request that reached the token endpoint would fail with AuthenticationFailedException instead.
             var spec = new AppSpec("client", "secret");

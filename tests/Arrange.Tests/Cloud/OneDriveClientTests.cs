@@ -27,7 +27,7 @@ namespace Arrange.Tests.Cloud
         static byte[] Bytes(string text) => Encoding.UTF8.GetBytes(text);
 
         [Fact]
-        public async Task Authenticate_KeepsCachedToken_RenewsExpiredOrForced()
+        public async Task AuthenticateKeepsCachedTokenRenewsExpiredOrForced()
         {
             var client = await SignedInClientAsync();
             Assert.True(client.IsAuthenticated);
@@ -49,7 +49,7 @@ namespace Arrange.Tests.Cloud
         }
 
         [Fact]
-        public async Task CallWithoutToken_FailsWithAuthenticationFailed()
+        public async Task CallWithoutTokenFailsWithAuthenticationFailed()
         {
             // A failed silent sign-in leaves a wrapper without a token.
             var client = OneDriveClient.Create(new GraphAuthService(new AuthenticationResultWrapper(null, "Bearer")));
@@ -60,7 +60,7 @@ namespace Arrange.Tests.Cloud
         }
 
         [Fact]
-        public async Task Drive_AndDriveList_ShowTheAccount()
+        public async Task DriveAndDriveListShowTheAccount()
         {
             var client = await SignedInClientAsync();
             var drive = await client.GetDriveAsync();
@@ -71,7 +71,7 @@ namespace Arrange.Tests.Cloud
         }
 
         [Fact]
-        public async Task ListFolderItems_FollowsPages_SplitsFoldersAndFiles()
+        public async Task ListFolderItemsFollowsPagesSplitsFoldersAndFiles()
         {
             var client = await SignedInClientAsync();
             foreach (var name in new[] { "a.txt", "b.txt", "c.txt" })
@@ -86,7 +86,7 @@ namespace Arrange.Tests.Cloud
         }
 
         [Fact]
-        public async Task GetItem_ByPathAndId_AndChangeCheck()
+        public async Task GetItemByPathAndIdAndChangeCheck()
         {
             var client = await SignedInClientAsync();
             await client.UploadToItemByPath(Bytes("one"), "a.txt", "items");
@@ -103,7 +103,7 @@ namespace Arrange.Tests.Cloud
         }
 
         [Fact]
-        public async Task Download_ByPathAndId()
+        public async Task DownloadByPathAndId()
         {
             var client = await SignedInClientAsync();
             var item = await client.UploadToItemByPath(Bytes("content"), "d.bin", "down");
@@ -113,7 +113,7 @@ namespace Arrange.Tests.Cloud
         }
 
         [Fact]
-        public async Task Upload_ByPathAndParentId_HonoursETag()
+        public async Task UploadByPathAndParentIdHonoursETag()
         {
             var client = await SignedInClientAsync();
             var first = await client.UploadToItemByPath(Bytes("1"), "u.txt", "up");
@@ -129,7 +129,7 @@ namespace Arrange.Tests.Cloud
         }
 
         [Fact]
-        public async Task Copy_Move_Delete()
+        public async Task CopyMoveDelete()
         {
             var client = await SignedInClientAsync();
             await client.UploadToItemByPath(Bytes("x"), "a.txt", "ops");

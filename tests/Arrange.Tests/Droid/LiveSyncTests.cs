@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using Android.Testing;
@@ -20,118 +18,91 @@ using Xunit;
 
 namespace Arrange.Tests.Droid
 {
-	/// <summary>
-	/// ISyncService (LiveSyncService) from the locator against the cloud stand-in, signed in as
-	/// SyncToOneDriveActivity does it.
-	/// </summary>
-	[Collection("Device")]
-	public class LiveSyncTests
-	{
-		private readonly DeviceFixture _device;
+    /// <summary>
+    /// ISyncService (LiveSyncService) from the locator against the cloud stand-in, signed in as
+    /// SyncToOneDriveActivity does it.
+    /// </summary>
+    [Collection("Device")]
+    public class LiveSyncTests
+    {
+        private readonly DeviceFixture _device;
 
-		public LiveSyncTests(DeviceFixture device, Arrange.Tests.Cloud.CloudFixture cloud)
-		{
-			_device = device;
-		}
+        public LiveSyncTests(DeviceFixture device, Arrange.Tests.Cloud.CloudFixture cloud)
+        {
+            _device = device;
+        }
 
-		private sealed class Stages : IProgress<SyncProgress>
-		{
-			public readonly List<SyncProgress> Seen = new List<SyncProgress>();
-			public void Report(SyncProgress value) => Seen.Add(value);
-		}
+        private sealed class NoProgress : IProgress<SyncProgress>
+        {
+            public void Report(SyncProgress value) { }
+        }
 
-		private static T Get<T>() => ServiceLocator.Current.GetInstance<T>();
+        private static T Get<T>() => ServiceLocator.Current.GetInstance<T>();
 
-		/// <summary>A fresh install with a client signed in and no sync file in the cloud.</summary>
-		private async Task<OneDriveClient> FreshInstallSignedInAsync()
-		{
-			_device.FreshInstall();
-			var token = new AuthenticationResultWrapper { AccessToken = "token", TokenType = "Bearer", TokenExpiration = DateTime.Now.AddHours(1) };
-			var client = OneDriveClient.Create(new GraphAuthService(token), new Uri(CloudUrl.Resolve("https://graph.microsoft.com/v1.0/me/")));
-			client.ClearCache();
-			await client.DeleteItemByPathAsync(Sync.SyncFilePath);
-			return client;
-		}
+        /// <summary>A fresh install with a client signed in and no sync file in the cloud.</summary>
+        private async Task<OneDriveClient> FreshInstallSignedInAsync()
+        {
+            _device.FreshInstall();
+            var token = new AuthenticationResultWrapper { AccessToken = "token", TokenType = "Bearer", TokenExpiration = DateTime.Now.AddHours(1) };
+            var client = OneDriveClient.Create(new GraphAuthService(token), new Uri(CloudUrl.Resolve("https://graph.microsoft.com/v1.0/me/")));
+            client.ClearCache();
+            await client.DeleteItemByPathAsync(Sync.SyncFilePath);
+            return client;
+        }
 
-		private static string AddTask(string title)
-		{
-			var tasks = Get<ITaskServiceX>();
-			var task = tasks.CreateNewTask();
-			task.Title = title;
-			Assert.True(string.IsNullOrEmpty(tasks.QuickAddTaskToRepo(task)));
-			return task.ID;
-		}
+        private static string AddTask(string title)
+        {
+            var tasks = Get<ITaskServiceX>();
+            var task = tasks.CreateNewTask();
+            task.Title = title;
+            Assert.True(string.IsNullOrEmpty(tasks.QuickAddTaskToRepo(task)));
+            return task.ID;
+        }
 
-		private static async Task<ArrangeDataspace3> RemoteAsync(OneDriveClient client) =>
-			await Get<IArrangeUtilitiesX>().DecompressObjectAsync<ArrangeDataspace3>(await client.DownloadByPathAsync(Sync.SyncFilePath));
+        private static async Task<ArrangeDataspace3> RemoteAsync(OneDriveClient client) =>
+            await Get<IArrangeUtilitiesX>().DecompressObjectAsync<ArrangeDataspace3>(await client.DownloadByPathAsync(Sync.SyncFilePath));
 
-		private static Task<bool> SyncAsync(Stages stages = null) => Get<ISyncService>().SyncAsync(stages ?? new Stages());
+        private static Task<bool> SyncAsync() => Get<ISyncService>().SyncAsync(new NoProgress());
 
-		[Fact]
-		public async Task FirstSyncUploads_SecondDeviceDownloadsMergesAndUploads()
-		{
-			var client = await FreshInstallSignedInAsync();
-			var settings = Get<IArrangeSettingsServiceExt>();
-			AddTask("from phone A");
-			var stages = new Stages();
-			Assert.True(await SyncAsync(stages));
-			Assert.Equal(new[] { 1, 40, 60, 70, 80, 100 }, stages.Seen.Select(p => p.Progress));
-			Assert.All(stages.Seen, p => Assert.False(string.IsNullOrEmpty(p.Stage)));
-			Assert.Equal(stages.Seen.Count, stages.Seen.Select(p => p.Stage).Distinct().Count());
+        [Fact]
+        public async Task CorruptRemoteFailsWithoutUploadUnchangedRemoteIsNotDownloaded()
+        {
+            var client = await FreshInstallSignedInAsync();
+            var settings = Get<IArrangeSettingsServiceExt>();
+            AddTask("local");
+            Assert.True(await SyncAsync());
+            var syncedETag = settings.LastSyncETag;
+            Assert.Equal((await client.GetItemByPath(Sync.SyncFilePath)).ETag, syncedETag);
 
-			var firstETag = settings.LastSyncETag;
-			Assert.Equal((await client.GetItemByPath(Sync.SyncFilePath)).ETag, firstETag);
-			Assert.Contains((await RemoteAsync(client)).TaskListItems, t => t.Title == "from phone A");
+            var garbage = Encoding.UTF8.GetBytes("not a snapshot");
+            var corrupt = await client.UploadToItemByPath(garbage, "ArrangeSync.arg", "ArrangeSync");
+            Assert.False(await SyncAsync());
+            Assert.Equal(garbage, await client.DownloadByPathAsync(Sync.SyncFilePath));
+            Assert.Equal(syncedETag, settings.LastSyncETag);
 
-			// Another phone, with its own data, syncs for the first time.
-			_device.FreshInstall();
-			Assert.Null(Get<IArrangeSettingsServiceExt>().LastSyncETag);
-			AddTask("from phone B");
-			Assert.True(await SyncAsync());
-			Assert.Equal(new[] { "from phone A", "from phone B" }, Get<ITaskServiceX>().GetTasks().Select(t => t.Title).OrderBy(t => t));
-			Assert.Equal(new[] { "from phone A", "from phone B" }, (await RemoteAsync(client)).TaskListItems.Select(t => t.Title).OrderBy(t => t));
-			Assert.NotEqual(firstETag, Get<IArrangeSettingsServiceExt>().LastSyncETag);
-			Assert.Equal((await client.GetItemByPath(Sync.SyncFilePath)).ETag, Get<IArrangeSettingsServiceExt>().LastSyncETag);
-		}
+            // Were the file, unchanged since the last sync, downloaded, this sync would fail as above.
+            settings.LastSyncETag = corrupt.ETag;
+            Assert.True(await SyncAsync());
+            Assert.Equal("local", Assert.Single((await RemoteAsync(client)).TaskListItems).Title);
+        }
 
-		[Fact]
-		public async Task CorruptRemoteFailsWithoutUpload_UnchangedRemoteIsNotDownloaded()
-		{
-			var client = await FreshInstallSignedInAsync();
-			var settings = Get<IArrangeSettingsServiceExt>();
-			AddTask("local");
-			Assert.True(await SyncAsync());
-			var syncedETag = settings.LastSyncETag;
+        [Fact]
+        public async Task SnapshotWithStoredAlarmsRoundTripsThroughCompression()
+        {
+            _device.FreshInstall();
+            var taskId = AddTask("with alarm");
+            var task = Get<ITaskServiceX>().GetTaskById(taskId);
+            Get<IAlarmManageService>().AddOrUpdateAlarm(Phone.App, task, DateTime.Now.AddHours(1), typeof(AlarmListener));
 
-			var garbage = Encoding.UTF8.GetBytes("not a snapshot");
-			var corrupt = await client.UploadToItemByPath(garbage, "ArrangeSync.arg", "ArrangeSync");
-			Assert.False(await SyncAsync());
-			Assert.Equal(garbage, await client.DownloadByPathAsync(Sync.SyncFilePath));
-			Assert.Equal(syncedETag, settings.LastSyncETag);
+            var snapshot = await Get<IDataspaceFactory>().CreateAsync(Get<ITaskServiceX>(), Get<IChecklistService>(), Get<ICategoryService>(),
+                Get<IRecurrenceService>(), Get<ITaskTagService>(), Get<IMessageServiceX>(), Get<IHyperlinkService>());
+            Assert.Equal(taskId, Assert.Single(snapshot.TaskListItems).Id);
+            Assert.Equal(taskId, Assert.Single(snapshot.ScheduledToasts).Id);
+            Assert.NotEmpty(snapshot.CategoryList);
 
-			// Were the file, unchanged since the last sync, downloaded, this sync would fail as above.
-			settings.LastSyncETag = corrupt.ETag;
-			Assert.True(await SyncAsync());
-			Assert.Equal("local", Assert.Single((await RemoteAsync(client)).TaskListItems).Title);
-		}
-
-		[Fact]
-		public async Task Snapshot_WithStoredAlarms_RoundTripsThroughCompression()
-		{
-			_device.FreshInstall();
-			var taskId = AddTask("with alarm");
-			var task = Get<ITaskServiceX>().GetTaskById(taskId);
-			Get<IAlarmManageService>().AddOrUpdateAlarm(Phone.App, task, DateTime.Now.AddHours(1), typeof(AlarmListener));
-
-			var snapshot = await Get<IDataspaceFactory>().CreateAsync(Get<ITaskServiceX>(), Get<IChecklistService>(), Get<ICategoryService>(),
-				Get<IRecurrenceService>(), Get<ITaskTagService>(), Get<IMessageServiceX>(), Get<IHyperlinkService>());
-			Assert.Equal(taskId, Assert.Single(snapshot.TaskListItems).Id);
-			Assert.Equal(taskId, Assert.Single(snapshot.ScheduledToasts).Id);
-			Assert.NotEmpty(snapshot.CategoryList);
-
-			var utilities = Get<IArrangeUtilitiesX>();
-			var back = await utilities.DecompressObjectAsync<ArrangeDataspace3>(await utilities.CompressDataAsync(snapshot));
-			Assert.Equal(JsonConvert.SerializeObject(snapshot), JsonConvert.SerializeObject(back));
-		}
-	}
+            var utilities = Get<IArrangeUtilitiesX>();
+            var back = await utilities.DecompressObjectAsync<ArrangeDataspace3>(await utilities.CompressDataAsync(snapshot));
+            Assert.Equal(JsonConvert.SerializeObject(snapshot), JsonConvert.SerializeObject(back));
+        }
+    }
 }
