@@ -248,8 +248,7 @@ namespace ArrangeV3.Droid
                     _messageService.ShowShortToast(this.GetString(Resource.String.message_sync_succeeded), null);
 
                     // The sound and the vibration follow the ring and vibrate settings.
-                    if (_settings.IsRingOnSynced || _settings.IsVibrateOnSynced)
-                        new System.Action(async () => await this._activeNotificationService.NotifyAsync(this, _settings.IsRingOnSynced ? Resource.Raw.pkol : int.MinValue, _settings.IsVibrateOnSynced ? 200 : 0))();
+                    new System.Action(async () => await this._activeNotificationService.NotifyAsync(this, _settings.IsRingOnSynced ? Resource.Raw.pkol : int.MinValue, _settings.IsVibrateOnSynced ? 200 : 0))();
 
                     if (_settings.IsNotifyOnSynced)
                     {

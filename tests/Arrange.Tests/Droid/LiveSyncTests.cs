@@ -32,11 +32,6 @@ namespace Arrange.Tests.Droid
             _device = device;
         }
 
-        private sealed class NoProgress : IProgress<SyncProgress>
-        {
-            public void Report(SyncProgress value) { }
-        }
-
         private static T Get<T>() => ServiceLocator.Current.GetInstance<T>();
 
         /// <summary>A fresh install with a client signed in and no sync file in the cloud.</summary>
@@ -62,7 +57,7 @@ namespace Arrange.Tests.Droid
         private static async Task<ArrangeDataspace3> RemoteAsync(OneDriveClient client) =>
             await Get<IArrangeUtilitiesX>().DecompressObjectAsync<ArrangeDataspace3>(await client.DownloadByPathAsync(Sync.SyncFilePath));
 
-        private static Task<bool> SyncAsync() => Get<ISyncService>().SyncAsync(new NoProgress());
+        private static Task<bool> SyncAsync() => Get<ISyncService>().SyncAsync(new Progress<SyncProgress>());
 
         [Fact]
         public async Task CorruptRemoteFailsWithoutUploadUnchangedRemoteIsNotDownloaded()
