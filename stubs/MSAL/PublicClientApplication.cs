@@ -40,6 +40,17 @@ namespace Microsoft.Identity.Client
 		public string ErrorCode { get; }
 	}
 
+	/// <summary>A failure on the client's side, for example "authentication_canceled" when the user cancels sign-in.</summary>
+	public class MsalClientException : Exception
+	{
+		public MsalClientException(string errorCode, string message) : base(message)
+		{
+			ErrorCode = errorCode;
+		}
+
+		public string ErrorCode { get; }
+	}
+
 	public class PublicClientApplication
 	{
 		static readonly TimeSpan TokenLifetime = TimeSpan.FromHours(1);

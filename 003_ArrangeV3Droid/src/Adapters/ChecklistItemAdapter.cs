@@ -109,6 +109,8 @@ namespace ArrangeV3.Droid.Adapters
             // current position.
             deleteButton.Tag = position;
             checkbox.Tag = position;
+            // Detached while the box takes the item's state, so a rebind reports no toggle.
+            checkbox.SetOnCheckedChangeListener(null);
             checkbox.Checked = item.IsChecked;
             checkbox.Text = item.Text;
             checkbox.SetOnCheckedChangeListener(this);

@@ -21,6 +21,11 @@ namespace ArrangeV3.Droid.DialogFragments
         private Context _context;
         private AlertDialog _alertDialog;
 
+        // The system rebuilds a restored fragment through this constructor; OnCreate then closes it.
+        public AddCategoryDialogFragment()
+        {
+        }
+
         public AddCategoryDialogFragment(Action<string> onPositiveClicked, Action<string> onNegativeClicked = null)
         {
             _onOkClicked = onPositiveClicked;

@@ -57,6 +57,12 @@ namespace ArrangeV3.Droid.DialogFragments
 
         public override Dialog OnCreateDialog(Bundle savedInstanceState)
         {
+            // A recreated instance has no items; it gets a plain dialog that the dismiss closes.
+            if (_data == null)
+            {
+                return base.OnCreateDialog(savedInstanceState);
+            }
+
             var builder = new AlertDialog.Builder(Context);
 
             builder.SetTitle(Resource.String.FinishedTaskFilterPickerTitle);

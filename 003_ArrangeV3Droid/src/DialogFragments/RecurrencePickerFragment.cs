@@ -36,8 +36,8 @@ namespace ArrangeV3.Droid.DialogFragments
 
             if (savedInstanceState != null)
             {
-                // Returning early leaves _recurrenceItems unset, so a restored instance must not
-                // reach OnCreateDialog or OnClick with data.
+                // Returning early leaves _recurrenceItems unset, so OnCreateDialog gives a restored
+                // instance a plain dialog that the dismiss closes.
                 Dismiss();
                 return;
             }
@@ -62,6 +62,11 @@ namespace ArrangeV3.Droid.DialogFragments
 
         public override Dialog OnCreateDialog(Bundle savedInstanceState)
         {
+            if (_recurrenceItems == null)
+            {
+                return base.OnCreateDialog(savedInstanceState);
+            }
+
             var selectedResId = Extensions.ToResId(_selectedPattern);
 
             // A pattern with no matching entry yields -1, leaving nothing checked.

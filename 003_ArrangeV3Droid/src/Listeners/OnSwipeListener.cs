@@ -125,9 +125,9 @@ namespace ArrangeV3.Droid.Listeners
 
         public bool OnDown (MotionEvent e)
         {
-            // Returning false from OnDown means the detector gets no later events if this listener
-            // is the view's only touch handler.
-            return false;
+            // Returning true claims the touch, so the detector gets the later move and up events
+            // even when this listener is the view's only touch handler.
+            return true;
         }
 
         public void OnLongPress (MotionEvent e)

@@ -82,6 +82,8 @@ namespace ArrangeV3.Droid.PageFragments
             else
             {
                 this.ViewModel.NotifyViewModelChanged();
+                // The view model already holds the data, so the alarm switch may open the pickers.
+                this._isDataInitilized = true;
             }
 
             HasOptionsMenu = true;

@@ -128,7 +128,7 @@ namespace ArrangeV3.Droid.PageFragments
                         ?? this._context.GetText(Resource.String.editaccount_notloggedin);
                 }
             }
-            catch (MsalServiceException ex)
+            catch (MsalClientException ex)
                 when (ex.ErrorCode == "authentication_canceled")
             {
             }

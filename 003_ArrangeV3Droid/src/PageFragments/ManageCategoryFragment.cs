@@ -127,11 +127,11 @@ namespace ArrangeV3.Droid.PageFragments
                 _cancellationTokenSoruce = new CancellationTokenSource();
             }
 
+            //Bind customized events using Messenger, before the await, so OnPause always finds it.
+            Messenger.Default.Register<TaskClearedEvent>(this, async (p) => await InitializeData(_cancellationTokenSoruce.Token));
+
             //Populate data for list view.
             await InitializeData(_cancellationTokenSoruce.Token);
-
-            //Bind customized events using Messenger.
-            Messenger.Default.Register<TaskClearedEvent>(this, async (p) => await InitializeData(_cancellationTokenSoruce.Token));
         }
 
         public override void OnPause()
@@ -209,7 +209,11 @@ namespace ArrangeV3.Droid.PageFragments
                 // IsCancellationRequested and replaces it.
                 _cancellationTokenSoruce.Dispose();
             }
-            catch (Exception) { }
+            catch (Exception e)
+            {
+                Activity?.RunOnUiThread(() => _categoryLoaddingSpinner.Visibility = ViewStates.Gone);
+                _messageService.ShowShortToast(e.Message);
+            }
         }
 
         /// <summary>

@@ -146,6 +146,12 @@ namespace ArrangeV3.Droid.Services.Implementations
 
         public override Android.App.Dialog OnCreateDialog(Bundle savedInstanceState)
         {
+            // A restored instance has no context; it gets a plain dialog that OnCreate's dismiss closes.
+            if (_context == null)
+            {
+                return base.OnCreateDialog(savedInstanceState);
+            }
+
             var alert = new Android.App.AlertDialog.Builder(_context);
             alert.SetTitle(_title);
 
