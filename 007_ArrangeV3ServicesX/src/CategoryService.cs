@@ -271,10 +271,10 @@ namespace ArrangeV3.ServicesX
             var result = categories.FirstOrDefault(c => c.ID.Equals(defaultCategotyName, StringComparison.OrdinalIgnoreCase));
             if (result == null)
             {
-                // First throws when only All, or nothing, remains; the fallback found here is also
-                // saved as the new default.
-                result = categories.First(c => IsAllCategory(c.ID) == false);
-                SetDefaultCategory(result.ID);
+                // When only All remains it is returned, as callers need a category, but never saved
+                // as the default; any other fallback found here is saved as the new default.
+                result = categories.FirstOrDefault(c => IsAllCategory(c.ID) == false) ?? categories.FirstOrDefault();
+                SetDefaultCategory(result?.ID);
             }
             return result;
         }

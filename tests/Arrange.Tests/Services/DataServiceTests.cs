@@ -1,6 +1,7 @@
 using Arrange.Services.Interfaces;
 using Arrange.Tests.App;
 using ArrangeV3.Models.Entities;
+using ArrangeV3.ServicesX;
 using CommonServiceLocator;
 using System;
 using System.Linq;
@@ -55,6 +56,8 @@ namespace Arrange.Tests.Services
             Assert.True(categories.IsDefaultCategory("Life"));
             Assert.True(categories.DeleteCategory(new Category { ID = "Life" }));
             Assert.Null(Get<IArrangeRoamingSettingsService>().DefaultCategory);
+            // With only All left, the matrix still gets a category to show.
+            Assert.Equal(("All", "All"), (categories.GetDefaultCategory().ID, categories.GetCurrentCategory().ID));
         }
 
         [Fact]
@@ -67,6 +70,12 @@ namespace Arrange.Tests.Services
 
             Assert.True(checklists.UpdateChecklist(task, new[] { Item("b", null), Item("second", 1), Item("a", null), Item("first", 0) }));
 
+            Assert.Equal(new[] { "first", "second", "a", "b" }, checklists.GetChecklistItemBy(task).Select(c => c.Text));
+
+            // An item without its task, or an insert that fails (the same item twice), keeps the old list.
+            var twice = Item("c", null);
+            Assert.False(checklists.UpdateChecklist(task, new[] { Item("c", null), new ChecklistItem { Text = "d" } }));
+            Assert.False(checklists.UpdateChecklist(task, new[] { twice, twice }));
             Assert.Equal(new[] { "first", "second", "a", "b" }, checklists.GetChecklistItemBy(task).Select(c => c.Text));
         }
 
@@ -87,6 +96,7 @@ namespace Arrange.Tests.Services
             Assert.Equal(new[] { "b", "c" }, Live("t"));
             Assert.True(tags.GetBy("t", true).Single(t => t.Tag == "a").IsDeleted);
             Assert.Equal(new[] { "a" }, Live("u"));
+            Assert.Equal(new[] { "u" }, ((TaskTagService)tags).GetTasksByTag(new[] { "a" }));
         }
 
         [Fact]
