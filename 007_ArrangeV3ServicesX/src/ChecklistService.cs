@@ -83,8 +83,8 @@ namespace ArrangeV3.ServicesX
         }
 
         /// <summary>
-        /// Replaces all of a task's checklist: existing rows are deleted first, so a null list
-        /// clears it. If the insert is refused, the old items are already gone.
+        /// Replaces all of a task's checklist; a null list clears it. Invalid items or a failed
+        /// insert leave the old items in place, as the delete and insert run in one transaction.
         /// </summary>
         public bool UpdateChecklist(ArrangeTask task, IEnumerable<ChecklistItem> checklist, bool runInTransaction = true)
         {
@@ -95,10 +95,10 @@ namespace ArrangeV3.ServicesX
             }
 
             var result = checklist == null ? null : checklist.ToList();
-            _checklistItemRepo.DeleteByTask(task);
             
             if (checklist == null)
             {
+                _checklistItemRepo.DeleteByTask(task);
                 return true;
             }
 
@@ -117,7 +117,11 @@ namespace ArrangeV3.ServicesX
                 return false;
             }
 
-            return _checklistItemRepo.Insert(result, runInTransaction);
+            return _checklistItemRepo.RunInTransction(() =>
+            {
+                _checklistItemRepo.DeleteByTask(task);
+                _checklistItemRepo.Insert(result, runInTransaction);
+            });
         }
 
         private bool CanAdd(IEnumerable<ChecklistItem> newItems)
