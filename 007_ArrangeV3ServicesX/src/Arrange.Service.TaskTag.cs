@@ -56,9 +56,7 @@ namespace ArrangeV3.ServicesX
         {
             IsNotNull(newItem, nameof(newItem));
             IsNotNullOrEmpty(newItem.TaskId, nameof(newItem.TaskId));
-            IsNotNullOrEmpty(newItem.Tag, nameof(newItem.Tag));
-            // Trimming comes after the empty check, so a whitespace-only tag passes and is stored
-            // as an empty string.
+            IsNotNullOrEmpty(newItem.Tag?.Trim(), nameof(newItem.Tag));
             newItem.Tag = newItem.Tag.Trim();
             UpdateTrace(newItem);
 
@@ -150,15 +148,15 @@ namespace ArrangeV3.ServicesX
         {
             // No tags = no match.
             IsNotNull(tags, nameof(tags));
-            // An empty tag list returns nothing rather than every task; includeDeleted is not
-            // passed to the repository query.
+            // An empty tag list returns nothing rather than every task; soft-deleted tags count
+            // only with includeDeleted.
             if (tags.Count() == 0)
             {
                 return Enumerable.Empty<string>();
             }
 
             // Matching
-            return _repo.SelectByTag(tags).Select(r => r.TaskId);
+            return _repo.SelectByTag(tags).Where(r => includeDeleted || !r.IsDeleted).Select(r => r.TaskId);
         }
 
         /// <summary>
@@ -177,8 +175,8 @@ namespace ArrangeV3.ServicesX
             {
                 foreach (var item in list)
                 {
-                    // Only updates that return non-null are counted; Update returns the spec even
-                    // when no stored row exists, so those count too.
+                    // Only updates that return non-null are counted; Update returns null when no
+                    // stored row was updated.
                     count += MarkAsDeleted(item) is null ? 0 : 1;
                 }
             }
@@ -221,7 +219,7 @@ namespace ArrangeV3.ServicesX
         {
             spec.IsDeleted = true;
             // This only persists when a matching row exists; otherwise the flag is set on the
-            // passed object alone.
+            // passed object alone and null is returned.
             return Update(spec);
         }
 
@@ -276,7 +274,7 @@ namespace ArrangeV3.ServicesX
         /// Update specified task tag.
         /// </summary>
         /// <param name="spec">Specify the new task tag.</param>
-        /// <returns>The specified task tag.</returns>
+        /// <returns>The specified task tag, or null if no stored row was updated.</returns>
         public TaskTag Update(TaskTag spec)
         {
             // The null-conditional lets a null spec reach the argument check instead of throwing
@@ -288,10 +286,10 @@ namespace ArrangeV3.ServicesX
             if (existing != null)
             {
                 UpdateTrace(spec);
-                _repo.Update(spec);
+                return _repo.Update(spec) ? spec : null;
             }
 
-            return spec;
+            return null;
         }
 
         /// <summary>
