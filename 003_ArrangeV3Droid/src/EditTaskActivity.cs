@@ -87,11 +87,12 @@ namespace ArrangeV3.Droid
                 //
                 InitialEntity = _taskService.GetTaskById(taskId);
 
-                // A missing or deleted task id stops the screen at this point, before any view is
+                // A missing or deleted task id closes the screen at this point, before any view is
                 // built.
                 if (InitialEntity == null)
                 {
-                    throw new ArgumentOutOfRangeException("Task doesn't exist.");
+                    Finish();
+                    return;
                 }                
             }
             else
@@ -229,6 +230,18 @@ namespace ArrangeV3.Droid
                     (_viewHolder.ProgressSeekBar != null),
                     (_viewHolder.NoChecklistItemTextView != null));
 
+                // The alarm is checked before anything is written, so a refused alarm leaves no
+                // tags or recurring copy saved, and a retry does not write them twice.
+                var checkResult = (_viewHolder.ProgressSeekBar != null && ViewModel.IsAlarmEnabled)
+                    ? _alarmManageService.CanAddOrUpdateAlarm(this, newItem, ViewModel.AlarmDateTime, typeof(AlarmListener))
+                    : AlarmCheckerResult.Success;
+                if (checkResult == AlarmCheckerResult.NeedsFutureTime)
+                {
+                    await _messageService.ShowMessageAsync(GetString(Resource.String.msg_alarm_date_overlap), 
+                        GetString(Resource.String.msg_error));
+                    return;
+                }
+
                 // If the updated status Id = Done, prompt for Recurrence choice only when the old task is recurrence, 
                 // update the recurrence date if needed                
                 //
@@ -296,21 +309,11 @@ namespace ArrangeV3.Droid
 
                     if (ViewModel.IsAlarmEnabled)
                     {
-                        var checkResult = _alarmManageService.CanAddOrUpdateAlarm(this, newItem, ViewModel.AlarmDateTime, typeof(AlarmListener));
-
-                        // Any check result other than Success or NeedsFutureTime skips the alarm
-                        // without a message and still saves the task.
+                        // NeedsFutureTime has returned above. Any other check result than Success
+                        // skips the alarm without a message and still saves the task.
                         if (checkResult == AlarmCheckerResult.Success)
                         {
                             _alarmManageService.AddOrUpdateAlarm(this, newItem, ViewModel.AlarmDateTime, typeof(AlarmListener));
-                        }
-                        else if (checkResult == AlarmCheckerResult.NeedsFutureTime)
-                        {
-                            await _messageService.ShowMessageAsync(GetString(Resource.String.msg_alarm_date_overlap), 
-                                GetString(Resource.String.msg_error));
-                            // This return happens after the tags have been written but before the
-                            // task itself is updated.
-                            return;
                         }
                     }
                     else

@@ -110,12 +110,11 @@ namespace ArrangeV3.Droid
 				.OrderBy(n => n);
 			var currentCategoryName = _categoryService.GetCurrentCategory().ID
 				?? _categoryService.GetDefaultCategory().ID;
-			// IndexOf returns -1 if the ID is not found. TabCount > -1 is always true, so
-			// GetTabAt(-1) is reached. The empty catch swallows any error from that.
+			// IndexOf returns -1 if the ID is not found; then the first tab is selected.
 			var currentCategoryIndex = sortedCategoryNames.ToList().IndexOf(currentCategoryName);
 			try
 			{
-				if (_tabLayout.TabCount > currentCategoryIndex)
+				if (currentCategoryIndex >= 0 && _tabLayout.TabCount > currentCategoryIndex)
 				{
 					_tabLayout.GetTabAt(currentCategoryIndex).Select();
 				}

@@ -54,7 +54,7 @@ namespace ArrangeV3.Droid
         EventWaitHandle _createdWaitHandle = new ManualResetEvent(false);
 
         /// <summary>
-        /// Static so every instance sees them: a second instance started during a sync returns
+        /// Static so every instance sees them: a second instance started during a sync closes
         /// instead of syncing twice.
         /// </summary>
         private static volatile bool _isSyncing = false;
@@ -153,7 +153,8 @@ namespace ArrangeV3.Droid
 
             if (!continueSync)
             {
-                // Cancel synchronization
+                // Cancel synchronization; consent to metered data was for this sync only.
+                _syncOnMeteredNetwork = false;
                 this.SetResult(Result.Canceled);
                 this.Finish();
                 return;
@@ -177,6 +178,8 @@ namespace ArrangeV3.Droid
             if (_isSyncing)
             {
                 Log.Debug(TAG, "RequestSyncToOneDriveAsync is requested more than one time.");
+                // The running sync reports and closes its own screen, so this one closes now.
+                Finish();
                 return;
             }
 

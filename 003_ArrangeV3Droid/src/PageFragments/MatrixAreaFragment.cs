@@ -100,17 +100,15 @@ namespace ArrangeV3.Droid.PageFragments
         }
 
         /// <summary>
-        /// Handlers are registered on every resume and removed in OnPause, so a paused fragment
-        /// never reloads in the background. The initial load is awaited before registering, so
-        /// events sent during that load are not received.
+        /// Handlers are registered on every resume, before the initial load is awaited, and removed
+        /// in OnPause, so a paused fragment never reloads in the background, even when it pauses
+        /// during that load.
         /// </summary>
         public override async void OnResume()
         {
             base.OnResume();
             try
             {
-                await InitializeTasksAsync();
-
                 // Update Category Title
                 Messenger.Default.Register<CategoryChangedEvent>(this, async p =>
                 {
@@ -143,6 +141,8 @@ namespace ArrangeV3.Droid.PageFragments
                     Log.Debug("TaskFilter", "Received message on Finished Task Filter changed.");
                     await InitializeTasksAsync();
                 });
+
+                await InitializeTasksAsync();
             }
             catch (Exception e)
             {
@@ -200,11 +200,11 @@ namespace ArrangeV3.Droid.PageFragments
 
                 // Add tasks to Do first
                 IEnumerable<ArrangeTaskItem> toDoItems = from t in _taskList
-                                                         where t.IsImportant.Value && t.IsUrgent.Value
+                                                         where (t.IsImportant ?? false) && (t.IsUrgent ?? false)
                                                          select new ArrangeTaskItem(t);
 
                 // Quadrant queries are deferred, so each Count() runs the filter again over
-                // _taskList. A task whose IsImportant or IsUrgent is null throws here.
+                // _taskList. A null IsImportant or IsUrgent counts as false, as the toggles do.
                 if (toDoItems.Count() > 0)
                 {
                     toDoItems = SortItems(toDoItems);
@@ -214,7 +214,7 @@ namespace ArrangeV3.Droid.PageFragments
 
                 // Add plan to do second
                 IEnumerable<ArrangeTaskItem> planItems = from t in _taskList
-                                                         where t.IsImportant.Value && !t.IsUrgent.Value
+                                                         where (t.IsImportant ?? false) && !(t.IsUrgent ?? false)
                                                          select new ArrangeTaskItem(t);
 
                 if (planItems.Count() > 0)
@@ -226,7 +226,7 @@ namespace ArrangeV3.Droid.PageFragments
 
                 // Add delegate to do third
                 IEnumerable<ArrangeTaskItem> delegateItems = from t in _taskList
-                                                             where !t.IsImportant.Value && t.IsUrgent.Value
+                                                             where !(t.IsImportant ?? false) && (t.IsUrgent ?? false)
                                                              select new ArrangeTaskItem(t);
 
                 if (delegateItems.Count() > 0)
@@ -238,7 +238,7 @@ namespace ArrangeV3.Droid.PageFragments
 
                 // Add delete to do fourth
                 IEnumerable<ArrangeTaskItem> deleteItems = from t in _taskList
-                                                           where !t.IsImportant.Value && !t.IsUrgent.Value
+                                                           where !(t.IsImportant ?? false) && !(t.IsUrgent ?? false)
                                                            select new ArrangeTaskItem(t);
 
                 if (deleteItems.Count() > 0)

@@ -61,17 +61,16 @@ namespace ArrangeV3.Droid.ViewModels
             IRecurrenceServiceExt recurrenceService = null, ITaskTagService tagService = null, ITaskServiceX taskService = null,
             IAlarmManageService alarmManageService = null)
         {
-            // Only the first three services honour the injected arguments. Recurrence, tag, task
-            // and alarm services always come from the service locator.
+            // A service not passed in comes from the service locator.
             Arguments.IsNotNull(entity, nameof(entity));
 
             _statusService = statusService ?? CommonServiceLocator.ServiceLocator.Current.GetInstance<IStatusService>();
             _contextHolder = contextHolder ?? CommonServiceLocator.ServiceLocator.Current.GetInstance<ICurrentContextHolder>();
             _dueDateAnnotationProvider = dueDateAnnotationProvider ?? CommonServiceLocator.ServiceLocator.Current.GetInstance<IDateAnnotationProvider>("DueDateAnnotationProviderX");
-            _recurrenceService = CommonServiceLocator.ServiceLocator.Current.GetInstance<IRecurrenceServiceExt>();
-            _tagService = CommonServiceLocator.ServiceLocator.Current.GetInstance<ITaskTagService>();
-            _taskService = CommonServiceLocator.ServiceLocator.Current.GetInstance<ITaskServiceX>();
-            _alarmManageService = CommonServiceLocator.ServiceLocator.Current.GetInstance<IAlarmManageService>();
+            _recurrenceService = recurrenceService ?? CommonServiceLocator.ServiceLocator.Current.GetInstance<IRecurrenceServiceExt>();
+            _tagService = tagService ?? CommonServiceLocator.ServiceLocator.Current.GetInstance<ITaskTagService>();
+            _taskService = taskService ?? CommonServiceLocator.ServiceLocator.Current.GetInstance<ITaskServiceX>();
+            _alarmManageService = alarmManageService ?? CommonServiceLocator.ServiceLocator.Current.GetInstance<IAlarmManageService>();
 
             ID = entity.ID;
             Title = entity.Title;
@@ -92,11 +91,11 @@ namespace ArrangeV3.Droid.ViewModels
             {
                 try
                 {
-                    // A missing ETA becomes DateTime.MinValue rather than null. The kind is forced
-                    // to Utc because DateTimeOffset then gets a zero offset.
+                    // A missing ETA stays null, so no due date is shown. The kind is forced to Utc
+                    // because DateTimeOffset then gets a zero offset.
                     utc = entity.ETA.GetValueOrDefault();
                     utc = DateTime.SpecifyKind(utc, DateTimeKind.Utc);
-                    ETA = utc;
+                    ETA = entity.ETA.HasValue ? utc : (DateTimeOffset?)null;
                 }
                 catch (ArgumentOutOfRangeException e)
                 {

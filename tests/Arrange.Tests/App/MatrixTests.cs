@@ -86,6 +86,13 @@ namespace Arrange.Tests.App
 			Add("Mail", "Work", false, true);
 			Add("Tidy", "Work", false, false, TaskItemStatus.Blocked);
 			Add("Old", "Work", false, false, TaskItemStatus.Finished, DateTime.Now);
+			// A task with neither flag nor due date set, as an older copy may hold it.
+			var someday = Tasks.CreateNewTask();
+			someday.Title = "Someday";
+			someday.CategoryName = "Work";
+			someday.IsImportant = someday.IsUrgent = null;
+			someday.ETA = null;
+			Assert.Null(Tasks.QuickAddTaskToRepo(someday));
 			OpenMatrix();
 
 			var screen = Phone.Screen();
@@ -97,7 +104,8 @@ namespace Arrange.Tests.App
 			Assert.Equal("Work", Categories.GetCurrentCategory().ID);
 			Assert.Contains("indicator #FF0000FF\n    tab All\n    tab Life\n    tab Travel\n    tab* Work\n", Phone.Screen());
 			Assert.DoesNotContain("No tasks here", Phone.Screen());
-			Assert.Equal(new[] { DoFirst + " (2)", "Report", "Call", Plan + " (1)", "Course", Delegate + " (1)", "Mail", Drop + " (1)", "Tidy" }, Rows());
+			Assert.Equal(new[] { DoFirst + " (2)", "Report", "Call", Plan + " (1)", "Course", Delegate + " (1)", "Mail", Drop + " (2)", "Someday", "Tidy" }, Rows());
+			Assert.DoesNotContain("overdue", EditTaskTests.RowOf("Someday"));
 
 			Phone.Back();
 			OpenMatrix();

@@ -91,10 +91,21 @@ namespace Arrange.Tests.App7
 			var next = DateTime.Today.AddDays(4);
 			Assert.Contains($"4 days left, {next.ToString("MM/dd", CultureInfo.CurrentUICulture)}.", RowOf("Gym"));
 
-			// From edit: status Finished, save, yes: only the new copy recurs.
+			// From edit: status Finished with a past alarm is refused before anything is saved; without
+			// the alarm, save, yes: only the new copy recurs.
 			Phone.Tap("Gym");
 			Phone.Tap("widgetEditTask_statusTextView");
 			Phone.Choose("Finished");
+			Phone.Tap("Optional");
+			Phone.Tap("switch4Alarm");
+			Phone.PickDate(DateTime.Today.AddDays(-1));
+			Phone.PickTime(8, 0);
+			Phone.Menu("action_save");
+			Assert.Equal("Error", Phone.DialogTitle);
+			Phone.Back();
+			Assert.Single(Get<ITaskServiceX>().GetTasks());
+			Assert.True(Get<IRecurrenceService>().IsRecurrence(task.ID));
+			Phone.Tap("switch4Alarm");
 			Phone.Menu("action_save");
 			Assert.Equal("Repeating task", Phone.DialogTitle);
 			Phone.Choose("Yes, create the next one");
