@@ -53,7 +53,7 @@ namespace ArrangeV3.Models.Entities.TaskFilters
             {
                 if (this.StatusScope.HasValue
                     && (compareTarget.StatusId & (int)this.StatusScope.Value) != compareTarget.StatusId)
-                    return true;
+                    return false;
             }
 
             // When no status scope was given, the result comes from the subclass condition alone.
