@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using SQLite;
 
 namespace ArrangeV3.DBsDroid
@@ -15,6 +16,7 @@ namespace ArrangeV3.DBsDroid
         private SQLiteConnection _connection;
         public SQLiteConnection Connection
         {
+            [MethodImpl(MethodImplOptions.Synchronized)]
             get
             {
                 if (_connection == null)
