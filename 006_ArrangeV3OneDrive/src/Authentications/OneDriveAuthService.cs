@@ -48,7 +48,7 @@ namespace ArrangeV3.OneDrive.Authentications
                 tokenRequestBody.Add("client_id", _clientSpec.ClientId);
                 // This redirect URI must match the one used when the authorization code was
                 // obtained, or the code exchange is rejected.
-                tokenRequestBody.Add("redirect_uri", "https://login.live.com/oauth20_desktop.srf");
+                tokenRequestBody.Add("redirect_uri", _clientSpec.RedirectUrl);
                 tokenRequestBody.Add("client_secret", _clientSpec.ClientSecret);
                 tokenRequestBody.Add("code", authCode);
                 tokenRequestBody.Add("grant_type", "authorization_code");
