@@ -472,6 +472,8 @@ namespace ArrangeV3.OneDrive
                 {
                     OneDriveClient.StringBuilderAppend(string.Format(@"%{0:x2}", (int)ch), ref output);
                 }
+                else
+                    OneDriveClient.StringBuilderAppend(ch.ToString(), ref output);
             }
             if (output != null)
                 return output.ToString();
