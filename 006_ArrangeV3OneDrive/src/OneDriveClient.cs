@@ -120,6 +120,7 @@ namespace ArrangeV3.OneDrive
                 {
                     this.ClearCache();
                 }
+                errorMessage = errorMessage ?? $"{(int)response.StatusCode}";
             }
             if (!string.IsNullOrEmpty(errorMessage))
                 throw new InvalidOperationException(errorMessage);

@@ -91,7 +91,8 @@ namespace ArrangeV3.Droid.Services.Implementations
                 {
                     fileItem = await OneDriveClient.Current.GetItemByPath(ArrangeConstants.SyncFilePath);
                 }
-                catch
+                // Only a missing file (404) counts as none; any other failure fails the sync.
+                catch (InvalidOperationException exception) when (exception.Message == "404")
                 {
                     fileItem = null;
                 }
@@ -149,8 +150,8 @@ namespace ArrangeV3.Droid.Services.Implementations
                 if (imported != null)
                 {
                     var result = _taskService.MergeData(imported);
-                    importSuccess = true;
-                    // A failed merge is only logged. The upload still proceeds.
+                    importSuccess = result;
+                    // A failed merge is logged and nothing is uploaded, so the sync fails.
                     if (!result)
                     {
                         Log.Warn(TAG, $"Merge Result returns: {result}");

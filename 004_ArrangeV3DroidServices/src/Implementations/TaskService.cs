@@ -159,6 +159,7 @@ namespace ArrangeV3.Droid.Services.Implementations
                     if (toastToRemove != null)
                     {
                         existingToasts.Remove(toastToRemove);
+                        _settingsService.Alarms = existingToasts.Select(t => JsonConvert.SerializeObject(t)).ToList();
                     }
                 }
 

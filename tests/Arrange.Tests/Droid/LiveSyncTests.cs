@@ -8,6 +8,7 @@ using Arrange.Tests.App;
 using ArrangeV3.Droid.Listeners;
 using ArrangeV3.Droid.Services.Interfaces;
 using ArrangeV3.Models.ConstInfo;
+using ArrangeV3.Models.DataContracts;
 using ArrangeV3.Models.DataContracts.V3;
 using ArrangeV3.Models.Entities;
 using ArrangeV3.OneDrive;
@@ -26,6 +27,7 @@ namespace Arrange.Tests.Droid
     public class LiveSyncTests
     {
         private readonly DeviceFixture _device;
+        private AuthenticationResultWrapper _token;
 
         public LiveSyncTests(DeviceFixture device, Arrange.Tests.Cloud.CloudFixture cloud)
         {
@@ -38,8 +40,8 @@ namespace Arrange.Tests.Droid
         private async Task<OneDriveClient> FreshInstallSignedInAsync()
         {
             _device.FreshInstall();
-            var token = new AuthenticationResultWrapper { AccessToken = "token", TokenType = "Bearer", TokenExpiration = DateTime.Now.AddHours(1) };
-            var client = OneDriveClient.Create(new GraphAuthService(token), new Uri(CloudUrl.Resolve("https://graph.microsoft.com/v1.0/me/")));
+            _token = new AuthenticationResultWrapper { AccessToken = "token", TokenType = "Bearer", TokenExpiration = DateTime.Now.AddHours(1) };
+            var client = OneDriveClient.Create(new GraphAuthService(_token), new Uri(CloudUrl.Resolve("https://graph.microsoft.com/v1.0/me/")));
             client.ClearCache();
             await client.DeleteItemByPathAsync(Sync.SyncFilePath);
             return client;
@@ -58,6 +60,16 @@ namespace Arrange.Tests.Droid
             await Get<IArrangeUtilitiesX>().DecompressObjectAsync<ArrangeDataspace3>(await client.DownloadByPathAsync(Sync.SyncFilePath));
 
         private static Task<bool> SyncAsync() => Get<ISyncService>().SyncAsync(new Progress<SyncProgress>());
+
+        /// <summary>Hands each stage's progress to an action as the sync reports it.</summary>
+        private sealed class StageProgress : IProgress<SyncProgress>
+        {
+            private readonly Action<int> _atStage;
+
+            public StageProgress(Action<int> atStage) => _atStage = atStage;
+
+            public void Report(SyncProgress value) => _atStage(value.Progress);
+        }
 
         [Fact]
         public async Task CorruptRemoteFailsWithoutUploadUnchangedRemoteIsNotDownloaded()
@@ -79,6 +91,20 @@ namespace Arrange.Tests.Droid
             settings.LastSyncETag = corrupt.ETag;
             Assert.True(await SyncAsync());
             Assert.Equal("local", Assert.Single((await RemoteAsync(client)).TaskListItems).Title);
+
+            // The token is refused while the remote file is looked up: the sync fails and uploads nothing.
+            var synced = (await client.GetItemByPath(Sync.SyncFilePath)).ETag;
+            AddTask("second");
+            Assert.False(await Get<ISyncService>().SyncAsync(new StageProgress(stage => _token.AccessToken = stage == 1 ? "" : "token")));
+            _token.AccessToken = "token";
+            Assert.Equal(synced, (await client.GetItemByPath(Sync.SyncFilePath)).ETag);
+
+            // A remote copy that cannot be merged (its newer category differs from ours in case only) stays as it is.
+            var remote = new ArrangeDataspace3();
+            remote.CategoryList.Add(new CategoryDataContract { CategoryName = "work", Timestamp = DateTime.Now.AddDays(1), ColorARGBString = "#FF112233" });
+            var unmerged = await client.UploadToItemByPath(await Get<IArrangeUtilitiesX>().CompressDataAsync(remote), "ArrangeSync.arg", "ArrangeSync");
+            Assert.False(await SyncAsync());
+            Assert.Equal(unmerged.ETag, (await client.GetItemByPath(Sync.SyncFilePath)).ETag);
         }
 
         [Fact]

@@ -133,6 +133,12 @@ namespace Arrange.Tests.Services
             Assert.False(tags.Get(true).Single(t => t.Tag == "b").IsDeleted);
             Assert.Equal("http://two", links.GetById("L1").Url);
             Assert.Equal(new[] { "T1:v2", "T2:v2", "T3:v2" }, Alarms());
+
+            // A newer copy whose alarms were all removed drops the alarms of the tasks it updates.
+            var noAlarms = Remote(stamp.AddHours(2), "v3", "#FF000003", RecurrencePattern.Monthly, "http://three", false);
+            noAlarms.ScheduledToasts.Clear();
+            Assert.True(tasks.MergeData(noAlarms));
+            Assert.Empty(Alarms());
         }
 
         [Fact]
