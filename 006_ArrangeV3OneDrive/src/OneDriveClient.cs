@@ -120,6 +120,7 @@ namespace ArrangeV3.OneDrive
                 {
                     this.ClearCache();
                 }
+                errorMessage = errorMessage ?? $"{(int)response.StatusCode}";
             }
             if (!string.IsNullOrEmpty(errorMessage))
                 throw new InvalidOperationException(errorMessage);
@@ -472,6 +473,8 @@ namespace ArrangeV3.OneDrive
                 {
                     OneDriveClient.StringBuilderAppend(string.Format(@"%{0:x2}", (int)ch), ref output);
                 }
+                else
+                    OneDriveClient.StringBuilderAppend(ch.ToString(), ref output);
             }
             if (output != null)
                 return output.ToString();
