@@ -364,6 +364,8 @@ namespace ArrangeV3.ServicesX
 
                 if (existingCategory != null && existingCategory.Timestamp < category.Timestamp)
                 {
+                    // The stored row keeps its own ID, which may differ from the remote one in case.
+                    category.ID = existingCategory.ID;
                     success = success && _categoryRepo.Update(category);
                 }
             }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using Android.Testing;
@@ -99,9 +101,17 @@ namespace Arrange.Tests.Droid
             _token.AccessToken = "token";
             Assert.Equal(synced, (await client.GetItemByPath(Sync.SyncFilePath)).ETag);
 
-            // A remote copy that cannot be merged (its newer category differs from ours in case only) stays as it is.
+            // A newer remote category that differs from ours in case only updates ours.
             var remote = new ArrangeDataspace3();
             remote.CategoryList.Add(new CategoryDataContract { CategoryName = "work", Timestamp = DateTime.Now.AddDays(1), ColorARGBString = "#FF112233" });
+            await client.UploadToItemByPath(await Get<IArrangeUtilitiesX>().CompressDataAsync(remote), "ArrangeSync.arg", "ArrangeSync");
+            Assert.True(await SyncAsync());
+            Assert.Equal("#FF112233", Get<ICategoryService>().GetCategories().Single(c => c.ID == "Work").ColorARGBString);
+
+            // A remote copy that cannot be merged (one checklist item twice) stays as it is.
+            var item = new ChecklistItemDataContract { Id = Guid.NewGuid(), Text = "twice" };
+            remote.TaskListItems.Add(new TaskDataContract { Id = "T9", Title = "remote", Category = "Work", TimeStamp = DateTime.Now,
+                CheckList = new Dictionary<Guid, ChecklistItemDataContract> { [Guid.NewGuid()] = item, [Guid.NewGuid()] = item } });
             var unmerged = await client.UploadToItemByPath(await Get<IArrangeUtilitiesX>().CompressDataAsync(remote), "ArrangeSync.arg", "ArrangeSync");
             Assert.False(await SyncAsync());
             Assert.Equal(unmerged.ETag, (await client.GetItemByPath(Sync.SyncFilePath)).ETag);
