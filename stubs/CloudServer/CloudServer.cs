@@ -1,6 +1,6 @@
 // Stand-in of the cloud endpoints that this project calls, for running and testing without the real services:
-// the OneDrive item API that 006 OneDriveClient uses (under /v1.0/ and /v1.0/me/), Graph's me/drive (under
-// /beta/ and /v1.0/), and the Live token endpoint that 006 OneDriveAuthService posts to. The drive is a folder
+// the OneDrive item API that OneDriveClient uses (under /v1.0/ and /v1.0/me/), Graph's me/drive (under
+// /beta/ and /v1.0/), and the Live token endpoint that OneDriveAuthService posts to. The drive is a folder
 // on disk. Bound to 127.0.0.1 only. API requests without a bearer token are answered 401; any bearer token is
 // taken (the sign-in stand-in issues its tokens locally). See README.md for how to start it.
 using System;

@@ -1,5 +1,5 @@
-// Stand-in of the Graph client calls (Microsoft.Graph) for this project: only the members that 001, 003 and
-// 004 call, written from those callers. `client.Me.Drive.Request().GetAsync()` sends a real
+// Stand-in of the Graph client calls (Microsoft.Graph) for this project: only the members that the app's
+// assemblies call, written from those callers. `client.Me.Drive.Request().GetAsync()` sends a real
 // GET {baseUrl}/me/drive, lets the authentication provider set its header, and returns the drive; an answer
 // other than success throws.
 using System;

@@ -1,5 +1,5 @@
 // Stand-in of the old sign-in client API (Microsoft.Identity.Client) for this project: only the members that
-// 001, 003 and 004 call, written from those callers. No server is asked: interactive sign-in signs in one
+// the app's assemblies call, written from those callers. No server is asked: interactive sign-in signs in one
 // local account (its name from the environment variable ARRANGE_ACCOUNT_NAME, default "user@example.com") and
 // issues a random access token that expires after an hour; silent sign-in works only for that signed-in
 // account; Remove signs it out. The signed-in state is kept per process.

@@ -10,7 +10,7 @@ using Xunit;
 namespace Arrange.Tests.Droid
 {
     /// <summary>
-    /// The 004 services as DroidServiceLocator registers them, on the stand-in phone.
+    /// The ArrangeV3.Droid.Services services as DroidServiceLocator registers them, on the stand-in phone.
     /// </summary>
     [Collection("Device")]
     public class DroidServiceTests

@@ -15,7 +15,7 @@ using Xunit;
 namespace Arrange.Tests.Services
 {
     /// <summary>
-    /// A remote snapshot merged by 004's TaskService as DroidServiceLocator registers it, on a
+    /// A remote snapshot merged by TaskService as DroidServiceLocator registers it, on a
     /// freshly installed app.
     /// </summary>
     [Collection("Device")]

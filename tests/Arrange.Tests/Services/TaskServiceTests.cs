@@ -11,7 +11,7 @@ using Xunit;
 namespace Arrange.Tests.Services
 {
     /// <summary>
-    /// 004's TaskService as DroidServiceLocator registers it, on a freshly installed app.
+    /// TaskService as DroidServiceLocator registers it, on a freshly installed app.
     /// </summary>
     [Collection("Device")]
     public class TaskServiceTests
