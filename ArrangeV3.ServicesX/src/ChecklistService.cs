@@ -117,7 +117,7 @@ namespace ArrangeV3.ServicesX
                 return false;
             }
 
-            return _checklistItemRepo.RunInTransction(() =>
+            return _checklistItemRepo.RunInTransaction(() =>
             {
                 _checklistItemRepo.DeleteByTask(task);
                 _checklistItemRepo.Insert(result, runInTransaction);

@@ -277,7 +277,7 @@ namespace ArrangeV3.ServicesX
                 return "The task no longer exists.";
             }
 
-            return _taskRepo.RunInTransction(() => RemoveTask(taskId)) ? null : "The task could not be deleted.";
+            return _taskRepo.RunInTransaction(() => RemoveTask(taskId)) ? null : "The task could not be deleted.";
         }
 
         /// <summary>
@@ -286,7 +286,7 @@ namespace ArrangeV3.ServicesX
         public bool DeleteAll()
         {
             var result = false;
-            var done = _taskRepo.RunInTransction(() =>
+            var done = _taskRepo.RunInTransaction(() =>
             {
                 result = _checklistService.DeleteAll()
                     & _tagService.DeleteAll()
@@ -352,7 +352,7 @@ namespace ArrangeV3.ServicesX
             Arguments.IsNotNull(source, nameof(source));
             var mergedTasks = new List<ArrangeTask>();
 
-            var success = _taskRepo.RunInTransction(() =>
+            var success = _taskRepo.RunInTransaction(() =>
             {
                 foreach (var taskId in source.DeletedItems.Where(id => !string.IsNullOrEmpty(id)).Distinct())
                 {

@@ -41,7 +41,7 @@ namespace ArrangeV3.DBsX.Databases
                 db.CreateTable<Recurrence>();
                 db.CreateTable<DBDict>();
 
-                // Inital data
+                // Initial data
                 StatusRepo statusRepo = new StatusRepo(db);
                 // Seeding only runs when the table is empty, so calling CreateDB on every start
                 // keeps existing rows and never inserts duplicates.
@@ -51,12 +51,12 @@ namespace ArrangeV3.DBsX.Databases
                     // 1 + 2 + 4 + 8 + 16, every other status together.
                     statusRepo.Insert(new List<Status>()
                     {
-                        new Status() {ID=1, StatusName="InProgress"},
-                        new Status() {ID=2, StatusName="New"},
-                        new Status() {ID=4, StatusName="Finished"},
-                        new Status() {ID=8, StatusName="Blocked"},
-                        new Status() {ID=16, StatusName="Cancelled"},
-                        new Status() {ID=31, StatusName="All"}
+                        new Status() {ID=(int)TaskItemStatus.InProgress, StatusName="InProgress"},
+                        new Status() {ID=(int)TaskItemStatus.New, StatusName="New"},
+                        new Status() {ID=(int)TaskItemStatus.Finished, StatusName="Finished"},
+                        new Status() {ID=(int)TaskItemStatus.Blocked, StatusName="Blocked"},
+                        new Status() {ID=(int)TaskItemStatus.Cancelled, StatusName="Cancelled"},
+                        new Status() {ID=(int)TaskItemStatus.All, StatusName="All"}
                     });
                 }
 
@@ -75,7 +75,7 @@ namespace ArrangeV3.DBsX.Databases
                     });
                 }
 
-                // Inital data
+                // Initial data
                 CategoryRepo categoryRepo = new CategoryRepo(_dbConnection);
                 // Categories use their name as the string primary key, so "All", "Life" and "Work"
                 // must stay unique.

@@ -23,7 +23,7 @@ namespace ArrangeV3.DBsX.Interfaces
 
     public interface ITransactionRunner
     {
-        bool RunInTransction(Action action);
+        bool RunInTransaction(Action action);
     }
 
     public interface IDBInitializer

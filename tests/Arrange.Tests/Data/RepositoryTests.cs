@@ -26,7 +26,7 @@ namespace Arrange.Tests.Data
             _device.FreshInstall();
             var repo = ServiceLocator.Current.GetInstance<CategoryRepo>();
 
-            Assert.False(repo.RunInTransction(() =>
+            Assert.False(repo.RunInTransaction(() =>
             {
                 repo.Insert(new Category { ID = "Temp" });
                 throw new InvalidOperationException();

@@ -130,11 +130,11 @@ namespace ArrangeV3.DBsX.Repos.V4
         }
 
         /// <summary>
-        /// Runs the in transction.
+        /// Runs the action in a transaction.
         /// </summary>
         /// <param name="action">The action.</param>
         /// <returns></returns>
-        public bool RunInTransction(Action action)
+        public bool RunInTransaction(Action action)
         {
             // Every exception from the action is swallowed and reported only as false.
             try
