@@ -9,7 +9,7 @@ namespace ArrangeV3.Models.Entities.Legacy
     }
 
     /// <summary>
-    /// Nothing changed, needs to be here due to clone and class is still shoudl be in db
+    /// Nothing changed; kept for the clone, and the class should still be in the db.
     /// </summary>
     public class DeletedTask2 :DeletedTask1
     {

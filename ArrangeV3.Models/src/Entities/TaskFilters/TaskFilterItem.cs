@@ -57,10 +57,10 @@ namespace ArrangeV3.Models.Entities.TaskFilters
             }
 
             // When no status scope was given, the result comes from the subclass condition alone.
-            return IsSatisifiedByCondition(compareTarget);
+            return IsSatisfiedByCondition(compareTarget);
         }
 
-        protected abstract bool IsSatisifiedByCondition(ArrangeTask compareTarget);
+        protected abstract bool IsSatisfiedByCondition(ArrangeTask compareTarget);
 
         public int CompareTo(TaskFilterItem other)
         {
