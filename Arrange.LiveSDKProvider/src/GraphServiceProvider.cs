@@ -46,9 +46,9 @@ namespace Arrange.LiveSDKProvider
         /// client is built on every call even when a cached one is returned.
         /// </summary>
         public IGraphServiceClient GetAuthenticatedClient(UIParent uiParent, string baseUrl = GraphAPIConsts.BaseGraphUrlBeta) =>
-            _graphClientCache.GetOrAdd(baseUrl, CreateAuthetnicatedClient(baseUrl, uiParent));
+            _graphClientCache.GetOrAdd(baseUrl, CreateAuthenticatedClient(baseUrl, uiParent));
 
-        private IGraphServiceClient CreateAuthetnicatedClient(string baseUrl, UIParent uiParent)
+        private IGraphServiceClient CreateAuthenticatedClient(string baseUrl, UIParent uiParent)
         {
 
             return new GraphServiceClient(
