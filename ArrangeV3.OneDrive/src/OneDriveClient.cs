@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
@@ -116,7 +117,7 @@ namespace ArrangeV3.OneDrive
                     return deserializer(responseContent);
                 }
                 else
-                if ((int)response.StatusCode == 401)
+                if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
                     this.ClearCache();
                 }
@@ -185,7 +186,7 @@ namespace ArrangeV3.OneDrive
             return await GetAsync<Drive>(url, $"Fail to get drive.");
         }
 
-        public async Task<IEnumerable<Drive>> ListMyDriversAsync()
+        public async Task<IEnumerable<Drive>> ListMyDrivesAsync()
         {
             string url = "drives";
             return (await GetAsync<ObjectCollection<Drive>>(url, "Failed to get drive list.")).Value;
@@ -268,7 +269,7 @@ namespace ArrangeV3.OneDrive
                     var response = await httpClient.GetAsync(url);
                     if (response.IsSuccessStatusCode)
                         return true;
-                    if ((int)response.StatusCode == 304)
+                    if (response.StatusCode == HttpStatusCode.NotModified)
                         return false;
                     return true;
                 }
@@ -294,13 +295,13 @@ namespace ArrangeV3.OneDrive
         public async Task<byte[]> DownloadByIdAsync(string id)
         {
             var url = await GetDownloadUrlById(id);
-            return await Dwonload(url);
+            return await Download(url);
         }
 
         public async Task<byte[]> DownloadByPathAsync(string path)
         {
             var url = await GetDownloadUrlByPath(path);
-            return await Dwonload(url);
+            return await Download(url);
         }
 
         public async Task<OneDriveItem> UploadToItemByPath(byte[] content, string fileName, string parentPath, string eTag = null)
@@ -329,7 +330,7 @@ namespace ArrangeV3.OneDrive
                 httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue($"Bearer", accessToken);
                 httpClient.DefaultRequestHeaders.Add($"Prefer", $"respond-async");
                 var response = await httpClient.PostAsync(requestUrl, content).ConfigureAwait(false);
-                if (response.IsSuccessStatusCode && (int)response.StatusCode == 202)
+                if (response.IsSuccessStatusCode && response.StatusCode == HttpStatusCode.Accepted)
                     return true;
                 return false;
             }
@@ -372,8 +373,8 @@ namespace ArrangeV3.OneDrive
 
         public Task<bool> DeleteItemByIdAsync(string id)
         {
-            string requestUlr = GetRequestUrl(string.Format(@"/drive/items/{0}", id));
-            return DeleteItem(requestUlr);
+            string requestUrl = GetRequestUrl(string.Format(@"/drive/items/{0}", id));
+            return DeleteItem(requestUrl);
         }
 
         public Task<bool> DeleteItemByPathAsync(string itemPath)
@@ -390,7 +391,7 @@ namespace ArrangeV3.OneDrive
                 string accessToken = this.EnsureAuthentication();
                 deleteClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue($"Bearer", accessToken);
                 var response = await deleteClient.DeleteAsync(requestUrl).ConfigureAwait(false);
-                if (response.IsSuccessStatusCode && (int)response.StatusCode == 204)
+                if (response.IsSuccessStatusCode && response.StatusCode == HttpStatusCode.NoContent)
                     return true;
                 return false;
             }
@@ -413,7 +414,7 @@ namespace ArrangeV3.OneDrive
             }
         }
 
-        private async Task<byte[]> Dwonload(string url)
+        private async Task<byte[]> Download(string url)
         {
             using (var downloadClient = new HttpClient())
             {
@@ -434,7 +435,7 @@ namespace ArrangeV3.OneDrive
                 var token = EnsureAuthentication();
                 httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue($"Bearer", token);
                 var response = await httpClient.GetAsync(url);
-                if ((int)response.StatusCode == 302)
+                if (response.StatusCode == HttpStatusCode.Found)
                     return response.Headers.Location.AbsoluteUri;
                 throw new FileNotFoundException(url);
             }

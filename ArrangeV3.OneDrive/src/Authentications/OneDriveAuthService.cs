@@ -41,7 +41,7 @@ namespace ArrangeV3.OneDrive.Authentications
             _clientSpec.ClientSecret.IsNotNullOrEmpty(nameof(_clientSpec.ClientSecret));
             authCode.IsNotNullOrEmpty(nameof(authCode));
 
-            string serverHost = CloudUrl.Resolve(@"https://login.live.com/oauth20_token.srf");
+            string tokenUrl = CloudUrl.Resolve(@"https://login.live.com/oauth20_token.srf");
             using (HttpClient httpClient = new HttpClient())
             {
                 Dictionary<String, String> tokenRequestBody = new Dictionary<string, string>();
@@ -55,7 +55,7 @@ namespace ArrangeV3.OneDrive.Authentications
 
                 HttpContent content = new FormUrlEncodedContent(tokenRequestBody);
                 content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/x-www-form-urlencoded");
-                var responseMessage = await httpClient.PostAsync(serverHost, content);
+                var responseMessage = await httpClient.PostAsync(tokenUrl, content);
 
                 if (responseMessage.IsSuccessStatusCode)
                 {

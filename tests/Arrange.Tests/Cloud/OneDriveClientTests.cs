@@ -66,7 +66,7 @@ namespace Arrange.Tests.Cloud
             var drive = await client.GetDriveAsync();
             Assert.Equal(CloudFixture.AccountName, drive.UserDisplayName);
             Assert.True(drive.Quota.Total >= drive.Quota.Used);
-            Assert.Equal(drive.Id, Assert.Single(await client.ListMyDriversAsync()).Id);
+            Assert.Equal(drive.Id, Assert.Single(await client.ListMyDrivesAsync()).Id);
             Assert.Equal(CloudFixture.AccountName, (await client.GetDriveAsync(drive.Id)).UserDisplayName);
         }
 
