@@ -18,7 +18,7 @@ namespace ArrangeV3.OneDrive
         /// The token type is always recorded as Bearer.
         /// </summary>
         public GraphAuthService(AuthenticationResult authenticationResult) 
-            : this(new AuthenticationResultWrapper(authenticationResult, $"Bearer"))
+            : this(new AuthenticationResultWrapper(authenticationResult, "Bearer"))
         {
         }
 

@@ -90,7 +90,7 @@ namespace ArrangeV3.OneDrive
                 {
                     var authCode = (await invokeAuthHost());
                     if (string.IsNullOrEmpty(authCode))
-                        throw new AuthenticationFailedException($"OneDrive Authentication Fails.");
+                        throw new AuthenticationFailedException("OneDrive Authentication Fails.");
                     authenticationResult = await _authService.GetAuthenticationResultWithAuthCodeAsync(authCode);
                 }
                 OneDriveAuthInMemoryCache.Instance[_rootUri.AbsoluteUri] = authenticationResult;
@@ -108,7 +108,7 @@ namespace ArrangeV3.OneDrive
             using (var httpClient = new HttpClient())
             {
                 string accessToken = EnsureAuthentication();
-                httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue($"Bearer", accessToken);
+                httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
                 var response = await httpClient.GetAsync(url);
                 if (response.IsSuccessStatusCode)
                 {
@@ -183,7 +183,7 @@ namespace ArrangeV3.OneDrive
             string url = "drive";
             if (!string.IsNullOrEmpty(id))
                 url = string.Join(@"/", "drives", id);
-            return await GetAsync<Drive>(url, $"Fail to get drive.");
+            return await GetAsync<Drive>(url, "Fail to get drive.");
         }
 
         public async Task<IEnumerable<Drive>> ListMyDrivesAsync()
@@ -262,7 +262,7 @@ namespace ArrangeV3.OneDrive
                 try
                 {
                     string accessToken = EnsureAuthentication();
-                    httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue($"Bearer", accessToken);
+                    httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
                     string encodedName, encodedValue;
                     this.HeaderNameValueEncode("if-none-match", string.Format(@"""{0}""", cTagOrETag), out encodedName, out encodedValue);
                     httpClient.DefaultRequestHeaders.TryAddWithoutValidation(encodedName, encodedValue);
@@ -326,9 +326,9 @@ namespace ArrangeV3.OneDrive
             {
                 string accessToken = this.EnsureAuthentication();
                 var content = new StringContent($"{{\r\n  parentReference: {{\r\n    path: \"/drive/root:/{toFolder}\"\r\n  }},\r\n  name: \"{toFileName}\"\r\n}}");
-                content.Headers.ContentType = new MediaTypeWithQualityHeaderValue($"application/json");
-                httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue($"Bearer", accessToken);
-                httpClient.DefaultRequestHeaders.Add($"Prefer", $"respond-async");
+                content.Headers.ContentType = new MediaTypeWithQualityHeaderValue("application/json");
+                httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
+                httpClient.DefaultRequestHeaders.Add("Prefer", "respond-async");
                 var response = await httpClient.PostAsync(requestUrl, content).ConfigureAwait(false);
                 if (response.IsSuccessStatusCode && response.StatusCode == HttpStatusCode.Accepted)
                     return true;
@@ -352,8 +352,8 @@ namespace ArrangeV3.OneDrive
             {
                 string accessToken = this.EnsureAuthentication();
                 var content = new StringContent($"{{\r\n  parentReference: {{\r\n    path: \"/drive/root:/{toFolder}\"\r\n  }},\r\n  name: \"{toFileName}\"\r\n}}");
-                content.Headers.ContentType = new MediaTypeWithQualityHeaderValue($"application/json");
-                httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue($"Bearer", accessToken);
+                content.Headers.ContentType = new MediaTypeWithQualityHeaderValue("application/json");
+                httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
                 var request = new HttpRequestMessage();
                 request.Method = new HttpMethod("PATCH");
                 request.RequestUri = new Uri(requestUrl);
@@ -389,7 +389,7 @@ namespace ArrangeV3.OneDrive
             using (var deleteClient = new System.Net.Http.HttpClient())
             {
                 string accessToken = this.EnsureAuthentication();
-                deleteClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue($"Bearer", accessToken);
+                deleteClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
                 var response = await deleteClient.DeleteAsync(requestUrl).ConfigureAwait(false);
                 if (response.IsSuccessStatusCode && response.StatusCode == HttpStatusCode.NoContent)
                     return true;
@@ -404,8 +404,8 @@ namespace ArrangeV3.OneDrive
             {
                 string accessToken = EnsureAuthentication();
                 var request = new HttpRequestMessage(HttpMethod.Put, requestUrl);
-                request.Headers.Authorization = new AuthenticationHeaderValue($"Bearer", accessToken);
-                request.Headers.TryAddWithoutValidation($"if-match", etag);
+                request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
+                request.Headers.TryAddWithoutValidation("if-match", etag);
                 request.Content = new ByteArrayContent(content);
                 var response = await uploadClient.SendAsync(request).ConfigureAwait(false);
                 if (response.IsSuccessStatusCode)
@@ -433,7 +433,7 @@ namespace ArrangeV3.OneDrive
             using (var httpClient = new HttpClient(headerHandler))
             {
                 var token = EnsureAuthentication();
-                httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue($"Bearer", token);
+                httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
                 var response = await httpClient.GetAsync(url);
                 if (response.StatusCode == HttpStatusCode.Found)
                     return response.Headers.Location.AbsoluteUri;
