@@ -18,14 +18,14 @@ namespace ArrangeV3.UtilitiesX
         /// <summary>
         /// Returns the argument so a check can sit inline in an assignment.
         /// </summary>
-        public static T IsNotNull<T>(T obj, string argumentName)
+        public static T IsNotNull<T>(T argument, string argumentName)
         {
-            if (null == obj)
+            if (null == argument)
             {
                 throw new ArgumentNullException(argumentName);
             }
 
-            return obj;
+            return argument;
         }
     }
 }

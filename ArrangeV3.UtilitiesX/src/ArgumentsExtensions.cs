@@ -10,9 +10,9 @@ namespace ArrangeV3.UtilitiesX
 			return Arguments.IsNotNullOrEmpty(argument, argumentName);
 		}
 
-		public static T IsNotNull<T>(this T obj, string argumentName)
+		public static T IsNotNull<T>(this T argument, string argumentName)
 		{
-			return Arguments.IsNotNull(obj, argumentName);
+			return Arguments.IsNotNull(argument, argumentName);
 		}
 	}
 }
