@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
@@ -89,7 +90,7 @@ namespace ArrangeV3.OneDrive
                 {
                     var authCode = (await invokeAuthHost());
                     if (string.IsNullOrEmpty(authCode))
-                        throw new AuthenticationFailedException($"OneDrive Authentication Fails.");
+                        throw new AuthenticationFailedException("OneDrive Authentication Fails.");
                     authenticationResult = await _authService.GetAuthenticationResultWithAuthCodeAsync(authCode);
                 }
                 OneDriveAuthInMemoryCache.Instance[_rootUri.AbsoluteUri] = authenticationResult;
@@ -107,7 +108,7 @@ namespace ArrangeV3.OneDrive
             using (var httpClient = new HttpClient())
             {
                 string accessToken = EnsureAuthentication();
-                httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue($"Bearer", accessToken);
+                httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
                 var response = await httpClient.GetAsync(url);
                 if (response.IsSuccessStatusCode)
                 {
@@ -116,7 +117,7 @@ namespace ArrangeV3.OneDrive
                     return deserializer(responseContent);
                 }
                 else
-                if ((int)response.StatusCode == 401)
+                if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
                     this.ClearCache();
                 }
@@ -182,10 +183,10 @@ namespace ArrangeV3.OneDrive
             string url = "drive";
             if (!string.IsNullOrEmpty(id))
                 url = string.Join(@"/", "drives", id);
-            return await GetAsync<Drive>(url, $"Fail to get drive.");
+            return await GetAsync<Drive>(url, "Fail to get drive.");
         }
 
-        public async Task<IEnumerable<Drive>> ListMyDriversAsync()
+        public async Task<IEnumerable<Drive>> ListMyDrivesAsync()
         {
             string url = "drives";
             return (await GetAsync<ObjectCollection<Drive>>(url, "Failed to get drive list.")).Value;
@@ -261,14 +262,14 @@ namespace ArrangeV3.OneDrive
                 try
                 {
                     string accessToken = EnsureAuthentication();
-                    httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue($"Bearer", accessToken);
+                    httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
                     string encodedName, encodedValue;
                     this.HeaderNameValueEncode("if-none-match", string.Format(@"""{0}""", cTagOrETag), out encodedName, out encodedValue);
                     httpClient.DefaultRequestHeaders.TryAddWithoutValidation(encodedName, encodedValue);
                     var response = await httpClient.GetAsync(url);
                     if (response.IsSuccessStatusCode)
                         return true;
-                    if ((int)response.StatusCode == 304)
+                    if (response.StatusCode == HttpStatusCode.NotModified)
                         return false;
                     return true;
                 }
@@ -294,13 +295,13 @@ namespace ArrangeV3.OneDrive
         public async Task<byte[]> DownloadByIdAsync(string id)
         {
             var url = await GetDownloadUrlById(id);
-            return await Dwonload(url);
+            return await Download(url);
         }
 
         public async Task<byte[]> DownloadByPathAsync(string path)
         {
             var url = await GetDownloadUrlByPath(path);
-            return await Dwonload(url);
+            return await Download(url);
         }
 
         public async Task<OneDriveItem> UploadToItemByPath(byte[] content, string fileName, string parentPath, string eTag = null)
@@ -325,11 +326,11 @@ namespace ArrangeV3.OneDrive
             {
                 string accessToken = this.EnsureAuthentication();
                 var content = new StringContent($"{{\r\n  parentReference: {{\r\n    path: \"/drive/root:/{toFolder}\"\r\n  }},\r\n  name: \"{toFileName}\"\r\n}}");
-                content.Headers.ContentType = new MediaTypeWithQualityHeaderValue($"application/json");
-                httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue($"Bearer", accessToken);
-                httpClient.DefaultRequestHeaders.Add($"Prefer", $"respond-async");
+                content.Headers.ContentType = new MediaTypeWithQualityHeaderValue("application/json");
+                httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
+                httpClient.DefaultRequestHeaders.Add("Prefer", "respond-async");
                 var response = await httpClient.PostAsync(requestUrl, content).ConfigureAwait(false);
-                if (response.IsSuccessStatusCode && (int)response.StatusCode == 202)
+                if (response.IsSuccessStatusCode && response.StatusCode == HttpStatusCode.Accepted)
                     return true;
                 return false;
             }
@@ -351,8 +352,8 @@ namespace ArrangeV3.OneDrive
             {
                 string accessToken = this.EnsureAuthentication();
                 var content = new StringContent($"{{\r\n  parentReference: {{\r\n    path: \"/drive/root:/{toFolder}\"\r\n  }},\r\n  name: \"{toFileName}\"\r\n}}");
-                content.Headers.ContentType = new MediaTypeWithQualityHeaderValue($"application/json");
-                httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue($"Bearer", accessToken);
+                content.Headers.ContentType = new MediaTypeWithQualityHeaderValue("application/json");
+                httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
                 var request = new HttpRequestMessage();
                 request.Method = new HttpMethod("PATCH");
                 request.RequestUri = new Uri(requestUrl);
@@ -372,8 +373,8 @@ namespace ArrangeV3.OneDrive
 
         public Task<bool> DeleteItemByIdAsync(string id)
         {
-            string requestUlr = GetRequestUrl(string.Format(@"/drive/items/{0}", id));
-            return DeleteItem(requestUlr);
+            string requestUrl = GetRequestUrl(string.Format(@"/drive/items/{0}", id));
+            return DeleteItem(requestUrl);
         }
 
         public Task<bool> DeleteItemByPathAsync(string itemPath)
@@ -388,9 +389,9 @@ namespace ArrangeV3.OneDrive
             using (var deleteClient = new System.Net.Http.HttpClient())
             {
                 string accessToken = this.EnsureAuthentication();
-                deleteClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue($"Bearer", accessToken);
+                deleteClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
                 var response = await deleteClient.DeleteAsync(requestUrl).ConfigureAwait(false);
-                if (response.IsSuccessStatusCode && (int)response.StatusCode == 204)
+                if (response.IsSuccessStatusCode && response.StatusCode == HttpStatusCode.NoContent)
                     return true;
                 return false;
             }
@@ -403,8 +404,8 @@ namespace ArrangeV3.OneDrive
             {
                 string accessToken = EnsureAuthentication();
                 var request = new HttpRequestMessage(HttpMethod.Put, requestUrl);
-                request.Headers.Authorization = new AuthenticationHeaderValue($"Bearer", accessToken);
-                request.Headers.TryAddWithoutValidation($"if-match", etag);
+                request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
+                request.Headers.TryAddWithoutValidation("if-match", etag);
                 request.Content = new ByteArrayContent(content);
                 var response = await uploadClient.SendAsync(request).ConfigureAwait(false);
                 if (response.IsSuccessStatusCode)
@@ -413,7 +414,7 @@ namespace ArrangeV3.OneDrive
             }
         }
 
-        private async Task<byte[]> Dwonload(string url)
+        private async Task<byte[]> Download(string url)
         {
             using (var downloadClient = new HttpClient())
             {
@@ -432,9 +433,9 @@ namespace ArrangeV3.OneDrive
             using (var httpClient = new HttpClient(headerHandler))
             {
                 var token = EnsureAuthentication();
-                httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue($"Bearer", token);
+                httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
                 var response = await httpClient.GetAsync(url);
-                if ((int)response.StatusCode == 302)
+                if (response.StatusCode == HttpStatusCode.Found)
                     return response.Headers.Location.AbsoluteUri;
                 throw new FileNotFoundException(url);
             }
