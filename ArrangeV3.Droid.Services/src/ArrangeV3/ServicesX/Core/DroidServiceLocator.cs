@@ -65,7 +65,7 @@ namespace ArrangeV3.ServicesX.Core
             SimpleIoc.Default.Register<ITaskTagRepoExt, TaskTagRepo>(createInstances);
             SimpleIoc.Default.Register<IHyperlinkRepo, HyperlinkRepo>(createInstances);
             SimpleIoc.Default.Register<IArrangeSettingsServiceExt, ArrangeSettingsServiceExt>(createInstances);
-            SimpleIoc.Default.Register<IActiveNotificationService, ActiveNotifcationService>(createInstances);
+            SimpleIoc.Default.Register<IActiveNotificationService, ActiveNotificationService>(createInstances);
 
             // Both settings interfaces resolve to the same IArrangeSettingsServiceExt singleton.
             SimpleIoc.Default.Register<IArrangeLocalSettingsService>(

@@ -10,7 +10,7 @@ namespace ArrangeV3.Droid.Services.Implementations
     /// Plays a raw sound and vibrates. A sound of int.MinValue means vibration only; a vibration
     /// length of 0 means sound only.
     /// </summary>
-    public class ActiveNotifcationService : IActiveNotificationService
+    public class ActiveNotificationService : IActiveNotificationService
     {
         public Task NotifyAsync(Context context, int soundResId, int vibrationLength)
         {
