@@ -24,9 +24,9 @@ namespace ArrangeV3.Droid.Services.Implementations
         private readonly IArrangeSettingsServiceExt _settingsService;
 
         public TaskService(TaskRepo taskRepo, DeletedTaskRepo deletedTaskRepo, ICategoryService categoryService, IStatusService statusService, IChecklistService checklistService,
-            IMessageServiceX messageService, IArrangeUtilitiesX utilities, IRecurrenceService recurrenceSerivce, IRecurrenceRepo recurrenceRepo, ITaskTagRepoExt tagRepo, ITaskTagService tagService,
+            IMessageServiceX messageService, IArrangeUtilitiesX utilities, IRecurrenceService recurrenceService, IRecurrenceRepo recurrenceRepo, ITaskTagRepoExt tagRepo, ITaskTagService tagService,
             IArrangeSettingsServiceExt settingsService, IHyperlinkService hyperlinkService) 
-            : base(taskRepo, deletedTaskRepo, categoryService, statusService, checklistService, messageService, utilities, recurrenceSerivce, recurrenceRepo, tagRepo, tagService, hyperlinkService)
+            : base(taskRepo, deletedTaskRepo, categoryService, statusService, checklistService, messageService, utilities, recurrenceService, recurrenceRepo, tagRepo, tagService, hyperlinkService)
         {
             // IsNotNull checks the settings service up front, because MergeToasts reads and writes
             // Alarms through it.
@@ -60,7 +60,7 @@ namespace ArrangeV3.Droid.Services.Implementations
             var startTicks = DateTime.Today.Ticks;
             var endTicks = DateTime.Today.AddDays(1).Ticks;
 
-            var getTodays01 = Task.Run(() =>
+            var getOpenDueToday = Task.Run(() =>
             {
                 var whereClause = $" WHERE (StatusId in (1,2,8)) " +
                 $"AND ETA >= {startTicks} AND ETA < {endTicks} ";
@@ -68,7 +68,7 @@ namespace ArrangeV3.Droid.Services.Implementations
                 return _taskRepo.SelectBy(whereClause);
             });
 
-            var getTodays02 = Task.Run(() =>
+            var getClosedToday = Task.Run(() =>
             {
                 var whereClause = $" WHERE (StatusId in (4,16)) " +
                 $"AND EndAt >= {startTicks} AND EndAt < {endTicks} ";
@@ -76,7 +76,7 @@ namespace ArrangeV3.Droid.Services.Implementations
                 return _taskRepo.SelectBy(whereClause);
             });
 
-            var getRecurrsive = Task.Run(() =>
+            var getRecurringToday = Task.Run(() =>
             {
                 var tasks = new List<ArrangeTask>();
                 // Each recurrence costs a next-occurrence lookup plus a task load, so this branch
@@ -84,8 +84,8 @@ namespace ArrangeV3.Droid.Services.Implementations
                 foreach (var recurrence in _recurrenceService.GetRecurrence())
                 {
                     var currentId = recurrence.TaskID;
-                    var nexOccurrence = _recurrenceService.GetNextOccurence(currentId);
-                    if (nexOccurrence.Date == DateTime.Today)
+                    var nextOccurrence = _recurrenceService.GetNextOccurence(currentId);
+                    if (nextOccurrence.Date == DateTime.Today)
                     {
                         var task = this.GetTaskById(currentId);
                         // A recurrence whose task is no longer found is skipped instead of adding
@@ -102,13 +102,13 @@ namespace ArrangeV3.Droid.Services.Implementations
 
             // All three queries must finish before Result is read below, so Result never blocks
             // here.
-            await Task.WhenAll(getTodays01, getTodays02, getRecurrsive);
+            await Task.WhenAll(getOpenDueToday, getClosedToday, getRecurringToday);
 
             // Union uses the entity's own equality, so recurring tasks are also filtered by ID in
             // the next step to keep a task found by date from appearing twice.
-            var temp = getTodays01.Result.Union(getTodays02.Result);
-            var recTasks = getRecurrsive.Result.Where(t => !temp.Any(te => te.ID.Equals(t.ID)));
-            return temp.Union(recTasks);
+            var datedTasks = getOpenDueToday.Result.Union(getClosedToday.Result);
+            var recTasks = getRecurringToday.Result.Where(t => !datedTasks.Any(d => d.ID.Equals(t.ID)));
+            return datedTasks.Union(recTasks);
         }
 
         public override string SetAlarm(ArrangeTask task, DateTimeOffset dueTime)
@@ -152,8 +152,8 @@ namespace ArrangeV3.Droid.Services.Implementations
             {
                 // Ordinal, case-sensitive set operations here, although the matching below ignores
                 // case.
-                var toAddAndRemove = localToastIds.Intersect(newAndUpdatedToastIds).Except(remoteToastIds);
-                foreach (var toastId in toAddAndRemove)
+                var toastIdsToRemove = localToastIds.Intersect(newAndUpdatedToastIds).Except(remoteToastIds);
+                foreach (var toastId in toastIdsToRemove)
                 {
                     var toastToRemove = existingToasts.FirstOrDefault(i => i.Id.Equals(toastId, StringComparison.InvariantCultureIgnoreCase));
                     if (toastToRemove != null)
@@ -171,7 +171,7 @@ namespace ArrangeV3.Droid.Services.Implementations
                     {
                         try
                         {
-                            if (newAndUpdatedToastIds.Any(by => contract.Id.Equals(by, StringComparison.OrdinalIgnoreCase)))
+                            if (newAndUpdatedToastIds.Any(id => contract.Id.Equals(id, StringComparison.OrdinalIgnoreCase)))
                             {
                                 // The 2-second margin skips toasts that would fire before they
                                 // could be scheduled, but an existing entry is still rewritten
