@@ -41,9 +41,9 @@ namespace ArrangeV3.Droid.Services.Implementations
             // The delay from wall clock time is added to elapsed realtime below. For example, a
             // target 90 seconds ahead fires 90000 ms after now, even if the wall clock is changed
             // later.
-            long ltime = (long)(deliverTime - DateTime.Now).TotalMilliseconds;
+            long delayMilliseconds = (long)(deliverTime - DateTime.Now).TotalMilliseconds;
 
-            if (ltime <= 0)
+            if (delayMilliseconds <= 0)
                 return false;
 
             Intent intent = new Intent(context, listenerType);
@@ -56,11 +56,11 @@ namespace ArrangeV3.Droid.Services.Implementations
             }
             // The same id and UpdateCurrent replace an earlier pending alarm with fresh extras
             // instead of adding a second one.
-            PendingIntent intentService = PendingIntent.GetBroadcast(context, id, intent, flag);
+            PendingIntent pendingIntent = PendingIntent.GetBroadcast(context, id, intent, flag);
 
             AlarmManager alarmManager = context.GetSystemService(Context.AlarmService) as AlarmManager;
-            alarmManager.Set(AlarmType.ElapsedRealtimeWakeup, Android.OS.SystemClock.ElapsedRealtime() + ltime,
-            intentService);
+            alarmManager.Set(AlarmType.ElapsedRealtimeWakeup, Android.OS.SystemClock.ElapsedRealtime() + delayMilliseconds,
+            pendingIntent);
 
             return true;
         }
@@ -70,12 +70,12 @@ namespace ArrangeV3.Droid.Services.Implementations
         {
             // Request code 0 is shared, so notifications with equal intents share one
             // PendingIntent.
-            PendingIntent pIntent = PendingIntent.GetActivity(context, 0, intentToInvoke, pendingIntentFlag);
+            PendingIntent pendingIntent = PendingIntent.GetActivity(context, 0, intentToInvoke, pendingIntentFlag);
 
             NotificationCompat.Builder builder = new Android.Support.V4.App.NotificationCompat.Builder(context);
             Android.App.Notification notification = builder
                 .SetAutoCancel(true)
-                .SetContentIntent(pIntent)
+                .SetContentIntent(pendingIntent)
                 .SetContentTitle(title)
                 .SetContentText(content)
                 .SetDefaults(NotificationDefaults.All)
@@ -139,10 +139,10 @@ namespace ArrangeV3.Droid.Services.Implementations
             // off the UI thread.
             ManualResetEventSlim waitHandle=new ManualResetEventSlim();
 
-            var btn1Text = button1TextResId.HasValue ? this._contextHolder.Current?.GetString(button1TextResId.Value) : null;
+            var button1Text = button1TextResId.HasValue ? this._contextHolder.Current?.GetString(button1TextResId.Value) : null;
             var button2Text = button2TextResId.HasValue ? this._contextHolder.Current?.GetString(button2TextResId.Value) : null;
 
-            YesNoDialogFragment.NewInstance(this._contextHolder.Current, caption, text, btn1Text , button2Text, e => yesAction.Invoke(),
+            YesNoDialogFragment.NewInstance(this._contextHolder.Current, caption, text, button1Text, button2Text, e => yesAction.Invoke(),
                 e => noAction?.Invoke(), customView, waitHandle)
                 .Show(this._contextHolder.CurrentFragmentActivity.SupportFragmentManager, YesNoDialogFragment.TAG);
 

@@ -38,6 +38,6 @@ namespace ArrangeV3.Droid.Services.Interfaces
         /// Button text resources replace the default yes/no labels.
         /// </summary>
         Task Show2ButtonsMessageWaitResultAsync(string text, string caption, Action yesAction, Action noAction = null,
-            View customView = null, int? Button1TextResId = null, int? Button2TextResId = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+            View customView = null, int? button1TextResId = null, int? button2TextResId = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
     }
 }
