@@ -8,11 +8,11 @@ using ArrangeV3.UtilitiesX;
 using Newtonsoft.Json;
 using Arguments = ArrangeV3.UtilitiesX.Arguments;
 using ArrangeUtilitiesX = ArrangeV3.UtilitiesX.ArrangeUtilitiesX;
-using IArrangeUtilities = Arrange.Services.Interfaces.IArrangeUtilitiesX;
+using IArrangeUtilitiesX = Arrange.Services.Interfaces.IArrangeUtilitiesX;
 
 namespace ArrangeV3.Droid.Services.Implementations
 {
-    public class ArrangeUtilities : ArrangeUtilitiesX, IArrangeUtilities
+    public class ArrangeUtilities : ArrangeUtilitiesX, IArrangeUtilitiesX
     {
         private readonly ICurrentContextHolder _contextHolder;
 

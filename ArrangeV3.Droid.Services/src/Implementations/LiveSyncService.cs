@@ -111,7 +111,7 @@ namespace ArrangeV3.Droid.Services.Implementations
                     {
                         isChanged = await OneDriveClient.Current.IsFileChangedById(fileItem?.Id, lastETag);
 
-                        Log.Debug(nameof(LiveSyncService), $"File changed: {isChanged.ToString()}");
+                        Log.Debug(nameof(LiveSyncService), $"File changed: {isChanged}");
                     }
                 }
 

@@ -29,9 +29,7 @@ namespace ArrangeV3.Droid.Services.Implementations
             args.PutString(ArgTitleKey, title);
             args.PutString(ArgMessageKey, message);
 
-            var fragment = new MessageBoxFragment { Arguments = args };
-
-            return fragment;
+            return new MessageBoxFragment { Arguments = args };
         }
 
         public override void OnCreate(Bundle savedInstanceState)

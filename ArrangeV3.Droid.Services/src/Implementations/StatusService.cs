@@ -24,27 +24,27 @@ namespace ArrangeV3.Droid.Services.Implementations
             {
                 case TaskItemStatus.New:
 
-                    iconRes = $"ic_new";
+                    iconRes = "ic_new";
 
                     break;
                 case TaskItemStatus.InProgress:
 
-                    iconRes = $"ic_inprogress";
+                    iconRes = "ic_inprogress";
 
                     break;
                 case TaskItemStatus.Blocked:
 
-                    iconRes = $"ic_blocked";
+                    iconRes = "ic_blocked";
 
                     break;
                 case TaskItemStatus.Cancelled:
 
-                    iconRes = $"ic_cancelled";
+                    iconRes = "ic_cancelled";
 
                     break;
                 case TaskItemStatus.Finished:
 
-                    iconRes = $"ic_finished";
+                    iconRes = "ic_finished";
 
                     break;
 
