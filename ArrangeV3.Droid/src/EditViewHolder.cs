@@ -37,7 +37,7 @@ namespace ArrangeV3.Droid
         public ListView ChecklistListView { get; set; }
         public ListView HyperlinkListView { get; set; }
         public Switch EnableRecurrenceSwitch { get; set; }
-        public Switch ImportantSwtich { get; set; }
+        public Switch ImportantSwitch { get; set; }
         public Switch UrgentSwitch { get; set; }
         public TableRow RecurrencePatternRow { get; set; }
         public TableRow RecurrenceStartDateRow { get; set; }

@@ -170,7 +170,7 @@ namespace ArrangeV3.Droid
 					InvokeSyncToOneDriveAsync(100);
 					break;
 				case Resource.Id.setFinishTaskFilter:
-					ShowFinishedDateFilterDailog();
+					ShowFinishedDateFilterDialog();
 					break;
 				case Resource.Id.manageCategoryMatrix:
 					GoToManageCategory();
@@ -242,7 +242,7 @@ namespace ArrangeV3.Droid
 				}).Show(SupportFragmentManager, QuickAddDialogFragment.TAG);
 		}
 
-		void ShowFinishedDateFilterDailog()
+		void ShowFinishedDateFilterDialog()
 		{
 			FinishedTaskFilterPicker.NewInstance(
 			_finishedTaskFilterService.GetChoices(),

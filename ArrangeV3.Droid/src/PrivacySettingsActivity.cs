@@ -19,7 +19,7 @@ namespace ArrangeV3.Droid
 	{
 		IArrangeUtilitiesX _utilities;
 
-		CheckBox _acceptPrivacyCehckBox;
+		CheckBox _acceptPrivacyCheckBox;
 		Button _okButton;
 		TextView _eulaAgreementTextView, _privacyAgreementTextView;
 
@@ -38,7 +38,7 @@ namespace ArrangeV3.Droid
 		void InitializeComponents()
 		{
 			SetContentView(Resource.Layout.activity_privacy_settings);
-			_acceptPrivacyCehckBox = FindViewById<CheckBox>(Resource.Id.acceptPrivacyCheckBox);
+			_acceptPrivacyCheckBox = FindViewById<CheckBox>(Resource.Id.acceptPrivacyCheckBox);
 			_okButton = FindViewById<Button>(Resource.Id.privateSettingsButton);
 
 			_eulaAgreementTextView = FindViewById<TextView>(Resource.Id.go_to_eula_textview);
@@ -48,7 +48,7 @@ namespace ArrangeV3.Droid
 			_privacyAgreementTextView.PaintFlags = PaintFlags.UnderlineText;
 
 			// installing events
-			_acceptPrivacyCehckBox.SetOnCheckedChangeListener(this);
+			_acceptPrivacyCheckBox.SetOnCheckedChangeListener(this);
 			_eulaAgreementTextView.SetOnClickListener(this);
 			// OK stays disabled until the accept box is ticked, so Result.Ok can only be returned
 			// after acceptance.

@@ -44,7 +44,7 @@ namespace ArrangeV3.Droid
 
         private Button _cancelButton;
         private ProgressBar _syncProgressBar;
-        private TextView _stargeTextView;
+        private TextView _stageTextView;
 
         /// <summary>
         /// Set only after OnCreate has resolved the services and, for the marker extra, fetched the
@@ -97,7 +97,7 @@ namespace ArrangeV3.Droid
 
             _cancelButton = FindViewById<Button>(Resource.Id.job_cancel_button);
             _syncProgressBar = FindViewById<ProgressBar>(Resource.Id.synchronize_progress);
-            _stargeTextView = FindViewById<TextView>(Resource.Id.text_synchronize);
+            _stageTextView = FindViewById<TextView>(Resource.Id.text_synchronize);
 
             _cancelButton.SetOnClickListener(this);
         }
@@ -110,7 +110,7 @@ namespace ArrangeV3.Droid
             // Wait until the services have been resolved in OnCreate
             await Task.Run(() => _createdWaitHandle.WaitOne());
 
-            // Check Internet conectivity
+            // Check Internet connectivity
             if (!_utilities.IsInternetGood())
             {
                 _messageService.ShowLongToast(this.GetString(Resource.String.check_internet_connection),
@@ -239,7 +239,7 @@ namespace ArrangeV3.Droid
                 IProgress<Models.Entities.SyncProgress> progress = new Progress<Models.Entities.SyncProgress>(p =>
                     {
                         _syncProgressBar.Progress = p.Progress;
-                        _stargeTextView.Text = p.Stage;
+                        _stageTextView.Text = p.Stage;
                     });
 
                 // The sync stops after five minutes or when the cancel button is pressed,

@@ -143,10 +143,10 @@ namespace ArrangeV3.Droid.PageFragments
 
             #region Important and Urgent
 
-            viewHolder.ImportantSwtich = _view.FindViewById<Switch>(Resource.Id.widgetEditTask_importantSwitch);
+            viewHolder.ImportantSwitch = _view.FindViewById<Switch>(Resource.Id.widgetEditTask_importantSwitch);
             viewHolder.UrgentSwitch = _view.FindViewById<Switch>(Resource.Id.widgetEditTask_urgentSwitch);
 
-            viewHolder.ImportantSwtich.SetOnCheckedChangeListener(this);
+            viewHolder.ImportantSwitch.SetOnCheckedChangeListener(this);
             viewHolder.UrgentSwitch.SetOnCheckedChangeListener(this);
 
             #endregion

@@ -188,7 +188,7 @@ namespace ArrangeV3.Droid.ViewModels
             set
             {
                 _isImportant = value;
-                EditViewHolder.GetInstance().ImportantSwtich.Checked = value;
+                EditViewHolder.GetInstance().ImportantSwitch.Checked = value;
             }
         }
 
