@@ -79,10 +79,10 @@ namespace ArrangeV3.Droid
         /// <summary>
         /// Get pixels from DP
         /// </summary>
-        public static float GetPxFromDPs(this float pixels, Android.Content.Res.Resources resources)
+        public static float GetPxFromDPs(this float dps, Android.Content.Res.Resources resources)
         {
             float density = resources.DisplayMetrics.Density;
-            return (float)(pixels * density + 0.5f);
+            return (float)(dps * density + 0.5f);
         }
 
         /// <summary>

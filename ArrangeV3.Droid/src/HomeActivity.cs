@@ -197,7 +197,7 @@ namespace ArrangeV3.Droid
 			// null, and the click is ignored.
 			_homeButtonListView.ItemClick += OnHomeButtonList_ItemClicked;
 		}
-		void OnSettings_Clicked(object arg1, EventArgs arg2)
+		void OnSettings_Clicked(object sender, EventArgs e)
 		{
 			var intent = new Intent(this, typeof(SettingsActivity));
 			StartActivity(intent);

@@ -90,13 +90,13 @@ namespace ArrangeV3.Droid
 					_categoryService.SetCurrentCategory(new Category { ID = categoryID });
 				}
 				Category currentCategory = _categoryService.GetCurrentCategory();
-				var defaultColor = ContextCompat.GetColor(this, Resource.Color.accentColor);
+				var indicatorColor = ContextCompat.GetColor(this, Resource.Color.accentColor);
 
 				string categoryColor = currentCategory.ColorARGBString;
 				// An empty or null ARGB string falls back to the accent color.
 				if (!string.IsNullOrEmpty(categoryColor))
-					defaultColor = Color.ParseColor(categoryColor);
-				_tabLayout.SetSelectedTabIndicatorColor(defaultColor);
+					indicatorColor = Color.ParseColor(categoryColor);
+				_tabLayout.SetSelectedTabIndicatorColor(indicatorColor);
 
 			}
 		}

@@ -19,7 +19,7 @@ namespace ArrangeV3.Droid
     [Activity(Label = "Settings")]
     public class SettingsActivity : ArrangeAppCompatActivityBase
     {
-        private SettingsFragmentPagerAdapter _featureListAdatper;
+        private SettingsFragmentPagerAdapter _pagerAdapter;
         private ViewPager _viewPager;
         private TabLayout _tabLayout;
 
@@ -30,8 +30,8 @@ namespace ArrangeV3.Droid
             ShowSubpageToolbar();
             // Tabs are built from this adapter's pages by SetupWithViewPager, so the adapter must
             // be attached first.
-            _featureListAdatper = new SettingsFragmentPagerAdapter(this, SupportFragmentManager);
-            _viewPager.Adapter = _featureListAdatper;
+            _pagerAdapter = new SettingsFragmentPagerAdapter(this, SupportFragmentManager);
+            _viewPager.Adapter = _pagerAdapter;
             _tabLayout.SetupWithViewPager(_viewPager);
         }
 

@@ -123,12 +123,12 @@ namespace ArrangeV3.Droid.Adapters
 
             // config item view
             var url = hyperlink.Url;
-            var dt = hyperlink.DisplayText;
-            if (string.IsNullOrEmpty(dt))
+            var displayText = hyperlink.DisplayText;
+            if (string.IsNullOrEmpty(displayText))
             {
-                dt = "No description.";
+                displayText = "No description.";
             }
-            textView.Text = dt;
+            textView.Text = displayText;
             urlTextView.Text = url;
             // The Tag carries the URL so OnClick can open the link without looking up the row.
             itemLayout.Tag = url;

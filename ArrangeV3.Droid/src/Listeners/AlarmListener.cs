@@ -71,9 +71,9 @@ namespace ArrangeV3.Droid.Listeners
                     editTask.AddFlags(ActivityFlags.NewTask);
                     editTask.PutExtra("TASK_ID", taskIdOnAlarm);
 
-                    var resultIntent = TaskStackBuilder.Create(appContext);
-                    resultIntent.AddParentStack(Class.FromType(typeof(MatrixActivity)));
-                    resultIntent.AddNextIntent(editTask);
+                    var stackBuilder = TaskStackBuilder.Create(appContext);
+                    stackBuilder.AddParentStack(Class.FromType(typeof(MatrixActivity)));
+                    stackBuilder.AddNextIntent(editTask);
 
                     // Built from editTask directly with request code 0, so the TaskStackBuilder
                     // above is not used for the tap action. UpdateCurrent puts this task's ID into
