@@ -38,7 +38,7 @@ namespace ArrangeV3.Droid
 {
     /// <summary>
     /// Screen for editing one existing task, identified by the "TASK_ID" intent extra. It finishes
-    /// with Result.Ok after a save, or result 0 when changes are discarded.
+    /// with Result.Ok after a save, or Result.Canceled when changes are discarded.
     /// </summary>
     [Activity(Label = "Edit")]
     public class EditTaskActivity : ArrangeAppCompatActivityBase
@@ -189,7 +189,7 @@ namespace ArrangeV3.Droid
             // the warning.
             if (DateTime.Now < _discardChangeCriteria)
             {
-                SetResult(0);
+                SetResult(Result.Canceled);
                 Finish();
             }
             else
@@ -406,9 +406,9 @@ namespace ArrangeV3.Droid
             catch (Exception except)
             {
                 await _messageService.ShowMessageAsync(except.Message, "Error");
-                // After an error the screen stays open with result 0, so the user can correct the
-                // input and try again.
-                SetResult(0);
+                // After an error the screen stays open with Result.Canceled, so the user can correct
+                // the input and try again.
+                SetResult(Result.Canceled);
             }            
         }
                

@@ -82,7 +82,7 @@ namespace ArrangeV3.Droid
         public static float GetPxFromDPs(this float dps, Android.Content.Res.Resources resources)
         {
             float density = resources.DisplayMetrics.Density;
-            return (float)(dps * density + 0.5f);
+            return dps * density + 0.5f;
         }
 
         /// <summary>

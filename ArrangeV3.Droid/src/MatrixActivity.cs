@@ -53,7 +53,7 @@ namespace ArrangeV3.Droid
 			_authService = ServiceLocator.Current.GetInstance<IAuthenticationService>();
 			// Services are resolved before SetContentView. SetCurrentTab at the end of OnCreate
 			// depends on the category service.
-			_categoryService = ServiceLocator.Current.GetInstance<ICategoryService>(); ;
+			_categoryService = ServiceLocator.Current.GetInstance<ICategoryService>();
 			_featureSwitchService = ServiceLocator.Current.GetInstance<IFeatureSwitchService>();
 			_settingsService = ServiceLocator.Current.GetInstance<IArrangeLocalSettingsService>();
 			_finishedTaskFilterService = ServiceLocator.Current.GetInstance<IFinishedDateFilterService>();

@@ -83,8 +83,7 @@ namespace ArrangeV3.Droid
 
 		public void OnCheckedChanged(CompoundButton buttonView, bool isChecked)
 		{
-			int checkBoxid = buttonView.Id;
-			switch (checkBoxid)
+			switch (buttonView.Id)
 			{
 				case Resource.Id.acceptPrivacyCheckBox:
 					// Unticking the box disables OK again, so consent must be ticked when the

@@ -219,7 +219,7 @@ namespace ArrangeV3.Droid
 
                     var intent = new Intent(this, typeof(HomeActivity));
                     // Success and failure notifications both use id 2.
-                    _messageService.SendNotification(2, this, intent, this.GetString(Resource.String.app_name), this.GetString(Resource.String.message_sync_failed), Resource.Drawable.check, (Android.App.PendingIntentFlags)Android.App.PendingIntentFlags.OneShot);
+                    _messageService.SendNotification(2, this, intent, this.GetString(Resource.String.app_name), this.GetString(Resource.String.message_sync_failed), Resource.Drawable.check, Android.App.PendingIntentFlags.OneShot);
                     SetResult(Result.Canceled);
                     Finish();
                 }
@@ -256,7 +256,7 @@ namespace ArrangeV3.Droid
                     if (_settings.IsNotifyOnSynced)
                     {
                         var intent = new Intent(this, typeof(HomeActivity));
-                        _messageService.SendNotification(2, this, intent, this.GetString(Resource.String.app_name), this.GetString(Resource.String.message_sync_succeeded), Resource.Drawable.check, (Android.App.PendingIntentFlags)Android.App.PendingIntentFlags.OneShot);
+                        _messageService.SendNotification(2, this, intent, this.GetString(Resource.String.app_name), this.GetString(Resource.String.message_sync_succeeded), Resource.Drawable.check, Android.App.PendingIntentFlags.OneShot);
                     }
 
                     Messenger.Default.Send(new SyncToOneDriveEvent() { Success = true });

@@ -24,13 +24,11 @@ namespace ArrangeV3.Droid.DialogFragments
 
         public static DatePickerFragment NewInstance(Action<DateTimeOffset> onDateSelected, DateTimeOffset? pickedDate)
         {
-            var frag = new DatePickerFragment
+            return new DatePickerFragment
             {
                 _dateSelectedHandler = onDateSelected,
                 _pickedDate = pickedDate?.Date ?? DateTime.Today
             };
-
-            return frag;
         }
 
         public override void OnCreate(Bundle savedInstanceState)

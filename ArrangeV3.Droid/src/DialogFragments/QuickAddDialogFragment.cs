@@ -46,7 +46,7 @@ namespace ArrangeV3.Droid.DialogFragments
             // Uses the context stored in OnAttach, which runs before OnCreateDialog.
             var builder = new AlertDialog.Builder(_context);
 
-            var dialogContentView = _context.GetSystemService("layout_inflater").JavaCast<LayoutInflater>().Inflate(Resource.Layout.QuickAddContentView, null);
+            var dialogContentView = _context.GetSystemService(Context.LayoutInflaterService).JavaCast<LayoutInflater>().Inflate(Resource.Layout.QuickAddContentView, null);
 
             _titleEditText = dialogContentView.FindViewById<EditText>(Resource.Id.NewTitle);
             builder.SetView(dialogContentView);

@@ -54,7 +54,7 @@ namespace ArrangeV3.Droid.DialogFragments
         {
             var builder = new AlertDialog.Builder(_context);
 
-            var dialogContentView = _context.GetSystemService("layout_inflater").JavaCast<Android.Views.LayoutInflater>().Inflate(Resource.Layout.RequestReviewContentView, null);
+            var dialogContentView = _context.GetSystemService(Context.LayoutInflaterService).JavaCast<Android.Views.LayoutInflater>().Inflate(Resource.Layout.RequestReviewContentView, null);
 
             builder.SetTitle(Resource.String.RequestReviewTitle);
             builder.SetView(dialogContentView);
