@@ -11,7 +11,7 @@ namespace ArrangeV3.Droid.DialogFragments
 {
     public class AddChecklistItemDialogFragment : Android.Support.V4.App.DialogFragment
     {
-        public static new readonly string TAG = $"X:{nameof(AddChecklistItemDialogFragment).ToUpper()}";
+        public static readonly string TAG = $"X:{nameof(AddChecklistItemDialogFragment).ToUpper()}";
 
         private Action<string> _onItemAdded;
         private AlertDialog _dialog;

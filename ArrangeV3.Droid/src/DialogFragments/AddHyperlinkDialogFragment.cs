@@ -11,7 +11,7 @@ namespace ArrangeV3.Droid.DialogFragments
     /// </summary>
     class AddHyperlinkDialogFragment : ArrangeDialogFragment<ArrangeHyperlink>
     {
-        public static new readonly string TAG = $"X:{nameof(AddHyperlinkDialogFragment).ToUpperInvariant()}";
+        public static readonly string TAG = $"X:{nameof(AddHyperlinkDialogFragment).ToUpperInvariant()}";
 
         private EditText _urlEditText;
         private EditText _descriptionEditText;
@@ -50,12 +50,12 @@ namespace ArrangeV3.Droid.DialogFragments
                 _descriptionEditText.Text = _updateSpec.DisplayText;
             }
 
-            _urlEditText.FocusChange += _urlEditText_FocusChange;
+            _urlEditText.FocusChange += UrlEditText_FocusChange;
 
             return view;
         }
 
-        private void _urlEditText_FocusChange(object sender, View.FocusChangeEventArgs e)
+        private void UrlEditText_FocusChange(object sender, View.FocusChangeEventArgs e)
         {
             if (e.HasFocus)
             {
