@@ -53,7 +53,7 @@ namespace ArrangeV3.Droid
 			_authService = ServiceLocator.Current.GetInstance<IAuthenticationService>();
 			// Services are resolved before SetContentView. SetCurrentTab at the end of OnCreate
 			// depends on the category service.
-			_categoryService = ServiceLocator.Current.GetInstance<ICategoryService>(); ;
+			_categoryService = ServiceLocator.Current.GetInstance<ICategoryService>();
 			_featureSwitchService = ServiceLocator.Current.GetInstance<IFeatureSwitchService>();
 			_settingsService = ServiceLocator.Current.GetInstance<IArrangeLocalSettingsService>();
 			_finishedTaskFilterService = ServiceLocator.Current.GetInstance<IFinishedDateFilterService>();
@@ -90,13 +90,13 @@ namespace ArrangeV3.Droid
 					_categoryService.SetCurrentCategory(new Category { ID = categoryID });
 				}
 				Category currentCategory = _categoryService.GetCurrentCategory();
-				var defaultColor = ContextCompat.GetColor(this, Resource.Color.accentColor);
+				var indicatorColor = ContextCompat.GetColor(this, Resource.Color.accentColor);
 
 				string categoryColor = currentCategory.ColorARGBString;
 				// An empty or null ARGB string falls back to the accent color.
 				if (!string.IsNullOrEmpty(categoryColor))
-					defaultColor = Color.ParseColor(categoryColor);
-				_tabLayout.SetSelectedTabIndicatorColor(defaultColor);
+					indicatorColor = Color.ParseColor(categoryColor);
+				_tabLayout.SetSelectedTabIndicatorColor(indicatorColor);
 
 			}
 		}
@@ -170,7 +170,7 @@ namespace ArrangeV3.Droid
 					InvokeSyncToOneDriveAsync(100);
 					break;
 				case Resource.Id.setFinishTaskFilter:
-					ShowFinishedDateFilterDailog();
+					ShowFinishedDateFilterDialog();
 					break;
 				case Resource.Id.manageCategoryMatrix:
 					GoToManageCategory();
@@ -242,7 +242,7 @@ namespace ArrangeV3.Droid
 				}).Show(SupportFragmentManager, QuickAddDialogFragment.TAG);
 		}
 
-		void ShowFinishedDateFilterDailog()
+		void ShowFinishedDateFilterDialog()
 		{
 			FinishedTaskFilterPicker.NewInstance(
 			_finishedTaskFilterService.GetChoices(),
