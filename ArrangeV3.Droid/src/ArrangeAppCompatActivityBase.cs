@@ -62,7 +62,7 @@ namespace ArrangeV3.Droid
 		/// </summary>
 		public Task InvokeSyncToOneDriveAsync(int requestCode)
 		{
-			return ServiceLocator.Current.GetInstance<IFeatureSwitchService>().RequestTurnOnFeatureByActionAysnc(FeatureIDs.SyncToOneDrive,
+			return ServiceLocator.Current.GetInstance<IFeatureSwitchService>().RequestTurnOnFeatureByActionAsync(FeatureIDs.SyncToOneDrive,
 				async () =>
 				{
 					var token = await ServiceLocator.Current.GetInstance<IAuthenticationService>().GetAccessTokenAsync(AuthUiParent);

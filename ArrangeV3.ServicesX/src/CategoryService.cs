@@ -265,10 +265,10 @@ namespace ArrangeV3.ServicesX
 
         public Category GetDefaultCategory()
         {
-            var defaultCategotyName = _roamingSettingsService.DefaultCategory;
+            var defaultCategoryName = _roamingSettingsService.DefaultCategory;
             var categories = GetCategories(false);
             
-            var result = categories.FirstOrDefault(c => c.ID.Equals(defaultCategotyName, StringComparison.OrdinalIgnoreCase));
+            var result = categories.FirstOrDefault(c => c.ID.Equals(defaultCategoryName, StringComparison.OrdinalIgnoreCase));
             if (result == null)
             {
                 // When only All remains it is returned, as callers need a category, but never saved
@@ -312,7 +312,7 @@ namespace ArrangeV3.ServicesX
             return true;
         }
 
-        public Category GetCategory(string id, bool includedDeleted = false)
+        public Category GetCategory(string id, bool includeDeleted = false)
         {
             var result = _categoryRepo.Select(id);
             if (result == null)
@@ -321,7 +321,7 @@ namespace ArrangeV3.ServicesX
             }
 
             if (result.IsDeleted && 
-                includedDeleted == false)
+                includeDeleted == false)
             {
                 return null;        
             }
@@ -329,13 +329,13 @@ namespace ArrangeV3.ServicesX
             return result;
         }
 
-        public bool CategoryExist(string id, bool includedDeleted = false)
+        public bool CategoryExist(string id, bool includeDeleted = false)
         {
             if (string.IsNullOrEmpty(id))
             {
                 return false;
             }
-            return GetCategory(id, includedDeleted) != null;
+            return GetCategory(id, includeDeleted) != null;
         }
 
         /// <summary>
@@ -389,7 +389,7 @@ namespace ArrangeV3.ServicesX
         /// Gives every category a colour in turn: live ones first, then deleted ones, each sorted
         /// by ID, cycling through the palette.
         /// </summary>
-        public void AssignColorsToCateogries()
+        public void AssignColorsToCategories()
         {
             var index = 0;
             var colorCount = _predefinedColors.Count;

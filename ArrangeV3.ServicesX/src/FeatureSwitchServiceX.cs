@@ -72,6 +72,6 @@ namespace ArrangeV3.ServicesX
         public abstract string GetFeatureName(Guid featureId);
 
         // putting that here so we can use navigation system to present it in getting start mode.
-        public abstract Task RequestTurnOnFeatureByActionAysnc(Guid featureId, Action action, Action actionOnNo, bool defaultValue);
+        public abstract Task RequestTurnOnFeatureByActionAsync(Guid featureId, Action action, Action actionOnNo, bool defaultValue);
     }
 }

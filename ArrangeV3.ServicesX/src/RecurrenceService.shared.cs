@@ -61,7 +61,7 @@ namespace ArrangeV3.ServicesX
             return r;
         }
 
-        public DateTime GetNextOccurence(string taskId)
+        public DateTime GetNextOccurrence(string taskId)
         {
             var r = GetRecurrence(taskId);
 
@@ -72,17 +72,17 @@ namespace ArrangeV3.ServicesX
             var localToday = DateTime.SpecifyKind(DateTime.Today, DateTimeKind.Unspecified);
             localToday = DateTime.SpecifyKind(localToday, DateTimeKind.Local); //Change to device timezone
 
-            var localInEffecect = r.InEffect.Date;
-            localInEffecect = DateTime.SpecifyKind(localInEffecect, DateTimeKind.Local);
+            var localInEffect = r.InEffect.Date;
+            localInEffect = DateTime.SpecifyKind(localInEffect, DateTimeKind.Local);
 
-            return GetNextOccurence(localInEffecect, localToday, (RecurrencePattern)r.Pattern);
+            return GetNextOccurrence(localInEffect, localToday, (RecurrencePattern)r.Pattern);
         }
 
         /// <summary>
         /// A start of today or later is returned unchanged; otherwise the result is the first
         /// matching day from today on.
         /// </summary>
-        public DateTime GetNextOccurence(DateTime startDate, DateTime todayDate, RecurrencePattern pattern)
+        public DateTime GetNextOccurrence(DateTime startDate, DateTime todayDate, RecurrencePattern pattern)
         {
             var today = todayDate;
             if (startDate.Date >= today) return startDate;

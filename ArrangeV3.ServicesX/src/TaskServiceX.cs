@@ -318,8 +318,8 @@ namespace ArrangeV3.ServicesX
             }
 
             // The occurrence completed is the one the matrix shows; the copy starts at the one after.
-            var done = _recurrenceService.GetNextOccurence(recurrence.InEffect.Date, DateTime.Today, (RecurrencePattern)recurrence.Pattern);
-            var next = _recurrenceService.GetNextOccurence(recurrence.InEffect.Date, done.Date.AddDays(1), (RecurrencePattern)recurrence.Pattern);
+            var done = _recurrenceService.GetNextOccurrence(recurrence.InEffect.Date, DateTime.Today, (RecurrencePattern)recurrence.Pattern);
+            var next = _recurrenceService.GetNextOccurrence(recurrence.InEffect.Date, done.Date.AddDays(1), (RecurrencePattern)recurrence.Pattern);
             var copy = CopyTaskInRepo(task, c =>
             {
                 c.StatusId = (int)TaskItemStatus.New;

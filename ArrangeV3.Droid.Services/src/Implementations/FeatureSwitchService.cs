@@ -34,7 +34,7 @@ namespace ArrangeV3.Droid.Services.Implementations
         /// Runs the action at once when the feature is enabled. Otherwise it asks the user first
         /// and, on yes, enables the feature before running the action.
         /// </summary>
-        public override System.Threading.Tasks.Task RequestTurnOnFeatureByActionAysnc(Guid featureId, Action action,
+        public override System.Threading.Tasks.Task RequestTurnOnFeatureByActionAsync(Guid featureId, Action action,
             Action actionOnNo, bool defaultValue)
         {
             var context = this._contextHolder.Current;

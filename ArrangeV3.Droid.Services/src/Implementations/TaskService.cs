@@ -84,7 +84,7 @@ namespace ArrangeV3.Droid.Services.Implementations
                 foreach (var recurrence in _recurrenceService.GetRecurrence())
                 {
                     var currentId = recurrence.TaskID;
-                    var nexOccurrence = _recurrenceService.GetNextOccurence(currentId);
+                    var nexOccurrence = _recurrenceService.GetNextOccurrence(currentId);
                     if (nexOccurrence.Date == DateTime.Today)
                     {
                         var task = this.GetTaskById(currentId);

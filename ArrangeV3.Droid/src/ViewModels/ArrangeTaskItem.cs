@@ -107,7 +107,7 @@ namespace ArrangeV3.Droid.ViewModels
             else
             {
                 // Recurring tasks show the next occurrence rather than the stored ETA.
-                utc = _recurrenceService.GetNextOccurence(ID);
+                utc = _recurrenceService.GetNextOccurrence(ID);
                 utc = DateTime.SpecifyKind(utc, DateTimeKind.Utc);
                 ETA = utc;
             }

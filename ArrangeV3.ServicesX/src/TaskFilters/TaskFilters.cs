@@ -271,7 +271,7 @@ namespace ArrangeV3.ServicesX.TaskFilters
         /// <summary>
         /// Initialize a new instance.
         /// </summary>
-        /// <param name="isImportant">Importane.</param>
+        /// <param name="isImportant">Importance.</param>
         /// <param name="isUrgent">Urgency.</param>
         public TaskPriorityFilter(bool isImportant, bool isUrgent)
         {

@@ -147,7 +147,7 @@ namespace Arrange.Tests.Services
         public void GetNextOccurenceFollowsEachPattern(RecurrencePattern pattern, string start, string today, string expected)
         {
             _device.FreshInstall();
-            Assert.Equal(DateTime.Parse(expected), Get<IRecurrenceService>().GetNextOccurence(DateTime.Parse(start), DateTime.Parse(today), pattern));
+            Assert.Equal(DateTime.Parse(expected), Get<IRecurrenceService>().GetNextOccurrence(DateTime.Parse(start), DateTime.Parse(today), pattern));
         }
     }
 }

@@ -10,6 +10,6 @@ namespace Arrange.Services.Interfaces
         bool IsFeatureEnabled(Guid featureId, bool defaultValue);
         bool IsFeatureSettingsRun();
         bool RecordFeatureSettingsRun();
-        Task RequestTurnOnFeatureByActionAysnc(Guid featureId, Action action, Action actionOnNo, bool defaultValue);
+        Task RequestTurnOnFeatureByActionAsync(Guid featureId, Action action, Action actionOnNo, bool defaultValue);
     }
 }

@@ -13,8 +13,8 @@ namespace Arrange.Services.Interfaces
         Recurrence AddOrUpdate(Recurrence spec);
         bool DeleteAll();
         Recurrence DisableRecurrence(string recurrenceId);
-        DateTime GetNextOccurence(string taskId);
-        DateTime GetNextOccurence(DateTime startDate, DateTime todayDate, RecurrencePattern pattern);
+        DateTime GetNextOccurrence(string taskId);
+        DateTime GetNextOccurrence(DateTime startDate, DateTime todayDate, RecurrencePattern pattern);
         IEnumerable<Recurrence> GetRecurrence();
         Recurrence GetRecurrence(string taskId);
         bool IsRecurrence(string taskId);
