@@ -25,19 +25,19 @@ namespace ArrangeV3.ServicesX
         /// </summary>
         public bool AddChecklistItem(IEnumerable<ChecklistItem> newItems, ArrangeTask task = null)
         {
-            var result = newItems.ToList();
-            foreach (var item in result)
+            var items = newItems.ToList();
+            foreach (var item in items)
             {
                 // this is for situation where checklist item is added before saving the task. 
                 item.ID = Guid.NewGuid();
                 item.TaskId = task?.ID;
             }
-            if (!CanAdd(result))
+            if (!CanAdd(items))
             {
                 return false;
             }
 
-            return _checklistItemRepo.Insert(result, true);
+            return _checklistItemRepo.Insert(items, true);
         }
 
         public bool DeleteAll()
@@ -94,7 +94,7 @@ namespace ArrangeV3.ServicesX
                 return false;
             }
 
-            var result = checklist == null ? null : checklist.ToList();
+            var items = checklist == null ? null : checklist.ToList();
             
             if (checklist == null)
             {
@@ -102,17 +102,17 @@ namespace ArrangeV3.ServicesX
                 return true;
             }
 
-            foreach (var cItem in result)
+            foreach (var item in items)
             {
                 // Only items without an ID get a new one, so IDs of items kept from before stay
                 // the same.
-                if (cItem.ID == Guid.Empty)
+                if (item.ID == Guid.Empty)
                 {
-                    cItem.ID = Guid.NewGuid();
+                    item.ID = Guid.NewGuid();
                 }
             }
 
-            if (!CanAdd(result))
+            if (!CanAdd(items))
             {
                 return false;
             }
@@ -120,7 +120,7 @@ namespace ArrangeV3.ServicesX
             return _checklistItemRepo.RunInTransction(() =>
             {
                 _checklistItemRepo.DeleteByTask(task);
-                _checklistItemRepo.Insert(result, runInTransaction);
+                _checklistItemRepo.Insert(items, runInTransaction);
             });
         }
 

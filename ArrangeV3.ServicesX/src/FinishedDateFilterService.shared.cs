@@ -18,20 +18,20 @@ namespace ArrangeV3.ServicesX
 	{
 		private IArrangeLocalSettingsService _settingService;
 		private IList<DateRangeItem> Items;
-		private static int AllFinishedTaskIndexConst;
+		private static int _allFinishedTaskIndex;
 
 		public FinishedDateFilterService( IArrangeLocalSettingsService settingsService )
 		{
 			_settingService = Arguments.IsNotNull( settingsService, "settingsService");
 			// Counts days back from today to the culture's first day of week, e.g. Thursday with
-			// Monday first gives i = 3.
+			// Monday first gives daysFromWeekStart = 3.
 			var firstDayOfWeek = CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek;
-			var i = 0;
-			var t = DateTime.Today;
-			while ( t.DayOfWeek != firstDayOfWeek )
+			var daysFromWeekStart = 0;
+			var day = DateTime.Today;
+			while ( day.DayOfWeek != firstDayOfWeek )
 			{
-				i++;
-				t = t.AddDays(-1);
+				daysFromWeekStart++;
+				day = day.AddDays(-1);
 			}
 			Items = new List<DateRangeItem>
 			{
@@ -57,7 +57,7 @@ namespace ArrangeV3.ServicesX
 				new DateRangeItem
 				{
 					DisplayText = "RT_ThisWeek".TryGetResourceString("This Week"),
-					StartDate = DateTime.Today.AddDays(-i),
+					StartDate = DateTime.Today.AddDays(-daysFromWeekStart),
 					EndDate = null
 				},
 				new DateRangeItem
@@ -86,7 +86,7 @@ namespace ArrangeV3.ServicesX
 				}
 			};
 			// Static but set per instance; it must match the position of the "All" item above.
-			AllFinishedTaskIndexConst = 6;
+			_allFinishedTaskIndex = 6;
 		}
 
 		public IEnumerable<DateRangeItem> GetChoices()
@@ -110,7 +110,7 @@ namespace ArrangeV3.ServicesX
 		{
 			get
 			{
-				return AllFinishedTaskIndexConst;
+				return _allFinishedTaskIndex;
 			}
 		}
 

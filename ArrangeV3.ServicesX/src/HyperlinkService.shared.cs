@@ -95,7 +95,7 @@ namespace ArrangeV3.ServicesX
 		{
 			Arguments.IsNotNullOrEmpty( taskId, "taskId" );
 
-			Int32 indexID=0;
+			Int32 displayOrder=0;
 			try
 			{
 				// If the delete reports false, nothing is added.
@@ -108,8 +108,8 @@ namespace ArrangeV3.ServicesX
 				{
 					foreach ( var h in hyperlinks )
 					{
-						h.DisplayOrder = indexID;
-						indexID ++;
+						h.DisplayOrder = displayOrder;
+						displayOrder ++;
 						h.TaskId = taskId;
 						result = ( Add( h ) != null ) & result;
 					}

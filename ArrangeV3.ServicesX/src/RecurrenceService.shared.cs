@@ -216,9 +216,9 @@ namespace ArrangeV3.ServicesX
             return result;
         }
 
-        private bool IsSameValue(Recurrence detect, Recurrence spec)
+        private bool IsSameValue(Recurrence local, Recurrence spec)
         {
-            return detect.InEffect == spec.InEffect && detect.Pattern == spec.Pattern && detect.TaskID == spec.TaskID;
+            return local.InEffect == spec.InEffect && local.Pattern == spec.Pattern && local.TaskID == spec.TaskID;
         }
     }
 }

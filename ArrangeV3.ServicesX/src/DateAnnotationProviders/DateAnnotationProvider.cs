@@ -32,8 +32,8 @@ namespace ArrangeV3.ServicesX.DateAnnotationProviders
 
             if (!(OtherProvider is null))
             {
-                var temp = OtherProvider.GetDateAnnotation(dateTime);
-                if (!string.IsNullOrEmpty(temp))
+                var otherAnnotation = OtherProvider.GetDateAnnotation(dateTime);
+                if (!string.IsNullOrEmpty(otherAnnotation))
                 {
                     if (!string.IsNullOrEmpty(result))
                     {
@@ -41,11 +41,11 @@ namespace ArrangeV3.ServicesX.DateAnnotationProviders
                             CultureInfo.CurrentUICulture,
                             "{0}; {1}",
                             result,
-                            temp);
+                            otherAnnotation);
                     }
                     else
                     {
-                        result = temp;
+                        result = otherAnnotation;
                     }
                 }
             }
@@ -79,16 +79,16 @@ namespace ArrangeV3.ServicesX.DateAnnotationProviders
             }
             else
             {
-                DateTime temp = dateTime.Value;
+                DateTime date = dateTime.Value;
                 // Dates more than fifty years ahead mean no due date was set.
-                if (temp.Date > DateTime.Today.AddYears(50))
+                if (date.Date > DateTime.Today.AddYears(50))
                 {
                     return "RT_NoDueDate".TryGetResourceString("No Due Date");
                 }
 
                 // Days are counted between calendar dates, so time of day is ignored: a due date
                 // at 00:01 tomorrow gives 1.
-                var number = (int)(temp.Date - DateTime.Now.Date).TotalDays;
+                var number = (int)(date.Date - DateTime.Now.Date).TotalDays;
                 if (number == 0)
                 {
                     return "RT_Today".TryGetResourceString("Today");

@@ -46,31 +46,31 @@ namespace ArrangeV3.ServicesX.TaskFilters
                     continue;
                 }
 
-                bool flag = true;
+                bool isInRange = true;
 
                 if (item.EndAt.HasValue)
                 {
                     if (StartDate.HasValue && item.EndAt.Value.Date < StartDate.Value.Date)
                     {
-                        flag = false;
+                        isInRange = false;
                     }
 
                     // The end date is inclusive by whole days: any EndAt before midnight after
                     // EndDate passes. For EndDate 5 March, an EndAt of 5 March 23:59 is kept and 6
                     // March 00:00 is dropped.
-                    if (EndDate.HasValue && flag && item.EndAt.Value.Date >= EndDate.Value.Date.AddDays(1))
+                    if (EndDate.HasValue && isInRange && item.EndAt.Value.Date >= EndDate.Value.Date.AddDays(1))
                     {
-                        flag = false;
+                        isInRange = false;
                     }
                 }
                 else
                 {
                     // A canceled task with no end time is always dropped while this filter runs,
                     // even when no range is set.
-                    flag = false;
+                    isInRange = false;
                 }
 
-                if (flag)
+                if (isInRange)
                 {
                     result.Add(item);
                 }
@@ -177,7 +177,7 @@ namespace ArrangeV3.ServicesX.TaskFilters
                     continue;
                 }
 
-                var flag = true;
+                var isInRange = true;
 
                 if (item.EndAt.HasValue)
                 {
@@ -185,25 +185,25 @@ namespace ArrangeV3.ServicesX.TaskFilters
                     {
                         if (item.EndAt.Value.Date < StartDate.Value.Date)
                         {
-                            flag = false;
+                            isInRange = false;
                         }
                     }
 
-                    if (EndDate.HasValue && flag)
+                    if (EndDate.HasValue && isInRange)
                     {
                         if (item.EndAt.Value.Date > EndDate.Value.Date)
                         {
-                            flag = false;
+                            isInRange = false;
                         }
                     }
                 }
                 else
                 {
                     // A done task without EndAt is always dropped.
-                    flag = false;
+                    isInRange = false;
                 }
 
-                if (flag)
+                if (isInRange)
                 {
                     result.Add(item);
                 }
