@@ -187,8 +187,7 @@ namespace ArrangeV3.ServicesX
             }
             else
             {
-                Category category = null;
-                category = categories
+                var category = categories
                             .FirstOrDefault(c => IsAllCategory(c.ID) == false);
 
                 if (category != null)

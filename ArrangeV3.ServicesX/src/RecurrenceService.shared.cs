@@ -82,9 +82,8 @@ namespace ArrangeV3.ServicesX
         /// A start of today or later is returned unchanged; otherwise the result is the first
         /// matching day from today on.
         /// </summary>
-        public DateTime GetNextOccurrence(DateTime startDate, DateTime todayDate, RecurrencePattern pattern)
+        public DateTime GetNextOccurrence(DateTime startDate, DateTime today, RecurrencePattern pattern)
         {
-            var today = todayDate;
             if (startDate.Date >= today) return startDate;
 
             Int32 distanceFromToday;

@@ -5,12 +5,12 @@ namespace ArrangeV3.ServicesX.DateAnnotationProviders
     using System.Globalization;
 
     /// <summary>
-    /// This is a cor for IProvider.
+    /// A chain of responsibility of IDateAnnotationProvider.
     /// </summary>
     public abstract class DateAnnotationProvider : IDateAnnotationProvider
     {
         /// <summary>
-        /// The cascading right (irrelevant) part of the cor.
+        /// The next provider in the chain, whose annotation is appended.
         /// </summary>
         public IDateAnnotationProvider OtherProvider { get; set; }
 
@@ -122,15 +122,13 @@ namespace ArrangeV3.ServicesX.DateAnnotationProviders
         {
             string result = null;
 
-            if (dateTime.HasValue &&
-                dateTime.HasValue)
+            if (dateTime.HasValue)
             {
                 // A due date past the fifty-year mark returns early, skipping the date suffix
                 // added below.
                 if (dateTime.Value.Date > DateTime.Today.AddYears(50))
                 {
-                    result = "RT_NoDueDate".TryGetResourceString("No Due Date");
-                    return result;
+                    return "RT_NoDueDate".TryGetResourceString("No Due Date");
                 }
 
                 if (dateTime.Value.Date == DateTime.Today)

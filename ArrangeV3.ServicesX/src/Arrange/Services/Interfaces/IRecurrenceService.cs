@@ -14,7 +14,7 @@ namespace Arrange.Services.Interfaces
         bool DeleteAll();
         Recurrence DisableRecurrence(string recurrenceId);
         DateTime GetNextOccurrence(string taskId);
-        DateTime GetNextOccurrence(DateTime startDate, DateTime todayDate, RecurrencePattern pattern);
+        DateTime GetNextOccurrence(DateTime startDate, DateTime today, RecurrencePattern pattern);
         IEnumerable<Recurrence> GetRecurrence();
         Recurrence GetRecurrence(string taskId);
         bool IsRecurrence(string taskId);
