@@ -61,7 +61,7 @@ namespace ArrangeV3.ServicesX
             return r;
         }
 
-        public DateTime GetNextOccurence(string taskId)
+        public DateTime GetNextOccurrence(string taskId)
         {
             var r = GetRecurrence(taskId);
 
@@ -72,19 +72,18 @@ namespace ArrangeV3.ServicesX
             var localToday = DateTime.SpecifyKind(DateTime.Today, DateTimeKind.Unspecified);
             localToday = DateTime.SpecifyKind(localToday, DateTimeKind.Local); //Change to device timezone
 
-            var localInEffecect = r.InEffect.Date;
-            localInEffecect = DateTime.SpecifyKind(localInEffecect, DateTimeKind.Local);
+            var localInEffect = r.InEffect.Date;
+            localInEffect = DateTime.SpecifyKind(localInEffect, DateTimeKind.Local);
 
-            return GetNextOccurence(localInEffecect, localToday, (RecurrencePattern)r.Pattern);
+            return GetNextOccurrence(localInEffect, localToday, (RecurrencePattern)r.Pattern);
         }
 
         /// <summary>
         /// A start of today or later is returned unchanged; otherwise the result is the first
         /// matching day from today on.
         /// </summary>
-        public DateTime GetNextOccurence(DateTime startDate, DateTime todayDate, RecurrencePattern pattern)
+        public DateTime GetNextOccurrence(DateTime startDate, DateTime today, RecurrencePattern pattern)
         {
-            var today = todayDate;
             if (startDate.Date >= today) return startDate;
 
             Int32 distanceFromToday;
@@ -216,9 +215,9 @@ namespace ArrangeV3.ServicesX
             return result;
         }
 
-        private bool IsSameValue(Recurrence detect, Recurrence spec)
+        private bool IsSameValue(Recurrence local, Recurrence spec)
         {
-            return detect.InEffect == spec.InEffect && detect.Pattern == spec.Pattern && detect.TaskID == spec.TaskID;
+            return local.InEffect == spec.InEffect && local.Pattern == spec.Pattern && local.TaskID == spec.TaskID;
         }
     }
 }

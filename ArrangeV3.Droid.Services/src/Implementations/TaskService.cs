@@ -84,7 +84,7 @@ namespace ArrangeV3.Droid.Services.Implementations
                 foreach (var recurrence in _recurrenceService.GetRecurrence())
                 {
                     var currentId = recurrence.TaskID;
-                    var nextOccurrence = _recurrenceService.GetNextOccurence(currentId);
+                    var nextOccurrence = _recurrenceService.GetNextOccurrence(currentId);
                     if (nextOccurrence.Date == DateTime.Today)
                     {
                         var task = this.GetTaskById(currentId);
