@@ -144,7 +144,7 @@ namespace Arrange.Tests.Services
         [InlineData(RecurrencePattern.Weekdays, "2024-01-01", "2024-05-15", "2024-05-15")]
         [InlineData(RecurrencePattern.Weekends, "2024-01-01", "2024-05-15", "2024-05-18")]
         [InlineData(RecurrencePattern.Weekends, "2024-01-01", "2024-05-19", "2024-05-19")]
-        public void GetNextOccurenceFollowsEachPattern(RecurrencePattern pattern, string start, string today, string expected)
+        public void GetNextOccurrenceFollowsEachPattern(RecurrencePattern pattern, string start, string today, string expected)
         {
             _device.FreshInstall();
             Assert.Equal(DateTime.Parse(expected), Get<IRecurrenceService>().GetNextOccurrence(DateTime.Parse(start), DateTime.Parse(today), pattern));
