@@ -119,7 +119,7 @@ namespace ArrangeV3.Droid.Adapters
             view.FindViewById<CircleProgressView>(Resource.Id.progressView).Progress = item.Progress;
             view.FindViewById<TextView>(Resource.Id.tagStringTextView).Text = item.TagString;
             var health = view.FindViewById<TextView>(Resource.Id.healthkpiStringTextView);
-            health.Text = item.HealthAPIString;
+            health.Text = item.HealthKPIString;
             health.SetTextColor(item.HealthKPIForeground);
 
             var more = view.FindViewById<ImageView>(Resource.Id.vertMoreImageView);

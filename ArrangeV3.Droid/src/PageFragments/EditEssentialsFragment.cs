@@ -27,7 +27,7 @@ namespace ArrangeV3.Droid.PageFragments
         /// waiting on it is never blocked forever. It is a static that is never reset, so after the
         /// first set it stays signalled for every later instance.
         /// </summary>
-        public static WaitHandle DataInitilizedWaitHandle = new ManualResetEvent(false);
+        public static WaitHandle DataInitializedWaitHandle = new ManualResetEvent(false);
 
         private Context _context;
         private View _view;
@@ -96,7 +96,7 @@ namespace ArrangeV3.Droid.PageFragments
             }
             finally
             {
-                ((ManualResetEvent)DataInitilizedWaitHandle).Set();
+                ((ManualResetEvent)DataInitializedWaitHandle).Set();
             }
         }
 

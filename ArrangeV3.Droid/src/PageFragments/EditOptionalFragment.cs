@@ -36,7 +36,7 @@ namespace ArrangeV3.Droid.PageFragments
         private Context _context;
         private View _view;
 
-        private volatile bool _isDataInitilized;
+        private volatile bool _isDataInitialized;
         
         private IRecurrenceService _recurrenceService;
         private ITaskTagService _tagService;
@@ -83,7 +83,7 @@ namespace ArrangeV3.Droid.PageFragments
             {
                 this.ViewModel.NotifyViewModelChanged();
                 // The view model already holds the data, so the alarm switch may open the pickers.
-                this._isDataInitilized = true;
+                this._isDataInitialized = true;
             }
 
             HasOptionsMenu = true;
@@ -98,7 +98,7 @@ namespace ArrangeV3.Droid.PageFragments
                 // Blocks a pool thread until EditEssentialsFragment signals, so the optional
                 // fields are read only after the essentials are loaded. If that handle is never
                 // set, this wait never returns.
-                EditEssentialsFragment.DataInitilizedWaitHandle.WaitOne();
+                EditEssentialsFragment.DataInitializedWaitHandle.WaitOne();
             });
 
 
@@ -107,7 +107,7 @@ namespace ArrangeV3.Droid.PageFragments
             {
                 // While this flag is false, turning the alarm switch on during loading does not
                 // open the date and time pickers.
-                this._isDataInitilized = false;
+                this._isDataInitialized = false;
 
                 try
                 {
@@ -167,7 +167,7 @@ namespace ArrangeV3.Droid.PageFragments
                 {
                     // This is set in finally, so a failed load still lets the alarm switch open
                     // the pickers.
-                    this._isDataInitilized = true;
+                    this._isDataInitialized = true;
                 }
             });
 
@@ -250,7 +250,7 @@ namespace ArrangeV3.Droid.PageFragments
 
                         // The pickers open only for a user toggle after loading, not when loading
                         // itself switches the alarm on.
-                        if (this._isDataInitilized
+                        if (this._isDataInitialized
                             && isChecked)
                         {
                             this.PickAlarmDate(pickAlarmTimeAfterwards: true);
@@ -273,10 +273,10 @@ namespace ArrangeV3.Droid.PageFragments
             {
                 var date = dt.LocalDateTime.Date;
                 var hour = this.ViewModel.AlarmDateTime.Hour;
-                var minitue = this.ViewModel.AlarmDateTime.Minute;
+                var minute = this.ViewModel.AlarmDateTime.Minute;
                 // Only the date changes and the hour and minute are kept. Picking 5 March for an
                 // alarm at 14:30 gives 5 March 14:30.
-                ViewModel.AlarmDateTime = date.Date.AddHours(hour).AddMinutes(minitue);
+                ViewModel.AlarmDateTime = date.Date.AddHours(hour).AddMinutes(minute);
 
                 if (pickAlarmTimeAfterwards)
                 {
@@ -288,13 +288,13 @@ namespace ArrangeV3.Droid.PageFragments
         private void PickAlarmTime()
         {
             var hour = ViewModel.AlarmDateTime.Hour;
-            var minitue = ViewModel.AlarmDateTime.Minute;
+            var minute = ViewModel.AlarmDateTime.Minute;
             TimePickerFragment.NewInstance(ts =>
             {
                 // The picked span replaces the time of day on the current date. For example, 08:15
                 // on 5 March gives 5 March 08:15.
                 ViewModel.AlarmDateTime = ViewModel.AlarmDateTime.Date.Add(ts);
-            }, TimeSpan.FromHours(hour).Add(TimeSpan.FromMinutes(minitue))).Show(Activity.SupportFragmentManager, TimePickerFragment.TAG);
+            }, TimeSpan.FromHours(hour).Add(TimeSpan.FromMinutes(minute))).Show(Activity.SupportFragmentManager, TimePickerFragment.TAG);
         }
 
         public override void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater)

@@ -34,7 +34,7 @@ namespace ArrangeV3.Droid.PageFragments
 
         private FixedSwipeRefreshLayout _refreshLayout;
         private ListView _categoryListView;
-        private ProgressBar _categoryLoaddingSpinner;
+        private ProgressBar _categoryLoadingSpinner;
 
         private Dictionary<string, int> _taskCache;
 
@@ -42,7 +42,7 @@ namespace ArrangeV3.Droid.PageFragments
         /// Static, so every instance shares one token source. OnStop cancels it, and OnResume
         /// replaces it once it has been cancelled.
         /// </summary>
-        private static CancellationTokenSource _cancellationTokenSoruce = new CancellationTokenSource();
+        private static CancellationTokenSource _cancellationTokenSource = new CancellationTokenSource();
 
         public override void OnCreate(Bundle savedInstanceState)
         {
@@ -90,7 +90,7 @@ namespace ArrangeV3.Droid.PageFragments
         {
             // A null or empty name from the dialog adds nothing. The list and toast change only
             // when the service returns the new category.
-            var addCategoryCompeletedAction = new Action<string>((categoryId) =>
+            var addCategoryCompletedAction = new Action<string>((categoryId) =>
             {
                 if (!string.IsNullOrEmpty(categoryId))
                 {
@@ -106,7 +106,7 @@ namespace ArrangeV3.Droid.PageFragments
                     }
                 }
             });
-            var dialogFragment = new AddCategoryDialogFragment(addCategoryCompeletedAction);
+            var dialogFragment = new AddCategoryDialogFragment(addCategoryCompletedAction);
             dialogFragment.Show(Activity.SupportFragmentManager, AddCategoryDialogFragment.TAG);
         }
 
@@ -116,22 +116,22 @@ namespace ArrangeV3.Droid.PageFragments
 
             // Recreate the source if it is missing or already cancelled, so a stopped-then-resumed
             // page can load again.
-            if (_cancellationTokenSoruce == null)
+            if (_cancellationTokenSource == null)
             {
-                _cancellationTokenSoruce = new CancellationTokenSource();
+                _cancellationTokenSource = new CancellationTokenSource();
             }
 
-            if (_cancellationTokenSoruce.IsCancellationRequested)
+            if (_cancellationTokenSource.IsCancellationRequested)
             {
-                _cancellationTokenSoruce.Dispose();
-                _cancellationTokenSoruce = new CancellationTokenSource();
+                _cancellationTokenSource.Dispose();
+                _cancellationTokenSource = new CancellationTokenSource();
             }
 
             //Bind customized events using Messenger, before the await, so OnPause always finds it.
-            Messenger.Default.Register<TaskClearedEvent>(this, async (p) => await InitializeData(_cancellationTokenSoruce.Token));
+            Messenger.Default.Register<TaskClearedEvent>(this, async (p) => await InitializeData(_cancellationTokenSource.Token));
 
             //Populate data for list view.
-            await InitializeData(_cancellationTokenSoruce.Token);
+            await InitializeData(_cancellationTokenSource.Token);
         }
 
         public override void OnPause()
@@ -155,7 +155,7 @@ namespace ArrangeV3.Droid.PageFragments
                 // throwing.
                 Activity?.RunOnUiThread(() =>
                 {
-                    _categoryLoaddingSpinner.Visibility = ViewStates.Visible;
+                    _categoryLoadingSpinner.Visibility = ViewStates.Visible;
                 });
 
                 cancellationToken.ThrowIfCancellationRequested();
@@ -185,7 +185,7 @@ namespace ArrangeV3.Droid.PageFragments
                         {
                             // A null reference during loading cancels the shared source. The check
                             // after the await then abandons the UI update.
-                            _cancellationTokenSoruce.Cancel();
+                            _cancellationTokenSource.Cancel();
                         }
                     }, cancellationToken);
 
@@ -194,7 +194,7 @@ namespace ArrangeV3.Droid.PageFragments
                 cancellationToken.ThrowIfCancellationRequested();
                 Activity?.RunOnUiThread(() =>
                 {
-                    _categoryLoaddingSpinner.Visibility = ViewStates.Gone;
+                    _categoryLoadingSpinner.Visibility = ViewStates.Gone;
 
                     // A new adapter replaces the old one on each load, so a reload never
                     // duplicates rows.
@@ -207,11 +207,11 @@ namespace ArrangeV3.Droid.PageFragments
             {
                 // Disposes the shared source but keeps the reference. OnResume sees
                 // IsCancellationRequested and replaces it.
-                _cancellationTokenSoruce.Dispose();
+                _cancellationTokenSource.Dispose();
             }
             catch (Exception e)
             {
-                Activity?.RunOnUiThread(() => _categoryLoaddingSpinner.Visibility = ViewStates.Gone);
+                Activity?.RunOnUiThread(() => _categoryLoadingSpinner.Visibility = ViewStates.Gone);
                 _messageService.ShowShortToast(e.Message);
             }
         }
@@ -257,14 +257,14 @@ namespace ArrangeV3.Droid.PageFragments
         public override void OnStop()
         {
             // Cancels any load in flight so it does not touch views after the page stops.
-            _cancellationTokenSoruce?.Cancel();
+            _cancellationTokenSource?.Cancel();
             base.OnStop();
         }
 
         private void InitializeComponents(View view)
         {
             _categoryListView = view.FindViewById<ListView>(Resource.Id.category_manage_list_view);
-            _categoryLoaddingSpinner = view.FindViewById<ProgressBar>(Resource.Id.category_manage_list_loading_spinner);
+            _categoryLoadingSpinner = view.FindViewById<ProgressBar>(Resource.Id.category_manage_list_loading_spinner);
 
             _refreshLayout = view.FindViewById<FixedSwipeRefreshLayout>(Resource.Id.category_manage_list_swipe_refresh);
             // The refresh layout is given the list view, presumably so a pull gesture is not taken

@@ -22,7 +22,7 @@ namespace ArrangeV3.Droid.PageFragments
     {
         private Context _context;
 
-        private IArrangeLocalSettingsService _settingsSerivce;
+        private IArrangeLocalSettingsService _settingsService;
         private IArrangeSettingsServiceExt _extSettings;
         private IFeatureSwitchService _featureSwitchService;
         private IMessageServiceX _messageService;
@@ -123,7 +123,7 @@ namespace ArrangeV3.Droid.PageFragments
             _taskService = CommonServiceLocator.ServiceLocator.Current.GetInstance<ITaskServiceX>();
             _messageService = CommonServiceLocator.ServiceLocator.Current.GetInstance<IMessageServiceX>();
             _featureSwitchService = CommonServiceLocator.ServiceLocator.Current.GetInstance<IFeatureSwitchService>();
-            _settingsSerivce = CommonServiceLocator.ServiceLocator.Current.GetInstance<IArrangeLocalSettingsService>();
+            _settingsService = CommonServiceLocator.ServiceLocator.Current.GetInstance<IArrangeLocalSettingsService>();
             _extSettings = CommonServiceLocator.ServiceLocator.Current.GetInstance<IArrangeSettingsServiceExt>();
         }
 
@@ -148,7 +148,7 @@ namespace ArrangeV3.Droid.PageFragments
                         {
                             // Clears the stored sync ETag after every task is deleted, so the next
                             // sync does not go by the tag from before the clear.
-                            _settingsSerivce.LastSyncETag = string.Empty;
+                            _settingsService.LastSyncETag = string.Empty;
                             _messageService.ShowShortToast(this.GetString(Resource.String.clear_all_data_succeeded_prompt));
                             // Lets the category page, if it is resumed and registered, reload its
                             // now-empty task counts.

@@ -119,7 +119,7 @@ namespace ArrangeV3.Droid.ViewModels
                 {
                     // Mood values 1 to 5 give a label and a colour. Other values give a null label
                     // and black.
-                    HealthAPIString = GetHealthKPIString(entity.HealthKPI.Value);
+                    HealthKPIString = GetHealthKPIString(entity.HealthKPI.Value);
                     HealthKPIForeground = GetHealthKPIColor(entity.HealthKPI.Value);
                 }
             }
@@ -137,7 +137,7 @@ namespace ArrangeV3.Droid.ViewModels
 
         public int StatusId { get; set; }
 
-        public string HealthAPIString { get; set; }
+        public string HealthKPIString { get; set; }
 
         public Color HealthKPIForeground { get; set; }
 

@@ -19,9 +19,9 @@ namespace ArrangeV3.Droid.ViewModels
 
         private readonly ICurrentContextHolder _contextHolder;
 
-        public EditTaskViewModel(IStatusService statusSerivce, ICurrentContextHolder contextHolder)
+        public EditTaskViewModel(IStatusService statusService, ICurrentContextHolder contextHolder)
         {
-            _statusService = statusSerivce ?? CommonServiceLocator.ServiceLocator.Current.GetInstance<IStatusService>();
+            _statusService = statusService ?? CommonServiceLocator.ServiceLocator.Current.GetInstance<IStatusService>();
             _contextHolder = contextHolder ?? CommonServiceLocator.ServiceLocator.Current.GetInstance<ICurrentContextHolder>();
         }
 
