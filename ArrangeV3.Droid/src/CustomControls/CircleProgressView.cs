@@ -90,9 +90,9 @@ namespace ArrangeV3.Droid.CustomControls
 
         private void InitByAttributes(TypedArray attributes)
         {
-            _finishedColor = (int)attributes.GetColor(Resource.Styleable.CircleProgress_color_finished_stroke, _defaultFinishedColor);
-            _unfinishedColor = (int)attributes.GetColor(Resource.Styleable.CircleProgress_color_unfinished_stroke, _defaultUnfinishedColor);
-            _textColor = (int)attributes.GetColor(Resource.Styleable.CircleProgress_color_text, _defaultTextColor);
+            _finishedColor = attributes.GetColor(Resource.Styleable.CircleProgress_color_finished_stroke, _defaultFinishedColor);
+            _unfinishedColor = attributes.GetColor(Resource.Styleable.CircleProgress_color_unfinished_stroke, _defaultUnfinishedColor);
+            _textColor = attributes.GetColor(Resource.Styleable.CircleProgress_color_text, _defaultTextColor);
             _textSize = attributes.GetDimension(Resource.Styleable.CircleProgress_progress_text_size, _defaultTextSize);
             Max = attributes.GetInt(Resource.Styleable.CircleProgress_progress_max, _defaultMax);
             // Max is set before Progress, so the wrap-around check in Progress uses the
@@ -272,11 +272,11 @@ namespace ArrangeV3.Droid.CustomControls
         {
             // This is the fill level measured from the bottom. With Max 100, Progress 50 and
             // Height 200, it is 100.
-            float centerY = (float)Progress / Max * Height;
+            float fillHeight = (float)Progress / Max * Height;
             float circleRadius = (float)Width / 2;
             // This is the half-angle of the chord at the fill level. With radius 100 and level
             // 100, acos(0) gives 90°. Level 0 gives 0° (empty), and level 2r gives 180° (full).
-            float deg = (float)(Math.Acos((circleRadius - centerY) / circleRadius) * 180 / Math.PI);
+            float deg = (float)(Math.Acos((circleRadius - fillHeight) / circleRadius) * 180 / Math.PI);
 
             // The unfinished arc starts deg past the bottom (90°) and sweeps over the part that is
             // not filled.

@@ -376,10 +376,10 @@ namespace ArrangeV3.Droid.PageFragments
             var old = this.ViewHolder.TagsEditText.Text;
             // Empty entries are dropped, so ",a,,b" yields "a" and "b". The spaces around a name
             // are kept, so " b" does not match "b".
-            var olds = old.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            var oldTags = old.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             // Each tag already typed is checked in the list. A typed tag not yet stored is added,
             // checked, with DisplayOrder 0.
-            foreach (var item in olds)
+            foreach (var item in oldTags)
             {
                 var exist = allTags.FirstOrDefault(i => i.TagName.Equals(item, StringComparison.CurrentCultureIgnoreCase));
                 if (exist != null)

@@ -79,8 +79,7 @@ namespace ArrangeV3.Droid.PageFragments
         {
             var bundle = new Bundle();
             bundle.PutString(ARG_CATEGORY_NAME, categoryName);
-            var fragment = new MatrixAreaFragment() { Arguments = bundle };
-            return fragment;
+            return new MatrixAreaFragment() { Arguments = bundle };
         }
 
         public override void OnCreate(Bundle savedInstanceState)
@@ -515,8 +514,8 @@ namespace ArrangeV3.Droid.PageFragments
                         // A null flag counts as false, so the first toggle sets it to true.
                         task.IsImportant = !(task.IsImportant ?? false);
                         // Update priority field based on the important and urgent tags.
-                        var p = _taskService.GetPriority(task);
-                        _taskService.SetNewPriority(taskId, p);
+                        var priority = _taskService.GetPriority(task);
+                        _taskService.SetNewPriority(taskId, priority);
 
                         await InitializeTasksAsync();
 
@@ -527,8 +526,8 @@ namespace ArrangeV3.Droid.PageFragments
                         var task = _taskService.GetTaskById(taskId);
                         task.IsUrgent = !(task.IsUrgent ?? false);
                         // Update priority field based on the important and urgent tags.
-                        var p = _taskService.GetPriority(task);
-                        _taskService.SetNewPriority(taskId, p);
+                        var priority = _taskService.GetPriority(task);
+                        _taskService.SetNewPriority(taskId, priority);
 
                         await InitializeTasksAsync();
 
