@@ -47,7 +47,7 @@ namespace ArrangeV3.Droid.PageFragments
         ///     The default constructor is mandatory to make the class instantiable.
         /// </summary>
         /// <remarks>
-        ///     If it was not set, the "Unable to find explicit constructor" rutime exception would be thrown.
+        ///     If it was not set, the "Unable to find explicit constructor" runtime exception would be thrown.
         /// </remarks>
         public EditChecklistFragment()
         {

@@ -18,6 +18,8 @@ using System.Linq;
 namespace ArrangeV3.Droid.PageFragments
 {
     /// <summary>
+    /// Lists the task's web links. A pull-down, the create menu item, or the per-item edit
+    /// entry opens the add and edit dialog; the per-item delete entry removes the link.
     /// Use instance method rather than creating a new instance for each list item to create a better performance.
     /// </summary>
     public class EditHyperlinkFragment : Android.Support.V4.App.Fragment,
@@ -25,10 +27,6 @@ namespace ArrangeV3.Droid.PageFragments
         View.IOnTouchListener,
         PopupMenu.IOnMenuItemClickListener
     {
-        /// <summary>
-        /// Lists the task's web links. A pull-down, the create menu item, or the per-item edit
-        /// entry opens the add and edit dialog; the per-item delete entry removes the link.
-        /// </summary>
         public static readonly string TAG = $"X:{nameof(EditHyperlinkFragment)}";
 
         private Android.Views.View _view;
@@ -69,7 +67,7 @@ namespace ArrangeV3.Droid.PageFragments
             HasOptionsMenu = true;
 
             // Inflated without a parent, so layout parameters from the container are not applied.
-            _view = inflater.Inflate(Resource.Layout.widgetEditHyperlink, (ViewGroup)null);
+            _view = inflater.Inflate(Resource.Layout.widgetEditHyperlink, null);
 
             InitializeComponents();
             InitializeData(savedInstanceState);
@@ -197,8 +195,8 @@ namespace ArrangeV3.Droid.PageFragments
             // The rightmost 64 dp of the screen is a dead zone. On a 1080 px screen at 3x density,
             // touches past x = 1080 − 192 = 888 start there.
             int screenWidth = Resources.DisplayMetrics.WidthPixels;
-            var hitTestStartsFrom = Extensions.GetPxFromDPs(64, Resources);
-            var deadZoneStartsFrom = screenWidth - (int)hitTestStartsFrom;
+            var deadZoneWidth = Extensions.GetPxFromDPs(64, Resources);
+            var deadZoneStartsFrom = screenWidth - (int)deadZoneWidth;
 
             if (e.GetX() > deadZoneStartsFrom)
             {
