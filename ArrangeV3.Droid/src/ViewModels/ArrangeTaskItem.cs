@@ -186,7 +186,7 @@ namespace ArrangeV3.Droid.ViewModels
 
                 var result = string.Join(",", tags.Select(t => t.Tag));
 
-                _tagDict.Value[ID] = result; // sotre it anyway.
+                _tagDict.Value[ID] = result; // store it anyway.
 
                 return result;
             }
@@ -244,19 +244,19 @@ namespace ArrangeV3.Droid.ViewModels
             var resId = -1;
             switch (id)
             {
-                case 1:
+                case (int)TaskHealthKPIMarkerName.Green:
                     resId = Resource.String.health_kpi_happy;
                     break;
-                case 2:
+                case (int)TaskHealthKPIMarkerName.Blue:
                     resId = Resource.String.health_kpi_okay;
                     break;
-                case 3:
+                case (int)TaskHealthKPIMarkerName.Yellow:
                     resId = Resource.String.health_kpi_monotone;
                     break;
-                case 4:
+                case (int)TaskHealthKPIMarkerName.Orange:
                     resId = Resource.String.health_kpi_meditation;
                     break;
-                case 5:
+                case (int)TaskHealthKPIMarkerName.Red:
                     resId = Resource.String.health_kpi_hardout;
                     break;
                 default:
@@ -273,15 +273,15 @@ namespace ArrangeV3.Droid.ViewModels
         {
             switch (id)
             {
-                case 1:
+                case (int)TaskHealthKPIMarkerName.Green:
                     return Color.ParseColor("#FF69d058");
-                case 2:
+                case (int)TaskHealthKPIMarkerName.Blue:
                     return Color.ParseColor("#FF509bdb");
-                case 3:
+                case (int)TaskHealthKPIMarkerName.Yellow:
                     return Color.ParseColor("#FFdba250");
-                case 4:
+                case (int)TaskHealthKPIMarkerName.Orange:
                     return Color.ParseColor("#FFc341a9");
-                case 5:
+                case (int)TaskHealthKPIMarkerName.Red:
                     return Color.ParseColor("#FFdb5a5a");
                 default: break;
             }
