@@ -165,11 +165,11 @@ namespace ArrangeV3.Droid.PageFragments
                 // Read finish tasks filter
                 var filter = _finishedTaskFilterService.SavedItem;
 
-                // First get a list of tasks in an async fasion
+                // First get a list of tasks in an async fashion
                 var tasks = new List<System.Threading.Tasks.Task<IEnumerable<ArrangeTask>>>();
 
-                var getTaskTask = _taskService.GetTasksAsync(categoryId, TaskItemStatus.New | TaskItemStatus.InProgress | TaskItemStatus.Blocked);
-                tasks.Add(getTaskTask);
+                var getOpenTasksTask = _taskService.GetTasksAsync(categoryId, TaskItemStatus.New | TaskItemStatus.InProgress | TaskItemStatus.Blocked);
+                tasks.Add(getOpenTasksTask);
 
                 // Get finished tasks based on the current filter
                 if (filter != null)

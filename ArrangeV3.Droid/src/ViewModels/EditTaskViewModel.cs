@@ -297,10 +297,10 @@ namespace ArrangeV3.Droid.ViewModels
 
             set
             {
-                // make sure the progess is processed to tenth.
+                // make sure the progress is processed to tenth.
                 value = (value / 10) * 10;
 
-                // set the backing filed will inform us to processed the real progress value.
+                // set the backing field will inform us to processed the real progress value.
                 if (_progress != value)
                 {
                     // after set it will be processed value.
@@ -365,7 +365,7 @@ namespace ArrangeV3.Droid.ViewModels
             if (isOptionalOn)
             {
                 // tags is saved in TaskTag service instead of this one.
-                // recurrence will be managed separtely.
+                // recurrence will be managed separately.
                 result.Details = Details;
                 result.Progress = Progress;
             }
