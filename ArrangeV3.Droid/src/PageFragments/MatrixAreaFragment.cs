@@ -79,8 +79,7 @@ namespace ArrangeV3.Droid.PageFragments
         {
             var bundle = new Bundle();
             bundle.PutString(ARG_CATEGORY_NAME, categoryName);
-            var fragment = new MatrixAreaFragment() { Arguments = bundle };
-            return fragment;
+            return new MatrixAreaFragment() { Arguments = bundle };
         }
 
         public override void OnCreate(Bundle savedInstanceState)
@@ -166,11 +165,11 @@ namespace ArrangeV3.Droid.PageFragments
                 // Read finish tasks filter
                 var filter = _finishedTaskFilterService.SavedItem;
 
-                // First get a list of tasks in an async fasion
+                // First get a list of tasks in an async fashion
                 var tasks = new List<System.Threading.Tasks.Task<IEnumerable<ArrangeTask>>>();
 
-                var getTaskTask = _taskService.GetTasksAsync(categoryId, TaskItemStatus.New | TaskItemStatus.InProgress | TaskItemStatus.Blocked);
-                tasks.Add(getTaskTask);
+                var getOpenTasksTask = _taskService.GetTasksAsync(categoryId, TaskItemStatus.New | TaskItemStatus.InProgress | TaskItemStatus.Blocked);
+                tasks.Add(getOpenTasksTask);
 
                 // Get finished tasks based on the current filter
                 if (filter != null)
@@ -515,8 +514,8 @@ namespace ArrangeV3.Droid.PageFragments
                         // A null flag counts as false, so the first toggle sets it to true.
                         task.IsImportant = !(task.IsImportant ?? false);
                         // Update priority field based on the important and urgent tags.
-                        var p = _taskService.GetPriority(task);
-                        _taskService.SetNewPriority(taskId, p);
+                        var priority = _taskService.GetPriority(task);
+                        _taskService.SetNewPriority(taskId, priority);
 
                         await InitializeTasksAsync();
 
@@ -527,8 +526,8 @@ namespace ArrangeV3.Droid.PageFragments
                         var task = _taskService.GetTaskById(taskId);
                         task.IsUrgent = !(task.IsUrgent ?? false);
                         // Update priority field based on the important and urgent tags.
-                        var p = _taskService.GetPriority(task);
-                        _taskService.SetNewPriority(taskId, p);
+                        var priority = _taskService.GetPriority(task);
+                        _taskService.SetNewPriority(taskId, priority);
 
                         await InitializeTasksAsync();
 
