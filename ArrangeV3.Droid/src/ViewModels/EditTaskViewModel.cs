@@ -1,7 +1,7 @@
 using Android.Widget;
 using ArrangeV3.Droid.Services;
-using global::ArrangeV3.Models.Entities;
-using os = global::System;
+using ArrangeV3.Models.Entities;
+using System;
 using Arrange.Services.Interfaces;
 using ArrangeV3.Droid.Services.Interfaces;
 
@@ -34,8 +34,8 @@ namespace ArrangeV3.Droid.ViewModels
             if (ETA == null)
                 return;
 
-            EditViewHolder.GetInstance().SelectedDateTextView.Text = ETA.Value.ToString(os.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern);
-            EditViewHolder.GetInstance().RecurrenceStartDateTextView.Text = RecurrenceStartDate.ToString(os.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern);
+            EditViewHolder.GetInstance().SelectedDateTextView.Text = ETA.Value.ToString(System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern);
+            EditViewHolder.GetInstance().RecurrenceStartDateTextView.Text = RecurrenceStartDate.ToString(System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern);
 
             // RecurrencePatternId is cast straight to the RecurrencePattern enum. An undefined
             // value reaches ToResId unchecked.
@@ -59,9 +59,9 @@ namespace ArrangeV3.Droid.ViewModels
 
         private bool _isAlarmEnabled;
 
-        private os.DateTime _alarmDateTime;
+        private DateTime _alarmDateTime;
 
-        private os.DateTimeOffset? _eta;
+        private DateTimeOffset? _eta;
 
         private bool _isImportant;
 
@@ -71,7 +71,7 @@ namespace ArrangeV3.Droid.ViewModels
 
         private bool _isRecurrence;
 
-        private os.DateTimeOffset _recurrenceStartDate;
+        private DateTimeOffset _recurrenceStartDate;
 
         private int _recurrencePatternId;
 
@@ -145,7 +145,7 @@ namespace ArrangeV3.Droid.ViewModels
             }
         }
 
-        public os.DateTime AlarmDateTime
+        public DateTime AlarmDateTime
         {
             get
             {
@@ -164,7 +164,7 @@ namespace ArrangeV3.Droid.ViewModels
             }
         }
 
-        public os.DateTimeOffset? ETA
+        public DateTimeOffset? ETA
         {
             get
             {
@@ -177,7 +177,7 @@ namespace ArrangeV3.Droid.ViewModels
                 if (value != null)
                 {
                     // A null ETA is stored but leaves the date text showing the previous value.
-                    EditViewHolder.GetInstance().SelectedDateTextView.Text = _eta.Value.ToString(os.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern);
+                    EditViewHolder.GetInstance().SelectedDateTextView.Text = _eta.Value.ToString(System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern);
                 }
             }
         }
@@ -232,7 +232,7 @@ namespace ArrangeV3.Droid.ViewModels
             }
         }
 
-        public os.DateTimeOffset RecurrenceStartDate
+        public DateTimeOffset RecurrenceStartDate
         {
             get
             {
@@ -242,7 +242,7 @@ namespace ArrangeV3.Droid.ViewModels
             set
             {
                 _recurrenceStartDate = value;
-                EditViewHolder.GetInstance().RecurrenceStartDateTextView.Text = value.ToString(os.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern);
+                EditViewHolder.GetInstance().RecurrenceStartDateTextView.Text = value.ToString(System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern);
             }
         }
 
