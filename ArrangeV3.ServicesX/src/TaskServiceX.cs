@@ -59,7 +59,7 @@ namespace ArrangeV3.ServicesX
         public abstract Task<IEnumerable<ArrangeTask>> GetTasksAsync(string categoryId, TaskItemStatus status, DateTime? startOfEndAt = null,
             DateTime? endOfEndAt = null, bool? isImportant = null, bool? isUrgent = null);
 
-        public abstract Task<IEnumerable<ArrangeTask>> GetTodaysTasksAsync(bool includeRecursiveOnToday = true);
+        public abstract Task<IEnumerable<ArrangeTask>> GetTodaysTasksAsync(bool includeRecurringOnToday = true);
 
         public abstract string SetAlarm(ArrangeTask task, DateTimeOffset dueTime);
 

@@ -53,7 +53,7 @@ namespace ArrangeV3.Droid.Services.Implementations
         /// Builds today's list from three sources queried in parallel: status 1, 2 or 8 with ETA
         /// today, status 4 or 16 with EndAt today, and recurrences whose next occurrence is today.
         /// </summary>
-        public override async Task<IEnumerable<ArrangeTask>> GetTodaysTasksAsync(bool includeRecursiveOnToday = true)
+        public override async Task<IEnumerable<ArrangeTask>> GetTodaysTasksAsync(bool includeRecurringOnToday = true)
         {
             // Ticks bound a half-open day [today 00:00, tomorrow 00:00), so a task at exactly
             // midnight tomorrow is left out.
