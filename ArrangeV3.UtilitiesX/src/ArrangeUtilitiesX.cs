@@ -84,10 +84,10 @@ namespace ArrangeV3.UtilitiesX
 			}
 
 			// Values are not URL-decoded; for "a?x=1&&y=2" the result is {x:1, y:2}.
-			string[] rawDictionary = url.Substring (queryIndex + 1).Split (new[] { '&' }, StringSplitOptions.RemoveEmptyEntries);
-			if (0 != rawDictionary.Length) {
+			string[] keyValuePairs = url.Substring (queryIndex + 1).Split (new[] { '&' }, StringSplitOptions.RemoveEmptyEntries);
+			if (0 != keyValuePairs.Length) {
 				IDictionary<string, string> dictionary = new Dictionary<string, string> ();
-				foreach (string keyValuePair in rawDictionary) {
+				foreach (string keyValuePair in keyValuePairs) {
 					// Pairs without a value, or with extra '=' as in "k=a=b", are skipped.
 					string[] rawKeyValuePair = keyValuePair.Split (new[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
 					if (2 == rawKeyValuePair.Length) {
