@@ -454,14 +454,14 @@ namespace ArrangeV3.OneDrive
                 encodedHeaderValue = OneDriveClient.EncodeHeaderString(headerValue);
 
         }
-        private static void StringBuilderAppend(string s, ref StringBuilder sb)
+        private static void StringBuilderAppend(string text, ref StringBuilder sb)
         {
             if (sb == null)
             {
-                sb = new StringBuilder(s);
+                sb = new StringBuilder(text);
                 return;
             }
-            sb.Append(s);
+            sb.Append(text);
         }
 
         private static string EncodeHeaderString(string input)
