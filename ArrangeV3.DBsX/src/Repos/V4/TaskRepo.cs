@@ -61,7 +61,7 @@ WHERE {nameof(ArrangeTask.CategoryName)} = ?";
         }
 
         /// <summary>
-        /// Updates the ArrangeTasks CategoryId from and to specified value.
+        /// Updates the ArrangeTasks CategoryName from and to specified value.
         /// </summary>
         /// <param name="from">From.</param>
         /// <param name="to">To.</param>
