@@ -53,29 +53,29 @@ namespace ArrangeV3.ServicesX
         public Recurrence DisableRecurrence(string recurrenceId)
         {
             Arguments.IsNotNullOrEmpty(recurrenceId, nameof(recurrenceId));
-            var r = _repo.Select(recurrenceId);
-            if (r == null) return null;
-            r.Pattern = (Int32)RecurrencePattern.None;
-            r.Timestamp = DateTime.Now;
-            _repo.Update(r);
-            return r;
+            var recurrence = _repo.Select(recurrenceId);
+            if (recurrence == null) return null;
+            recurrence.Pattern = (Int32)RecurrencePattern.None;
+            recurrence.Timestamp = DateTime.Now;
+            _repo.Update(recurrence);
+            return recurrence;
         }
 
         public DateTime GetNextOccurrence(string taskId)
         {
-            var r = GetRecurrence(taskId);
+            var recurrence = GetRecurrence(taskId);
 
             // default(DateTime) means "no next occurrence".
-            if (r == null || r.Pattern == (Int32)RecurrencePattern.None) return default(DateTime);
+            if (recurrence == null || recurrence.Pattern == (Int32)RecurrencePattern.None) return default(DateTime);
 
             // Today's date with its Kind marked Local; the clock value does not change.
             var localToday = DateTime.SpecifyKind(DateTime.Today, DateTimeKind.Unspecified);
             localToday = DateTime.SpecifyKind(localToday, DateTimeKind.Local); //Change to device timezone
 
-            var localInEffect = r.InEffect.Date;
+            var localInEffect = recurrence.InEffect.Date;
             localInEffect = DateTime.SpecifyKind(localInEffect, DateTimeKind.Local);
 
-            return GetNextOccurrence(localInEffect, localToday, (RecurrencePattern)r.Pattern);
+            return GetNextOccurrence(localInEffect, localToday, (RecurrencePattern)recurrence.Pattern);
         }
 
         /// <summary>
@@ -162,8 +162,8 @@ namespace ArrangeV3.ServicesX
         public bool IsRecurrence(string taskId)
         {
             if (string.IsNullOrEmpty(taskId)) return false;
-            var r = GetRecurrence(taskId);
-            return (r != null && r.Pattern != (Int32)RecurrencePattern.None);
+            var recurrence = GetRecurrence(taskId);
+            return (recurrence != null && recurrence.Pattern != (Int32)RecurrencePattern.None);
         }
 
         /// <summary>
@@ -173,14 +173,14 @@ namespace ArrangeV3.ServicesX
         public bool IsWorthUpdate(Recurrence spec)
         {
             if (spec == null) return false;
-            var type = (RecurrencePattern)spec.Pattern;
+            var pattern = (RecurrencePattern)spec.Pattern;
             if (string.IsNullOrEmpty(spec.ID)) return true;
             var localRecurrence = _repo.Select(spec.ID);
             if (localRecurrence == null)
             {
-                return (type == RecurrencePattern.None) ? false : true;
+                return (pattern == RecurrencePattern.None) ? false : true;
             }
-            return (type == RecurrencePattern.None) ? true : !IsSameValue(localRecurrence, spec);
+            return (pattern == RecurrencePattern.None) ? true : !IsSameValue(localRecurrence, spec);
         }
 
         /// <summary>
