@@ -187,7 +187,7 @@ namespace ArrangeV3.ServicesX
         /// Imports recurrences: new ones are inserted only if their task exists; matching ones are
         /// replaced only when the source timestamp is newer.
         /// </summary>
-        public bool MergeData(ArrangeDataspace3 source, List<string> allTasks)
+        public bool MergeData(ArrangeDataspace3 source, List<string> allTaskIds)
         {
             var result = true;
             // Empty or missing source items count as success.
@@ -197,7 +197,7 @@ namespace ArrangeV3.ServicesX
             var localRecurrences = GetRecurrence().ToList();
             var newItems = sourceRecurrences.Except(localRecurrences, RecurrenceComparer.Instance.Value)
                 .Distinct(RecurrenceComparer.Instance.Value)
-                .Where(item => allTasks.Contains(item.TaskID, StringComparer.OrdinalIgnoreCase)).ToList();
+                .Where(item => allTaskIds.Contains(item.TaskID, StringComparer.OrdinalIgnoreCase)).ToList();
 
             result = result && _repo.Insert(newItems, false);
             var intersectItems = sourceRecurrences.Intersect(localRecurrences, RecurrenceComparer.Instance.Value).ToList();

@@ -227,9 +227,9 @@ namespace ArrangeV3.ServicesX
         /// Merge data from an external data source.
         /// </summary>
         /// <param name="source">The source data of outside.</param>
-        /// <param name="allTasks">All task ids of source.</param>
+        /// <param name="allTaskIds">The IDs of all stored tasks.</param>
         /// <returns>True for success, false for fail.</returns>
-        public bool MergeData(ArrangeDataspace3 source, List<string> allTasks)
+        public bool MergeData(ArrangeDataspace3 source, List<string> allTaskIds)
         {
             bool isSuccess = true;
             // A source with no tags counts as success and leaves local data untouched.
@@ -243,11 +243,11 @@ namespace ArrangeV3.ServicesX
             // as existing, not re-added.
             var localTags = Get(true).ToList();
 
-            // New remote tags are kept only when their task id is among the source's tasks,
+            // New remote tags are kept only when their task id is among the stored tasks,
             // compared ordinally and ignoring case.
             var addedNewItems = remoteTags.Except(localTags, TaskTagComparer.Instance)
                 .Distinct(TaskTagComparer.Instance)
-                .Where(tag => allTasks.Contains(tag.TaskId, StringComparer.OrdinalIgnoreCase)).ToList();
+                .Where(tag => allTaskIds.Contains(tag.TaskId, StringComparer.OrdinalIgnoreCase)).ToList();
 
             // Add all the new items.
             isSuccess = isSuccess && _repo.Insert(addedNewItems, false);
@@ -318,7 +318,7 @@ namespace ArrangeV3.ServicesX
             // Label all original tags as soft deleted.
             MarkAsDeleted(taskId);
 
-            // Select all exisiting tags of current task.
+            // Select all existing tags of current task.
             var dbTags = GetBy(taskId, true);
 
             // Insert all the new tags.

@@ -18,6 +18,6 @@ namespace Arrange.Services.Interfaces
         IEnumerable<Recurrence> GetRecurrence();
         Recurrence GetRecurrence(string taskId);
         bool IsRecurrence(string taskId);
-        bool MergeData(ArrangeDataspace3 source, List<string> allTasks);
+        bool MergeData(ArrangeDataspace3 source, List<string> allTaskIds);
     }
 }

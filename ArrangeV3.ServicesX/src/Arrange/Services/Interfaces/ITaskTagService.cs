@@ -12,7 +12,7 @@ namespace Arrange.Services.Interfaces
         bool DeleteAll();
         IEnumerable<TaskTag> Get(bool includeDeleted);
         IEnumerable<TaskTag> GetBy(string taskId, bool includeDeleted = false);
-        bool MergeData(ArrangeDataspace3 source, List<string> allTasks);
+        bool MergeData(ArrangeDataspace3 source, List<string> allTaskIds);
         bool UpdateTaskTags(string taskId, IEnumerable<TaskTag> newTagCollection);
     }
 }
