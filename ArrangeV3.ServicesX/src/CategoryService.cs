@@ -393,11 +393,11 @@ namespace ArrangeV3.ServicesX
             var index = 0;
             var colorCount = _predefinedColors.Count;
 
-            foreach (var c in GetCategories(true)
+            foreach (var category in GetCategories(true)
                                 .OrderBy(c => c.IsDeleted)
                                 .ThenBy(c => c.ID))
             {
-                UpdateCategoryColor(c.ID, _predefinedColors[(index++) % colorCount]);
+                UpdateCategoryColor(category.ID, _predefinedColors[(index++) % colorCount]);
             }
         }
     }

@@ -106,12 +106,12 @@ namespace ArrangeV3.ServicesX
 				var result = true;
 				if ( hyperlinks != null && hyperlinks.Any())
 				{
-					foreach ( var h in hyperlinks )
+					foreach ( var hyperlink in hyperlinks )
 					{
-						h.DisplayOrder = displayOrder;
+						hyperlink.DisplayOrder = displayOrder;
 						displayOrder ++;
-						h.TaskId = taskId;
-						result = ( Add( h ) != null ) & result;
+						hyperlink.TaskId = taskId;
+						result = ( Add( hyperlink ) != null ) & result;
 					}
 				}
 				return result;

@@ -318,22 +318,22 @@ namespace ArrangeV3.ServicesX
             }
 
             // The occurrence completed is the one the matrix shows; the copy starts at the one after.
-            var done = _recurrenceService.GetNextOccurrence(recurrence.InEffect.Date, DateTime.Today, (RecurrencePattern)recurrence.Pattern);
-            var next = _recurrenceService.GetNextOccurrence(recurrence.InEffect.Date, done.Date.AddDays(1), (RecurrencePattern)recurrence.Pattern);
+            var completedOccurrence = _recurrenceService.GetNextOccurrence(recurrence.InEffect.Date, DateTime.Today, (RecurrencePattern)recurrence.Pattern);
+            var nextOccurrence = _recurrenceService.GetNextOccurrence(recurrence.InEffect.Date, completedOccurrence.Date.AddDays(1), (RecurrencePattern)recurrence.Pattern);
             var copy = CopyTaskInRepo(task, c =>
             {
                 c.StatusId = (int)TaskItemStatus.New;
                 c.StartAt = null;
                 c.EndAt = null;
                 c.Progress = 0;
-                c.ETA = next.Date + (task.ETA?.TimeOfDay ?? TimeSpan.Zero);
+                c.ETA = nextOccurrence.Date + (task.ETA?.TimeOfDay ?? TimeSpan.Zero);
             }, true);
 
             _recurrenceService.DisableRecurrence(recurrence.ID);
             _recurrenceService.AddOrUpdate(new Recurrence
             {
                 TaskID = copy.ID,
-                InEffect = next,
+                InEffect = nextOccurrence,
                 Pattern = recurrence.Pattern,
                 Timestamp = DateTime.Now
             });

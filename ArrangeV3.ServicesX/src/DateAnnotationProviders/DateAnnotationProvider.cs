@@ -88,13 +88,13 @@ namespace ArrangeV3.ServicesX.DateAnnotationProviders
 
                 // Days are counted between calendar dates, so time of day is ignored: a due date
                 // at 00:01 tomorrow gives 1.
-                var number = (int)(date.Date - DateTime.Now.Date).TotalDays;
-                if (number == 0)
+                var days = (int)(date.Date - DateTime.Now.Date).TotalDays;
+                if (days == 0)
                 {
                     return "RT_Today".TryGetResourceString("Today");
                 }
                 else
-                if (number == 1)
+                if (days == 1)
                 {
                     return "RT_Tomorrow".TryGetResourceString("Tomorrow");
                 }
@@ -102,7 +102,7 @@ namespace ArrangeV3.ServicesX.DateAnnotationProviders
                 {
                     // Past and future dates share the unsigned count, so two days ago and in two
                     // days both read "2 days".
-                    return string.Format(CultureInfo.InvariantCulture, "RT_|0days".TryGetResourceString("{0} days"), Math.Abs(number));
+                    return string.Format(CultureInfo.InvariantCulture, "RT_|0days".TryGetResourceString("{0} days"), Math.Abs(days));
                 }
             }
         }
@@ -143,11 +143,11 @@ namespace ArrangeV3.ServicesX.DateAnnotationProviders
                 {
                     var delta = (long)(dateTime.Value.Date - DateTime.Today).TotalDays;
                     var unitString = "RT_Days".TryGetResourceString("days");
-                    var number = Math.Abs(delta);
+                    var dayCount = Math.Abs(delta);
 
                     // The singular unit applies only at one day overdue, because one day ahead was
                     // already handled as Tomorrow.
-                    if (number == 1)
+                    if (dayCount == 1)
                     {
                         unitString = "RT_Day".TryGetResourceString("day");
                     }
@@ -157,7 +157,7 @@ namespace ArrangeV3.ServicesX.DateAnnotationProviders
                         result = string.Format(
                             CultureInfo.CurrentUICulture,
                             "RT_DueDateLeftFormat".TryGetResourceString("{0} {1} left"),
-                            number,
+                            dayCount,
                             unitString);
                     }
                     else
@@ -165,7 +165,7 @@ namespace ArrangeV3.ServicesX.DateAnnotationProviders
                         result = string.Format(
                             CultureInfo.CurrentUICulture,
                             "RT_DueDateOverdueFormat".TryGetResourceString("{0} {1} overdue"),
-                            number,
+                            dayCount,
                             unitString);
                     }
                 }
