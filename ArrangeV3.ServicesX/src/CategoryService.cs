@@ -40,7 +40,7 @@ namespace ArrangeV3.ServicesX
                 "#FF000000"
             };
 
-            // Use DI to apply repoCollection
+            // The repository and settings services come through DI.
             _categoryRepo = Arguments.IsNotNull(categoryRepo, "categoryRepo");
             _roamingSettingsService = Arguments.IsNotNull(roamingSettingsService, "roamingSettingsService");
             _localSettingsService = Arguments.IsNotNull(localSettingsService, "localSettingsService");

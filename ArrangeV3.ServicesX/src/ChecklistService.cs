@@ -15,7 +15,7 @@ namespace ArrangeV3.ServicesX
 
         public ChecklistService(ChecklistItemRepo checklistItemRepo = null)
         {
-            // Use DI to apply repoCollection
+            // The repository comes through DI.
             _checklistItemRepo = Arguments.IsNotNull(checklistItemRepo, "checklistItemRepo");
         }
 

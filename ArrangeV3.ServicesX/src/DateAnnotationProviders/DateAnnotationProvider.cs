@@ -54,7 +54,7 @@ namespace ArrangeV3.ServicesX.DateAnnotationProviders
         }
 
         /// <summary>
-        /// Use this method to relay.
+        /// This provider's own annotation, to which GetDateAnnotation appends the next provider's.
         /// </summary>
         /// <param name="dateTime">Date to be annotated.</param>
         /// <returns>the good string for annotation.</returns>
