@@ -32,8 +32,8 @@ namespace ArrangeV3.Droid.Services.Implementations
         /// Schedules a broadcast to listenerType at deliverTime. Returns false when that time is
         /// not in the future, and nothing is scheduled.
         /// </summary>
-        public bool ScheduleAToast(Context context, int id, IDictionary<string, string> extraList, DateTime deliverTime, Type listenerType,
-            PendingIntentFlags flag = PendingIntentFlags.UpdateCurrent)
+        public bool ScheduleAToast(Context context, int id, IDictionary<string, string> extras, DateTime deliverTime, Type listenerType,
+            PendingIntentFlags pendingIntentFlags = PendingIntentFlags.UpdateCurrent)
         {
             Arguments.IsNotNull(context, nameof(context));
             Arguments.IsNotNull(listenerType, nameof(listenerType));
@@ -47,16 +47,16 @@ namespace ArrangeV3.Droid.Services.Implementations
                 return false;
 
             Intent intent = new Intent(context, listenerType);
-            if (extraList != null && extraList.Count > 0)
+            if (extras != null && extras.Count > 0)
             {
-                foreach (var extra in extraList)
+                foreach (var extra in extras)
                 {
                     intent.PutExtra(extra.Key, extra.Value);
                 }
             }
             // The same id and UpdateCurrent replace an earlier pending alarm with fresh extras
             // instead of adding a second one.
-            PendingIntent pendingIntent = PendingIntent.GetBroadcast(context, id, intent, flag);
+            PendingIntent pendingIntent = PendingIntent.GetBroadcast(context, id, intent, pendingIntentFlags);
 
             AlarmManager alarmManager = context.GetSystemService(Context.AlarmService) as AlarmManager;
             alarmManager.Set(AlarmType.ElapsedRealtimeWakeup, Android.OS.SystemClock.ElapsedRealtime() + delayMilliseconds,
@@ -66,11 +66,11 @@ namespace ArrangeV3.Droid.Services.Implementations
         }
 
         public void SendNotification(int notificationId, Context context, Intent intentToInvoke, string title, string content, int smallIconResId,
-            PendingIntentFlags pendingIntentFlag = PendingIntentFlags.OneShot)
+            PendingIntentFlags pendingIntentFlags = PendingIntentFlags.OneShot)
         {
             // Request code 0 is shared, so notifications with equal intents share one
             // PendingIntent.
-            PendingIntent pendingIntent = PendingIntent.GetActivity(context, 0, intentToInvoke, pendingIntentFlag);
+            PendingIntent pendingIntent = PendingIntent.GetActivity(context, 0, intentToInvoke, pendingIntentFlags);
 
             NotificationCompat.Builder builder = new Android.Support.V4.App.NotificationCompat.Builder(context);
             Android.App.Notification notification = builder

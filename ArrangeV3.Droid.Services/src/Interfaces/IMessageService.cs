@@ -19,8 +19,8 @@ namespace ArrangeV3.Droid.Services.Interfaces
         /// UpdateCurrent is the default, so rescheduling the same id replaces the pending intent's
         /// extras.
         /// </summary>
-        bool ScheduleAToast(Context context, int id, IDictionary<string, string> extraList, DateTime deliverTime, Type listenerType, 
-            PendingIntentFlags flag = PendingIntentFlags.UpdateCurrent);
+        bool ScheduleAToast(Context context, int id, IDictionary<string, string> extras, DateTime deliverTime, Type listenerType, 
+            PendingIntentFlags pendingIntentFlags = PendingIntentFlags.UpdateCurrent);
         /// <summary>
         /// OneShot is the default, so the notification intent can fire only once.
         /// </summary>
