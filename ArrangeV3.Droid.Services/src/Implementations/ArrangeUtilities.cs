@@ -61,13 +61,13 @@ namespace ArrangeV3.Droid.Services.Implementations
         {
             var context = _contextHolder.Current;
 
-            PackageManager pm = context.PackageManager;
+            PackageManager packageManager = context.PackageManager;
 
             Android.Net.Uri uri = Android.Net.Uri.Parse(url);
             Android.Content.Intent browserIntent = new Android.Content.Intent(Android.Content.Intent.ActionView, uri);
 
             // StartActivity throws when no activity resolves, so resolution is checked first.
-            if (browserIntent.ResolveActivity(pm) != null)
+            if (browserIntent.ResolveActivity(packageManager) != null)
             {
                 context.StartActivity(browserIntent);
 

@@ -83,11 +83,11 @@ namespace ArrangeV3.Droid.Services.Implementations
                 // grows with the number of recurrences.
                 foreach (var recurrence in _recurrenceService.GetRecurrence())
                 {
-                    var currentId = recurrence.TaskID;
-                    var nextOccurrence = _recurrenceService.GetNextOccurrence(currentId);
+                    var taskId = recurrence.TaskID;
+                    var nextOccurrence = _recurrenceService.GetNextOccurrence(taskId);
                     if (nextOccurrence.Date == DateTime.Today)
                     {
-                        var task = this.GetTaskById(currentId);
+                        var task = this.GetTaskById(taskId);
                         // A recurrence whose task is no longer found is skipped instead of adding
                         // null.
                         if (task != null)
@@ -107,8 +107,8 @@ namespace ArrangeV3.Droid.Services.Implementations
             // Union uses the entity's own equality, so recurring tasks are also filtered by ID in
             // the next step to keep a task found by date from appearing twice.
             var datedTasks = getOpenDueToday.Result.Union(getClosedToday.Result);
-            var recTasks = getRecurringToday.Result.Where(t => !datedTasks.Any(d => d.ID.Equals(t.ID)));
-            return datedTasks.Union(recTasks);
+            var recurringTasks = getRecurringToday.Result.Where(t => !datedTasks.Any(d => d.ID.Equals(t.ID)));
+            return datedTasks.Union(recurringTasks);
         }
 
         public override string SetAlarm(ArrangeTask task, DateTimeOffset dueTime)
@@ -148,7 +148,7 @@ namespace ArrangeV3.Droid.Services.Implementations
             var localToastIds = existingToasts.Select(t => t.Id).ToList();
             var remoteToastIds = source.ScheduledToasts.Select(t => t.Id).ToList();
 
-            var task = Task.Run(() =>
+            var merge = Task.Run(() =>
             {
                 // Ordinal, case-sensitive set operations here, although the matching below ignores
                 // case.
@@ -199,7 +199,7 @@ namespace ArrangeV3.Droid.Services.Implementations
             });
 
             // Blocks the caller until the merge is done, because the override is synchronous.
-            task.Wait();
+            merge.Wait();
         }
     }
 }
