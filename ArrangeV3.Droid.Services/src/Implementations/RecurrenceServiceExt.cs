@@ -16,11 +16,11 @@ namespace ArrangeV3.Droid.Services.Implementations
         }
 
         /// <summary>
-        /// Just applies func to resId. The mapping is entirely up to the caller.
+        /// Just applies toPatternId to resId. The mapping is entirely up to the caller.
         /// </summary>
-        public int GetRecurrencePatternId(int resId, Func<int, int> func)
+        public int GetRecurrencePatternId(int resId, Func<int, int> toPatternId)
         {
-            return func.Invoke(resId);
+            return toPatternId.Invoke(resId);
         }
     }
 }

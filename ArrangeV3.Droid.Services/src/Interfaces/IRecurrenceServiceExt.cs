@@ -8,6 +8,6 @@ namespace ArrangeV3.Droid.Services.Interfaces
         /// <summary>
         /// Maps a resource ID to a pattern ID with the given function.
         /// </summary>
-        int GetRecurrencePatternId(int resId, Func<int, int> func);
+        int GetRecurrencePatternId(int resId, Func<int, int> toPatternId);
     }
 }
