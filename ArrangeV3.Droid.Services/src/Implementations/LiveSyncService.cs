@@ -149,12 +149,11 @@ namespace ArrangeV3.Droid.Services.Implementations
 
                 if (imported != null)
                 {
-                    var result = _taskService.MergeData(imported);
-                    importSuccess = result;
+                    importSuccess = _taskService.MergeData(imported);
                     // A failed merge is logged and nothing is uploaded, so the sync fails.
-                    if (!result)
+                    if (!importSuccess)
                     {
-                        Log.Warn(TAG, $"Merge Result returns: {result}");
+                        Log.Warn(TAG, $"Merge Result returns: {importSuccess}");
                     }
                 }
 
