@@ -40,7 +40,7 @@ namespace ArrangeV3.ServicesX
                 "#FF000000"
             };
 
-            // Use DI to apply repoCollection
+            // The repository and settings services come through DI.
             _categoryRepo = Arguments.IsNotNull(categoryRepo, "categoryRepo");
             _roamingSettingsService = Arguments.IsNotNull(roamingSettingsService, "roamingSettingsService");
             _localSettingsService = Arguments.IsNotNull(localSettingsService, "localSettingsService");
@@ -393,11 +393,11 @@ namespace ArrangeV3.ServicesX
             var index = 0;
             var colorCount = _predefinedColors.Count;
 
-            foreach (var c in GetCategories(true)
+            foreach (var category in GetCategories(true)
                                 .OrderBy(c => c.IsDeleted)
                                 .ThenBy(c => c.ID))
             {
-                UpdateCategoryColor(c.ID, _predefinedColors[(index++) % colorCount]);
+                UpdateCategoryColor(category.ID, _predefinedColors[(index++) % colorCount]);
             }
         }
     }
