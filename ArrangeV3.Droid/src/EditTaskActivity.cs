@@ -185,9 +185,9 @@ namespace ArrangeV3.Droid
         {
             // The first press opens a 2-second window. A second press inside that window discards
             // the changes. For example, a press at 10:00:00 allows discarding until 10:00:02.
-            // _discardChangeCriteria starts at DateTime.MinValue, so the first press always shows
+            // _discardChangeDeadline starts at DateTime.MinValue, so the first press always shows
             // the warning.
-            if (DateTime.Now < _discardChangeCriteria)
+            if (DateTime.Now < _discardChangeDeadline)
             {
                 SetResult(Result.Canceled);
                 Finish();
@@ -196,7 +196,7 @@ namespace ArrangeV3.Droid
             {
                 _messageService.ShowShortToast("Press back again to discard change");
                 _activeNotificationService.NotifyAsync(this, int.MinValue, 500);
-                _discardChangeCriteria = DateTime.Now.AddSeconds(2);
+                _discardChangeDeadline = DateTime.Now.AddSeconds(2);
             }
         }
 
@@ -375,12 +375,12 @@ namespace ArrangeV3.Droid
 
                 // Save Hyperlinks              
                 //
-                foreach(var h in ViewModel.HyperlinkList)
+                foreach(var hyperlink in ViewModel.HyperlinkList)
                 {
                     // A hyperlink with no id or an all-zero GUID gets a new GUID before syncing.
-                    if (string.IsNullOrEmpty(h.ID) || h.ID.Equals(Guid.Empty.ToString()))
+                    if (string.IsNullOrEmpty(hyperlink.ID) || hyperlink.ID.Equals(Guid.Empty.ToString()))
                     {
-                        h.ID = Guid.NewGuid().ToString();
+                        hyperlink.ID = Guid.NewGuid().ToString();
                     }
                 }
 
@@ -430,7 +430,7 @@ namespace ArrangeV3.Droid
         /// <summary>
         /// DateTime.MinValue means no back press has happened yet. See RequestDiscardChange.
         /// </summary>
-        DateTime _discardChangeCriteria = DateTime.MinValue;
+        DateTime _discardChangeDeadline = DateTime.MinValue;
 
 
         readonly ICategoryService _categoryService;

@@ -45,33 +45,33 @@ namespace ArrangeV3.Droid
         /// </summary>
         public static RecurrencePattern ToRecurrencePatternEnum(this int resId)
         {
-            RecurrencePattern p = RecurrencePattern.None;
+            RecurrencePattern pattern = RecurrencePattern.None;
 
             switch (resId)
             {
                 case Resource.String.recurrence_pattern_daily:
-                    p = RecurrencePattern.Daily;
+                    pattern = RecurrencePattern.Daily;
                     break;
                 case Resource.String.recurrence_pattern_weekly:
-                    p = RecurrencePattern.Weekly;
+                    pattern = RecurrencePattern.Weekly;
                     break;
                 case Resource.String.recurrence_pattern_monthly:
-                    p = RecurrencePattern.Monthly;
+                    pattern = RecurrencePattern.Monthly;
                     break;
                 case Resource.String.recurrence_pattern_yearly:
-                    p = RecurrencePattern.Yearly;
+                    pattern = RecurrencePattern.Yearly;
                     break;
                 case Resource.String.recurrence_pattern_weekdays:
-                    p = RecurrencePattern.Weekdays;
+                    pattern = RecurrencePattern.Weekdays;
                     break;
                 case Resource.String.recurrence_pattern_weekends:
-                    p = RecurrencePattern.Weekends;
+                    pattern = RecurrencePattern.Weekends;
                     break;
                 default:                    
                     break;
             }
 
-            return p;
+            return pattern;
         }
 
         
@@ -145,11 +145,11 @@ namespace ArrangeV3.Droid
             if (items == null) throw new ArgumentNullException("items");
             if (predicate == null) throw new ArgumentNullException("predicate");
 
-            int retVal = 0;
+            int index = 0;
             foreach (var item in items)
             {
-                if (predicate(item)) return retVal;
-                retVal++;
+                if (predicate(item)) return index;
+                index++;
             }
             return -1;
         }

@@ -159,9 +159,9 @@ namespace ArrangeV3.Droid.Adapters
             Data[to].DisplayOrder = from;
 
             // swap elements in list
-            var tmp = Data[to];
+            var oldItemTo = Data[to];
             Data[to] = Data[from];
-            Data[from] = tmp;
+            Data[from] = oldItemTo;
 
             // The dragged cell now sits at the target position, so that row stays hidden on
             // redraw.

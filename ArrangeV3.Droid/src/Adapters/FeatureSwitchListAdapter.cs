@@ -57,14 +57,14 @@ namespace ArrangeV3.Droid.Adapters
             var rowView = ((LayoutInflater)_context.GetSystemService(Context.LayoutInflaterService)).Inflate(Resource.Layout.ListViewRowOption, null);
             var switchName = rowView.FindViewById<TextView>(Resource.Id.featureSwitchName);
             var switchDescription = rowView.FindViewById<TextView>(Resource.Id.featureSwitchDescription);
-            var switchTextView = rowView.FindViewById<Android.Widget.Switch>(Resource.Id.featureSwitchViewId);
+            var featureSwitch = rowView.FindViewById<Android.Widget.Switch>(Resource.Id.featureSwitchViewId);
             var dataItem = _data[position];
             rowView.Tag = dataItem.FunctionId.ToString();
 
             // Set name/value/position for the switch
-            switchTextView.Checked = dataItem.IsFunctionEnabled;
-            switchTextView.Tag = dataItem.FunctionId.ToString(); // Make it easy to identify when the switch is tapped
-            switchTextView.SetOnCheckedChangeListener(this);
+            featureSwitch.Checked = dataItem.IsFunctionEnabled;
+            featureSwitch.Tag = dataItem.FunctionId.ToString(); // Make it easy to identify when the switch is tapped
+            featureSwitch.SetOnCheckedChangeListener(this);
 
             // Set value/position for the text
             switchName.Text = dataItem.FunctionName;

@@ -27,7 +27,7 @@ namespace ArrangeV3.Droid.Adapters
         /// Positions in Data that hold headers; valid only because items are only ever appended,
         /// never removed or reordered.
         /// </summary>
-        private HashSet<int> SectionHeader { get; } = new HashSet<int>();
+        private HashSet<int> SectionHeaderPositions { get; } = new HashSet<int>();
 
         private List<HomeButtonItem> Data { get; } = new List<HomeButtonItem>();
 
@@ -59,7 +59,7 @@ namespace ArrangeV3.Droid.Adapters
             // Records the index just appended; unlike AddItem this does not call
             // NotifyDataSetChanged, so the list refreshes only on a later AddItem or an explicit
             // notify.
-            SectionHeader.Add(Data.Count - 1);
+            SectionHeaderPositions.Add(Data.Count - 1);
         }
 
         public void AddHeader(int resId)
@@ -75,7 +75,7 @@ namespace ArrangeV3.Droid.Adapters
 
         public override int GetItemViewType(int position)
         {
-            return SectionHeader.Contains(position)
+            return SectionHeaderPositions.Contains(position)
                 ? (int)ListViewItemType.Header
                 : (int)ListViewItemType.Item;
         }

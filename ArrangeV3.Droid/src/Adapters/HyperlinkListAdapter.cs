@@ -108,7 +108,7 @@ namespace ArrangeV3.Droid.Adapters
             var hyperlink = _viewModel.HyperlinkList[position];
 
             // item view lookup: https://developer.xamarin.com/guides/android/user_interface/working_with_listviews_and_adapters/part_5_-_listview_performance_with_the_viewholder_pattern/
-            var textView     = view.FindViewById<TextView>(Resource.Id.HyperlinkDisplayTextView);
+            var displayTextView = view.FindViewById<TextView>(Resource.Id.HyperlinkDisplayTextView);
             var urlTextView  = view.FindViewById<TextView>(Resource.Id.HyperlinkUrlTextView);
             var itemLayout   = view.FindViewById<LinearLayout>(Resource.Id.HyperlinkContentLayout);
             var moreButton   = view.FindViewById<ImageButton>(Resource.Id.HyperlinkMoreButton);
@@ -128,7 +128,7 @@ namespace ArrangeV3.Droid.Adapters
             {
                 displayText = "No description.";
             }
-            textView.Text = displayText;
+            displayTextView.Text = displayText;
             urlTextView.Text = url;
             // The Tag carries the URL so OnClick can open the link without looking up the row.
             itemLayout.Tag = url;

@@ -36,8 +36,8 @@ namespace ArrangeV3.Droid.Listeners
                 {
                     var initializeServices = DroidServiceLocator.Instance.Value;
                 }
-                IServiceLocator slocator = ServiceLocator.Current;
-                _taskService = slocator.GetInstance<ITaskServiceX>();
+                IServiceLocator serviceLocator = ServiceLocator.Current;
+                _taskService = serviceLocator.GetInstance<ITaskServiceX>();
             }
             catch (Exception e)
             {

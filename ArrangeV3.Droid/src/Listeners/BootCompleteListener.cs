@@ -30,8 +30,8 @@ namespace ArrangeV3.Droid.Listeners
                 {
                     var initializeServices = DroidServiceLocator.Instance.Value;
                 }
-                IServiceLocator slocator = ServiceLocator.Current;
-                _alarmManageService = slocator.GetInstance<IAlarmManageService>();
+                IServiceLocator serviceLocator = ServiceLocator.Current;
+                _alarmManageService = serviceLocator.GetInstance<IAlarmManageService>();
             }
             catch (Java.Lang.Exception e)
             {

@@ -116,15 +116,15 @@ namespace ArrangeV3.Droid.PageFragments
                     this.ViewModel.Tags = string.Join(",", this._tagService.GetBy(InitialEntity.ID, false).Select(t => t.Tag));
                     this.ViewModel.Progress = InitialEntity.Progress ?? 0;
 
-                    var rec = this._recurrenceService.GetRecurrence(InitialEntity.ID);
+                    var recurrence = this._recurrenceService.GetRecurrence(InitialEntity.ID);
                     // A missing recurrence and one with pattern None are treated alike. The
                     // pickers then get defaults of today and Daily, so switching recurrence on has
                     // sensible values.
-                    if (rec != null && rec.Pattern != (int)RecurrencePattern.None)
+                    if (recurrence != null && recurrence.Pattern != (int)RecurrencePattern.None)
                     {
                         this.ViewModel.IsRecurrence = true;
-                        this.ViewModel.RecurrenceStartDate = rec.InEffect;
-                        this.ViewModel.RecurrencePatternId = rec.Pattern;
+                        this.ViewModel.RecurrenceStartDate = recurrence.InEffect;
+                        this.ViewModel.RecurrencePatternId = recurrence.Pattern;
                     }
                     else
                     {
@@ -381,10 +381,10 @@ namespace ArrangeV3.Droid.PageFragments
             // checked, with DisplayOrder 0.
             foreach (var item in oldTags)
             {
-                var exist = allTags.FirstOrDefault(i => i.TagName.Equals(item, StringComparison.CurrentCultureIgnoreCase));
-                if (exist != null)
+                var existingTag = allTags.FirstOrDefault(i => i.TagName.Equals(item, StringComparison.CurrentCultureIgnoreCase));
+                if (existingTag != null)
                 {
-                    exist.IsChecked = true;
+                    existingTag.IsChecked = true;
                 }
                 else
                 {

@@ -36,7 +36,7 @@ namespace ArrangeV3.Droid.PageFragments
         private ListView _categoryListView;
         private ProgressBar _categoryLoadingSpinner;
 
-        private Dictionary<string, int> _taskCache;
+        private Dictionary<string, int> _taskCountByCategory;
 
         /// <summary>
         /// Static, so every instance shares one token source. OnStop cancels it, and OnResume
@@ -172,10 +172,10 @@ namespace ArrangeV3.Droid.PageFragments
                             var taskCollection = await _taskService.GetTasksAsync(taskStatus: TaskItemStatus.All).ConfigureAwait(false);
                             // Keyed by category name. For example, three tasks in "Work" and one
                             // in "Home" gives {Work: 3, Home: 1}.
-                            _taskCache = taskCollection.GroupBy(t => t.CategoryName).ToDictionary(g => g.Key, g => g.Count());
+                            _taskCountByCategory = taskCollection.GroupBy(t => t.CategoryName).ToDictionary(g => g.Key, g => g.Count());
 
                             // The cache must be filled before ToViewModel runs, because it reads
-                            // _taskCache for every count.
+                            // _taskCountByCategory for every count.
                             var categoryCollection = _categoryService.GetCategories();
                             // Null entities map to null items. The null-conditional lets them sort
                             // without throwing.
@@ -237,12 +237,12 @@ namespace ArrangeV3.Droid.PageFragments
             {
                 // The "all" category shows the total across every category. With {Work: 3, Home:
                 // 1} it shows 4.
-                model.TaskCount = _taskCache.Sum(c => c.Value);
+                model.TaskCount = _taskCountByCategory.Sum(c => c.Value);
             }
             else
             {
                 // A category with no tasks is absent from the cache and shows 0.
-                model.TaskCount = _taskCache.ContainsKey(model.Name) ? _taskCache[model.Name] : 0;
+                model.TaskCount = _taskCountByCategory.ContainsKey(model.Name) ? _taskCountByCategory[model.Name] : 0;
             }
 
             return model;
@@ -308,8 +308,8 @@ namespace ArrangeV3.Droid.PageFragments
         private void SetAsDefaultCategory(int which)
         {
             var adapter = _categoryListView.Adapter as ManageCategoryListAdapter;
-            var vm = adapter.GetItem(which) as ManageCategoryItem;
-            var categoryName = vm.Name;
+            var item = adapter.GetItem(which) as ManageCategoryItem;
+            var categoryName = item.Name;
 
             if (_categoryService.SetDefaultCategory(categoryName))
             {

@@ -601,15 +601,15 @@ namespace ArrangeV3.Droid.PageFragments
         /// <returns></returns>
         private bool IsNewStatus(string taskId, TaskItemStatus compareTo)
         {
-            var old = _taskList.FirstOrDefault(t => t.ID.Equals(taskId))?.StatusId;
+            var oldStatusId = _taskList.FirstOrDefault(t => t.ID.Equals(taskId))?.StatusId;
 
-            if (old != (int)compareTo)
+            if (oldStatusId != (int)compareTo)
             {
                 return true;
             }
             else
             {
-                return !old.HasValue;
+                return !oldStatusId.HasValue;
             }
         }
 
