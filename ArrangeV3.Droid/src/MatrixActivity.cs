@@ -227,7 +227,7 @@ namespace ArrangeV3.Droid
 						ArrangeTask newTask = _taskService.CreateNewTask();
 						newTask.Title = title;
 						newTask.ID = Guid.NewGuid().ToString();
-						newTask.HealthKPI = 1;
+						newTask.HealthKPI = (int)TaskHealthKPIMarkerName.Green;
 						// An empty or null return from QuickAddTaskToRepo means success. Only then
 						// do listeners receive the new task.
 						if (string.IsNullOrEmpty(_taskService.QuickAddTaskToRepo(newTask)))

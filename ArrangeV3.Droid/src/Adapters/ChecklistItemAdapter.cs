@@ -23,7 +23,7 @@ namespace ArrangeV3.Droid.Adapters
         private Action<int, bool> _onItemChecked;
         private EditTaskViewModel _viewModel;
 
-        private List<ChecklistItem> Data => _viewModel?.Checklist == null ? null : _viewModel.Checklist;
+        private List<ChecklistItem> Data => _viewModel?.Checklist;
 
         public void Add(string taskId, string newItemText)
         {

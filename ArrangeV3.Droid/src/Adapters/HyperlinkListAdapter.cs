@@ -30,7 +30,7 @@ namespace ArrangeV3.Droid.Adapters
 
         private List<ArrangeHyperlink> Data
         {
-            get { return _viewModel?.HyperlinkList == null ? null : _viewModel.HyperlinkList; }
+            get { return _viewModel?.HyperlinkList; }
         }
 
         #endregion
@@ -103,7 +103,7 @@ namespace ArrangeV3.Droid.Adapters
 
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
-            var view = convertView != null ? convertView : _inflater.Inflate(Resource.Layout.list_view_item_task_hyperlink, null);
+            var view = convertView ?? _inflater.Inflate(Resource.Layout.list_view_item_task_hyperlink, null);
 
             var hyperlink = _viewModel.HyperlinkList[position];
 

@@ -17,9 +17,9 @@ namespace ArrangeV3.Droid.CustomControls
     public class CircleProgressView : View
     {
         // Static
-        private static readonly int _defaultFinishedColor = (int)Color.Rgb(66, 145, 241);
-        private static readonly int _defaultUnfinishedColor = (int)Color.Rgb(204, 204, 204);
-        private static readonly int _defaultTextColor = (int)Color.Black;
+        private static readonly int _defaultFinishedColor = Color.Rgb(66, 145, 241);
+        private static readonly int _defaultUnfinishedColor = Color.Rgb(204, 204, 204);
+        private static readonly int _defaultTextColor = Color.Black;
         private static readonly int _defaultMax = 100;
 
         private Paint _textPaint;

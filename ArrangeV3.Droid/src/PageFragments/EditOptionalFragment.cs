@@ -282,7 +282,7 @@ namespace ArrangeV3.Droid.PageFragments
                 {
                     PickAlarmTime();
                 }
-            }, new DateTimeOffset?(offset)).Show(Activity.SupportFragmentManager, DatePickerFragment.TAG);
+            }, offset).Show(Activity.SupportFragmentManager, DatePickerFragment.TAG);
         }
 
         private void PickAlarmTime()

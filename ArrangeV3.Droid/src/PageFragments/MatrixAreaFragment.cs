@@ -291,7 +291,7 @@ namespace ArrangeV3.Droid.PageFragments
         /// </summary>
         private static IEnumerable<ArrangeTaskItem> SortItems(IEnumerable<ArrangeTaskItem> sectionItems)
         {
-            sectionItems = sectionItems.OrderBy(t => t.StatusId)
+            return sectionItems.OrderBy(t => t.StatusId)
                 .ThenBy(t =>
                 {
                     if (t.ETA.HasValue && t.ETA.HasValue)
@@ -303,7 +303,6 @@ namespace ArrangeV3.Droid.PageFragments
                         return new DateTimeOffset();
                     }
                 });
-            return sectionItems;
         }
 
         private void InitializeComponents(View view)

@@ -163,8 +163,7 @@ namespace ArrangeV3.Droid.ViewModels
                 var resId = _contextHolder.Current.Resources.GetIdentifier(iconKeyName, "drawable",
                     _contextHolder.Current.ApplicationContext.PackageName);
 
-                var icon = ContextCompat.GetDrawable(_contextHolder.Current, resId);
-                return icon;
+                return ContextCompat.GetDrawable(_contextHolder.Current, resId);
             }
         }
 
