@@ -65,7 +65,7 @@ namespace ArrangeV3.Droid
 
         #endregion
 
-        #region Lifecycle overriden methods
+        #region Lifecycle overridden methods
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -274,8 +274,6 @@ namespace ArrangeV3.Droid
                     }                                        
                 }
 
-                // Add tags to the task
-                //
                 bool isNewCategory = false;
                 string newCategory = null;
 

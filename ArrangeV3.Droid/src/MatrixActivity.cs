@@ -27,13 +27,13 @@ using Messenger = GalaSoft.MvvmLight.Messaging.Messenger;
 
 namespace ArrangeV3.Droid
 {
+	/// <summary>
+	/// This activity hosts one pager tab per category. The tab indicator color follows the
+	/// current category's color.
+	/// </summary>
 	[Activity(Label = "Matrix")]
 	public class MatrixActivity : ArrangeAppCompatActivityBase
 	{
-		/// <summary>
-		/// This activity hosts one pager tab per category. The tab indicator color follows the
-		/// current category's color.
-		/// </summary>
 		public static readonly string TAG = $"X:{nameof(MatrixActivity)}";
 		const int AddTaskRequest = 1;
 
@@ -232,7 +232,7 @@ namespace ArrangeV3.Droid
 						// do listeners receive the new task.
 						if (string.IsNullOrEmpty(_taskService.QuickAddTaskToRepo(newTask)))
 						{
-							// Notify the MatrixAct
+							// Notify the matrix pages
 							Messenger.Default.Send(new TaskAddedEvent
 							{
 								NewTask = newTask

@@ -117,7 +117,7 @@ namespace ArrangeV3.Droid.PageFragments
                 // New task added
                 Messenger.Default.Register<TaskAddedEvent>(this, async p =>
                 {
-                    // All category or
+                    // Reloads on the all category page, or for a task with no category or this page's one
                     if (_categoryService.IsAllCategory(_currentCategory) || (p?.NewTask == null || p?.NewTask.CategoryName == null || p.NewTask.CategoryName.Equals(_currentCategory)))
                     {
                         await InitializeTasksAsync();
