@@ -413,7 +413,7 @@ namespace ArrangeV3.Droid
 
         #endregion
 
-        #region Local variables
+        #region Fields
 
         EditFragmentPagerAdapter _pagerAdapter;
         ViewPager _viewPager;

@@ -84,7 +84,7 @@ namespace ArrangeV3.Droid.PageFragments
             {
                 // Sorted by stored order and then by URL to break ties. Orders are then renumbered
                 // from zero, so duplicate or sparse values such as 3, 3, 7 become 0, 1, 2.
-                var instanceList = _hyperlinkService.GetBy(_initialEntity?.ID)
+                var hyperlinks = _hyperlinkService.GetBy(_initialEntity?.ID)
                     .OrderBy(c => c.DisplayOrder)
                     .ThenBy(c => c.Url)
                     .ToList();
@@ -93,12 +93,12 @@ namespace ArrangeV3.Droid.PageFragments
                 // Resort display order.
                 int order = 0;
 
-                foreach (var link in instanceList)
+                foreach (var link in hyperlinks)
                 {
                     link.DisplayOrder = order++;
                 }
 
-                _viewModel.HyperlinkList = instanceList;
+                _viewModel.HyperlinkList = hyperlinks;
             }
 
             #endregion

@@ -341,13 +341,13 @@ namespace ArrangeV3.Droid.PageFragments
         /// <summary>
         /// Handling popup menu item clicked event
         /// </summary>
-        /// <param name="miResId"></param>
+        /// <param name="menuItemResId"></param>
         /// <param name="taskId"></param>
-        public async void OnPopupMenuItemClicked(int miResId, string taskId)
+        public async void OnPopupMenuItemClicked(int menuItemResId, string taskId)
         {
             string message = null;
 
-            switch (miResId)
+            switch (menuItemResId)
             {
                 case Resource.Id.miDelete:
                     {
