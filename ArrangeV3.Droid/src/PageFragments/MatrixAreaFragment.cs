@@ -117,7 +117,7 @@ namespace ArrangeV3.Droid.PageFragments
                 // New task added
                 Messenger.Default.Register<TaskAddedEvent>(this, async p =>
                 {
-                    // All category or
+                    // Reloads on the all category page, or for a task with no category or this page's one
                     if (_categoryService.IsAllCategory(_currentCategory) || (p?.NewTask == null || p?.NewTask.CategoryName == null || p.NewTask.CategoryName.Equals(_currentCategory)))
                     {
                         await InitializeTasksAsync();
@@ -291,7 +291,7 @@ namespace ArrangeV3.Droid.PageFragments
         /// </summary>
         private static IEnumerable<ArrangeTaskItem> SortItems(IEnumerable<ArrangeTaskItem> sectionItems)
         {
-            sectionItems = sectionItems.OrderBy(t => t.StatusId)
+            return sectionItems.OrderBy(t => t.StatusId)
                 .ThenBy(t =>
                 {
                     if (t.ETA.HasValue && t.ETA.HasValue)
@@ -303,7 +303,6 @@ namespace ArrangeV3.Droid.PageFragments
                         return new DateTimeOffset();
                     }
                 });
-            return sectionItems;
         }
 
         private void InitializeComponents(View view)
@@ -342,13 +341,13 @@ namespace ArrangeV3.Droid.PageFragments
         /// <summary>
         /// Handling popup menu item clicked event
         /// </summary>
-        /// <param name="miResId"></param>
+        /// <param name="menuItemResId"></param>
         /// <param name="taskId"></param>
-        public async void OnPopupMenuItemClicked(int miResId, string taskId)
+        public async void OnPopupMenuItemClicked(int menuItemResId, string taskId)
         {
             string message = null;
 
-            switch (miResId)
+            switch (menuItemResId)
             {
                 case Resource.Id.miDelete:
                     {
@@ -601,15 +600,15 @@ namespace ArrangeV3.Droid.PageFragments
         /// <returns></returns>
         private bool IsNewStatus(string taskId, TaskItemStatus compareTo)
         {
-            var old = _taskList.FirstOrDefault(t => t.ID.Equals(taskId))?.StatusId;
+            var oldStatusId = _taskList.FirstOrDefault(t => t.ID.Equals(taskId))?.StatusId;
 
-            if (old != (int)compareTo)
+            if (oldStatusId != (int)compareTo)
             {
                 return true;
             }
             else
             {
-                return !old.HasValue;
+                return !oldStatusId.HasValue;
             }
         }
 
